@@ -1,0 +1,12 @@
+using System;
+
+namespace App
+{
+    public class AssemblyInfoAttribute : System.Attribute
+    {
+        public AssemblyInfoAttribute(String str)
+        {
+        }
+    }
+    
+}

@@ -1,0 +1,581 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Threading;
+
+namespace App
+{
+    public partial class MainWindow : Window
+    {
+        private void cropZoomInAction(object sender, RoutedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            PictureSettings imageInformation = null;
+
+            if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Multiply)
+            {
+                imageInformation = ((PlainPicture)document.CurrentPage.currentDrawingObject).Settings;
+            }
+            else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Darken)
+            {
+                imageInformation = ((PlainFrame)document.CurrentPage.currentDrawingObject).Backdrop;
+            }
+            else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Overlay)
+            {
+                imageInformation = ((GridLayout)document.CurrentPage.currentDrawingObject).SelectedCell.Settings;
+            }
+
+            double x = imageInformation.OffsetX;
+            double y = imageInformation.OffsetY;
+            double w = imageInformation.ScaleX;
+            double h = imageInformation.ScaleY;
+
+            // Shrink the crop window by 1% per step and shift its origin by half the lost size, so
+            // the centre stays put. Example: x = 0.2, w = 0.5 gives m = 0.495 and p = 0.2 + 0.0025
+            // = 0.2025.
+            double m = w * 0.99;
+            double n = h * 0.99;
+
+            if (m <= 1 && n <= 1)
+            {
+                double p = x + (0.5 * (-m + w));
+                double q = y + (0.5 * (-n + h));
+
+                // The new window must lie wholly inside the picture's 0..1 range. If it does not,
+                // nothing changes and no undo entry is recorded.
+                if (p >= 0 && q >= 0 && p + m <= 1 && q + n <= 1)
+                {
+                    // The undo snapshot is taken before the settings are written, and only when
+                    // the step will really apply.
+                    captureAndReflectAllUndoRedo(true, false, "cropZoomInAction");
+
+                    imageInformation.OffsetX = p;
+                    imageInformation.OffsetY = q;
+                    imageInformation.ScaleX = m;
+                    imageInformation.ScaleY = n;
+
+                    Canvas.InvalidateVisual();    
+                }
+            }
+        }
+
+        private void cropZoomOutAction(object sender, RoutedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            PictureSettings imageInformation = null;
+
+            if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Multiply)
+            {
+                imageInformation = ((PlainPicture)document.CurrentPage.currentDrawingObject).Settings;
+            }
+            else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Darken)
+            {
+                imageInformation = ((PlainFrame)document.CurrentPage.currentDrawingObject).Backdrop;
+            }
+            else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Overlay)
+            {
+                imageInformation = ((GridLayout)document.CurrentPage.currentDrawingObject).SelectedCell.Settings;
+            }
+
+            double x = imageInformation.OffsetX;
+            double y = imageInformation.OffsetY;
+            double w = imageInformation.ScaleX;
+            double h = imageInformation.ScaleY;
+
+            // Growing by 1/0.99 exactly reverses one zoom-in step. Example: w = 0.495 gives m =
+            // 0.5.
+            double m = w * (1.0 / 0.99);
+            double n = h * (1.0 / 0.99);
+
+            // The window can never grow past the full picture, so zoom-out stops at scale 1.
+            if (m <= 1 && n <= 1)
+            {
+                // The origin moves back by half the gained size to keep the centre fixed. Near an
+                // edge this can go below 0, and the check below then rejects the step.
+                double p = x - (0.5 * (m - w));
+                double q = y - (0.5 * (n - h));
+
+                if (p >= 0 && q >= 0 && p + m <= 1 && q + n <= 1)
+                {
+                    captureAndReflectAllUndoRedo(true, false, "cropZoomOutAction");
+
+                    imageInformation.OffsetX = p;
+                    imageInformation.OffsetY = q;
+                    imageInformation.ScaleX = m;
+                    imageInformation.ScaleY = n;
+
+                    Canvas.InvalidateVisual();
+                }
+            }
+        }
+
+        private void changeOpacityAction(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            if (document.CurrentPage.currentDrawingObject != null)
+            {
+                // Each slider change records its own undo entry before the new opacity is applied.
+                captureAndReflectAllUndoRedo(true, true, "changeOpacityAction");
+                document.CurrentPage.currentDrawingObject.Opacity = OpacitySlider.Value;
+
+                Canvas.InvalidateVisual();
+            }
+        }
+
+        private void opacityButtonClickedAction(object sender, RoutedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            // Switches the options panel to the tab at index 5.
+            OptionsTabs.SelectedIndex = 5;
+        }
+
+        private void moveUpDownSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            // Index 0 of the combo box has no action here. Items 1 to 4 map to top, bottom, up and
+            // down.
+            if (ArrangeComboBox.SelectedIndex == 1)
+            {
+                moveSelectedDrawingObjectToTop();
+
+                return;
+            }
+            else if (ArrangeComboBox.SelectedIndex == 2)
+            {
+                moveSelectedDrawingObjectToBottom();
+
+                return;
+            }
+            else if (ArrangeComboBox.SelectedIndex == 3)
+            {
+                moveSelectedDrawingObjectUp();
+
+                return;
+            }
+            else if (ArrangeComboBox.SelectedIndex == 4)
+            {
+                moveSelectedDrawingObjectDown();
+
+                return;
+            }
+        }
+
+        private void moveSelectedDrawingObjectToTop()
+        {
+            DrawingObject selectedDOBJ = document.CurrentPage.currentDrawingObject;
+
+            if (selectedDOBJ != null)
+            {
+                // The lowest selected index is taken as the position of the current object in the
+                // stacking list.
+                int smallest = document.CurrentPage.selectedIndices.Min;
+
+                // An object already last in the list is on top, so there is nothing to do.
+                if (smallest != (document.CurrentPage.allSlidesDrawingObjects.Count - 1))
+                {
+                    //can be moved
+                    captureAndReflectAllUndoRedo(true, false, "moveSelectedDrawingObjectToTop");
+
+                    // The object is removed before it is re-added, so Add puts it at the very end,
+                    // which is the top. The selection is then reset to that single new index.
+                    document.CurrentPage.allSlidesDrawingObjects.RemoveAt(smallest);
+
+                    document.CurrentPage.selectedIndices.Clear();
+
+                    document.CurrentPage.allSlidesDrawingObjects.Add(selectedDOBJ);
+                    document.CurrentPage.selectedIndices.Add(document.CurrentPage.allSlidesDrawingObjects.Count - 1);
+
+                    this.RefreshView();
+
+                    Canvas.InvalidateVisual();
+                }
+            }
+        }
+
+        private void moveSelectedDrawingObjectToBottom()
+        {
+            DrawingObject selectedDOBJ = document.CurrentPage.currentDrawingObject;
+
+            if (selectedDOBJ != null)
+            {
+                int smallest = document.CurrentPage.selectedIndices.Min;
+
+                if (smallest != 0)
+                {
+                    //can be moved
+                    captureAndReflectAllUndoRedo(true, false, "moveSelectedDrawingObjectToBottom");
+
+                    document.CurrentPage.allSlidesDrawingObjects.RemoveAt(smallest);
+
+                    document.CurrentPage.selectedIndices.Clear();
+
+                    // Index 0 is the bottom of the stacking order.
+                    document.CurrentPage.allSlidesDrawingObjects.Insert(0, selectedDOBJ);
+                    document.CurrentPage.selectedIndices.Add(0);
+
+                    this.RefreshView();
+
+                    Canvas.InvalidateVisual();
+                }
+            }
+        }
+
+        private void moveSelectedDrawingObjectDown()
+        {
+            DrawingObject selectedDOBJ = document.CurrentPage.currentDrawingObject;
+
+            if (selectedDOBJ != null)
+            {
+                int smallest = document.CurrentPage.selectedIndices.Min;
+
+                if (smallest != 0)
+                {
+                    //can be moved
+                    captureAndReflectAllUndoRedo(true, false, "moveSelectedDrawingObjectDown");
+
+                    int moveTo = smallest - 1;
+
+                    // Walk downward to the nearest object that overlaps this one, and stop there.
+                    // Objects that do not overlap are skipped, because passing them has no visible
+                    // effect.
+                    for (; moveTo >= 0; moveTo--)
+                    {
+                        DrawingObject intermediateDrawingObject = document.CurrentPage.allSlidesDrawingObjects[moveTo];
+
+                        if (selectedDOBJ.Overlaps(intermediateDrawingObject, document.Settings.slideX, document.Settings.slideY, document.Settings))
+                        {
+                            break;
+                        }
+                    }
+
+                    // If nothing below overlaps, the object goes to the bottom.
+                    if (moveTo == -1)
+                    {
+                        moveTo = 0;
+                    }
+
+                    document.CurrentPage.allSlidesDrawingObjects.RemoveAt(smallest);
+
+                    document.CurrentPage.selectedIndices.Clear();
+
+                    // moveTo is below smallest, so removing at smallest does not shift it. The
+                    // object lands in the overlapping object's slot and pushes that object one
+                    // step above it.
+                    document.CurrentPage.allSlidesDrawingObjects.Insert(moveTo, selectedDOBJ);
+                    document.CurrentPage.selectedIndices.Add(moveTo);
+
+                    this.RefreshView();
+
+                    Canvas.InvalidateVisual();
+                }
+            }
+        }
+
+        private void moveSelectedDrawingObjectUp()
+        {
+            DrawingObject selectedDOBJ = document.CurrentPage.currentDrawingObject;
+
+            if (selectedDOBJ != null)
+            {
+                int smallest = document.CurrentPage.selectedIndices.Min;
+
+                if (smallest != (document.CurrentPage.allSlidesDrawingObjects.Count - 1))
+                {
+                    //can be moved
+                    captureAndReflectAllUndoRedo(true, false, "moveSelectedDrawingObjectUp");
+
+                    int moveTo = smallest + 1;
+
+                    // Walk upward to the nearest overlapping object.
+                    for (; moveTo < document.CurrentPage.allSlidesDrawingObjects.Count; moveTo++)
+                    {
+                        DrawingObject intermediateDrawingObject = document.CurrentPage.allSlidesDrawingObjects[moveTo];
+
+                        if (selectedDOBJ.Overlaps(intermediateDrawingObject, document.Settings.slideX, document.Settings.slideY, document.Settings))
+                        {
+                            break;
+                        }
+                    }
+
+                    // If nothing above overlaps, moveTo becomes the last index. After the removal
+                    // below, that index is the end of the shorter list, so the object goes to the
+                    // top.
+                    if (moveTo == document.CurrentPage.allSlidesDrawingObjects.Count)
+                    {
+                        moveTo--;
+                    }
+
+                    document.CurrentPage.allSlidesDrawingObjects.RemoveAt(smallest);
+
+                    document.CurrentPage.selectedIndices.Clear();
+
+                    // Removing at smallest shifts every later item down by one. Inserting at
+                    // moveTo therefore places the object just above the overlapping one.
+                    document.CurrentPage.allSlidesDrawingObjects.Insert(moveTo, selectedDOBJ);
+                    document.CurrentPage.selectedIndices.Add(moveTo);
+
+                    this.RefreshView();
+
+                    Canvas.InvalidateVisual();
+                }
+            }
+        }
+
+        private void duplicateSelectedObjectAction(object sender, RoutedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            // Duplicating is only allowed in the Low and Medium canvas modes.
+            if (document.CurrentPage.currentCanvasMode == QualityLevel.Low || document.CurrentPage.currentCanvasMode == QualityLevel.Medium)
+            {
+                captureAndReflectAllUndoRedo(true, false, "duplicateSelectedObjectAction");
+
+                // Clones are appended to the end, above everything else, in selection order. Each
+                // clone is offset by 0.02 on both axes so it does not sit exactly on its source.
+                foreach (int index in document.CurrentPage.selectedIndices)
+                {
+                    DrawingObject toBeDuplicatedDrawingObject = document.CurrentPage.allSlidesDrawingObjects[index];
+                    DrawingObject duplicatedDrawingObject = toBeDuplicatedDrawingObject.Clone();
+                    duplicatedDrawingObject.CenterX = duplicatedDrawingObject.CenterX + 0.02;
+                    duplicatedDrawingObject.CenterY = duplicatedDrawingObject.CenterY + 0.02;
+
+                    document.CurrentPage.allSlidesDrawingObjects.Add(duplicatedDrawingObject);
+                }
+
+                int numberCount = document.CurrentPage.selectedIndices.Count;
+                document.CurrentPage.selectedIndices.Clear();
+
+                // The selection moves to the new clones, which occupy the last numberCount slots.
+                // Example: 3 clones in a list of 10 select 9, 8 and 7.
+                for (int i = 0; i < numberCount; i++)
+                {
+                    document.CurrentPage.selectedIndices.Add(document.CurrentPage.allSlidesDrawingObjects.Count - i - 1);
+                }
+
+                RefreshView();
+
+                Canvas.InvalidateVisual();
+            }
+        }
+
+        public void deleteSelectedImmidiately()
+        {
+            if (document.CurrentPage.selectedIndices.Count > 0)
+            {
+                if (document.CurrentPage.currentCanvasMode == QualityLevel.Medium || document.CurrentPage.currentCanvasMode == QualityLevel.Low)
+                {
+                    // Deletion is skipped while overwritingStep is anything other than None.
+                    if (document.CurrentPage.overwritingStep == HitRegion.None)
+                    {
+                        captureAndReflectAllUndoRedo(true, false, "deleteSelectedImmidiately");
+
+                        // The objects are collected first and then removed by reference, because
+                        // removing by index would shift the positions of the other selected items.
+                        List<DrawingObject> todelete = new List<DrawingObject>();
+
+                        foreach (int index in document.CurrentPage.selectedIndices)
+                        {
+                            todelete.Add(document.CurrentPage.allSlidesDrawingObjects[index]);
+                        }
+
+                        foreach (DrawingObject dobj in todelete)
+                        {
+                            document.CurrentPage.allSlidesDrawingObjects.Remove(dobj);
+                        }
+
+                        // After the list changes, the selection state is reset through this call
+                        // before the view is redrawn.
+                        document.CurrentPage.selectedChangedFromStrokeToAnythingElse();
+
+                        RefreshView();
+
+                        Canvas.InvalidateVisual();
+                    }
+                }
+            }
+        }
+
+        public void deleteImageOrWholeMenu(object senderr)
+        {
+            ContextMenu contextMenu =  this.FindResource("deleteImageOrWholeMenu") as ContextMenu;
+            contextMenu.PlacementTarget = senderr as Button;
+            contextMenu.IsOpen = true;
+        }
+
+        public void directlyDeleteSelectedDrawingObject()
+        {
+            if (document.CurrentPage.currentDrawingObject != null)
+            {
+                captureAndReflectAllUndoRedo(true, false, "directlyDeleteSelectedDrawingObject");
+
+                // Removes the item at the lowest selected index, which is taken to be the current
+                // object.
+                document.CurrentPage.allSlidesDrawingObjects.RemoveAt(document.CurrentPage.selectedIndices.Min);
+
+                document.CurrentPage.selectedChangedFromStrokeToAnythingElse();
+
+                RefreshView();
+
+                Canvas.InvalidateVisual();
+            }
+        }
+
+        private void deleteSelectedObjectAction(object sender, RoutedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            // In Medium mode the whole selection is deleted. In Low mode only the current object
+            // is acted on.
+            if (document.CurrentPage.currentCanvasMode == QualityLevel.Medium)
+            {
+                deleteSelectedImmidiately();
+            }
+            else if (document.CurrentPage.currentCanvasMode == QualityLevel.Low)
+            {
+                if (document.CurrentPage.currentDrawingObject != null)
+                {
+                    if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Overlay)
+                    {
+                        GridLayout temp_object = ((GridLayout)document.CurrentPage.currentDrawingObject);
+
+                        // A grid cell or frame that holds a picture opens a menu, so the user can
+                        // choose between removing just the picture and removing the whole object.
+                        // Without a picture, the object is deleted directly.
+                        if (!temp_object.SelectedCell.Settings.HasNoImage)
+                        {
+                            deleteImageOrWholeMenu(sender);
+
+                            return;
+                        }
+                    }
+                    else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Darken)
+                    {
+                        PlainFrame temp_object = ((PlainFrame)document.CurrentPage.currentDrawingObject);
+
+                        if (!temp_object.Backdrop.HasNoImage)
+                        {
+                            deleteImageOrWholeMenu(sender);
+
+                            return;
+                        }
+                    }
+
+                    directlyDeleteSelectedDrawingObject();
+                }
+            }
+        }
+
+        private void removeImageFromSelectedDrawingObjectAction(object sender, RoutedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            captureAndReflectAllUndoRedo(true, false, "removeImageFromSelectedDrawingObjectAction");
+
+            if (document.CurrentPage.currentDrawingObject != null)
+            {
+                if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Overlay)
+                {
+                    GridLayout temp_object = ((GridLayout)document.CurrentPage.currentDrawingObject);
+
+                    if (!temp_object.SelectedCell.Settings.HasNoImage)
+                    {
+                        // Assigning a fresh PictureSettings clears the picture from the cell while
+                        // leaving the cell itself in place.
+                        temp_object.SelectedCell.Settings = new PictureSettings();
+                    }
+                }
+                else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Darken)
+                {
+                    PlainFrame temp_object = ((PlainFrame)document.CurrentPage.currentDrawingObject); 
+
+                    if (!temp_object.Backdrop.HasNoImage)
+                    {
+                        // Assigning a fresh PictureSettings clears the frame's picture while
+                        // keeping the frame.
+                        temp_object.Backdrop = new PictureSettings();
+                    }
+                }
+            }
+
+            RefreshView();
+
+            Canvas.InvalidateVisual();
+        }
+
+        private void directlyDeleteSelectedDrawingObjectAction(object sender, RoutedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            directlyDeleteSelectedDrawingObject();
+        }
+
+        private void lockUnlockButtonClickAction(object sender, RoutedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            LockButton.ContextMenu.IsOpen = true;
+        }
+
+        private void lockSelectedItemAction(object sender, RoutedEventArgs e)
+        {
+            if (isInputLocked)
+            {
+                return;
+            }
+
+            if (document.CurrentPage.currentDrawingObject != null)
+            {
+                captureAndReflectAllUndoRedo(true, false, "lockSelectedItemAction");
+
+                // The snapshot is taken first so that locking can be undone, and the selection is
+                // then reset.
+                document.CurrentPage.currentDrawingObject.IsLocked = true;
+
+                document.CurrentPage.selectedChangedFromStrokeToAnythingElse();
+
+                RefreshView();
+
+                Canvas.InvalidateVisual();
+            }
+        }
+        
+    }
+}

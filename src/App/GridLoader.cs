@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Size = System.Windows.Size;
+using Point = System.Windows.Point;
+using Newtonsoft.Json;
+using System.IO;
+using System.Windows.Resources;
+using System.Resources;
+using System.Windows;
+namespace App
+{
+    class GridLoader
+    {
+        public GridLoader()
+        {
+
+        }
+        /// <summary>
+        /// Reads grids.json from the application's resources. Each grid is a list of cells and each
+        /// cell is a list of at least four numbers passed to Bounds in order.
+        /// </summary>
+        public static List<GridLayout> LoadGrids()
+        {
+            Uri uri = new
+                 Uri(@"/MiscResources/grids.json",
+                 UriKind.Relative);
+            // GetResourceStream returns null when the resource is missing, and the next line then
+            // throws. The reader is never disposed.
+            StreamResourceInfo fileResourceInfo = Application.GetResourceStream(uri);
+            StreamReader r = new StreamReader(fileResourceInfo.Stream);
+            String json = r.ReadToEnd();
+            // A JSON null deserializes to null items, and the foreach then throws. A cell with
+            // fewer than four numbers throws when it is indexed.
+            List<List<List<double>>> items =
+           JsonConvert.DeserializeObject<List<List<List<double>>>>(json);
+            List<GridLayout> given_grids =
+                new List<GridLayout>();
+            foreach (List<List<double>> grid_sublist in items)
+            {
+                GridLayout grid
+                    = new GridLayout();
+                grid.cells.Clear();
+                for (int i = 0; i < grid_sublist.Count; i++)
+                {
+                    List<double> line = grid_sublist[i];
+                    grid.cells
+                        .Add(new GridCell(null,
+                            new Bounds(line[0], line[1], line[2], line[3])));
+                }
+                // Every grid gets the same 0.9 scale and centre at (0.5, 0.5). The file carries
+                // only cell bounds.
+                grid.WidthScaleFactor = 0.9;
+                grid.HeightScaleFactor = 0.9;
+                grid.CenterX = 0.5;
+                grid.CenterY = 0.5;
+                given_grids.Add(grid);
+            }
+            return given_grids;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace App
+{
+    /// <summary>
+    /// Every request made by this client times out after 5 seconds and skips the local cache, so
+    /// each download hits the server.
+    /// </summary>
+    class TimeoutWebClient : System.Net.WebClient
+    {
+        public const int TimeoutSeconds = 5;
+        public TimeoutWebClient()
+        {
+        }
+        protected override System.Net.WebRequest GetWebRequest(System.Uri uri)
+        {
+            System.Net.WebRequest webRequest = base.GetWebRequest(uri);
+            // Kept in milliseconds to match TimeoutSeconds; change both together.
+            webRequest.Timeout = 5000;
+            webRequest.CachePolicy =
+                new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.BypassCache);
+            return webRequest;
+        }
+        
+    }
+}
