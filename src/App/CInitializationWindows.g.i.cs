@@ -148,8 +148,8 @@ namespace App {
         }
         
         private void goToWebStore(object sender, System.Windows.RoutedEventArgs e) {
-            System.Diagnostics.Process.Start("https://store.example/buy-designer-windows.html?source=windowsap" +
-                    "p&utm_source=winapp&utm_medium=ez2winapp&utm_campaign=ez2winapp_purchasenow");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://store.example/buy-designer-windows.html?source=windowsap" +
+                    "p&utm_source=winapp&utm_medium=ez2winapp&utm_campaign=ez2winapp_purchasenow") { UseShellExecute = true });
         }
     }
 }

@@ -226,12 +226,12 @@ namespace App
 
         private void compareEditionsOpenWebpage(object sender, RoutedEventArgs e)
         {
-            System.Diagnostics.Process.Start("https://www.vendor-site.example/compare-editions.html?utm_source=winapp&utm_medium=ez2winapp");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.vendor-site.example/compare-editions.html?utm_source=winapp&utm_medium=ez2winapp") { UseShellExecute = true });
         }
 
         private void upgradeEditionOpenWebpage(object sender, RoutedEventArgs e)
         {
-            System.Diagnostics.Process.Start("https://www.vendor-site.example/upgrade.html?utm_source=winapp&utm_medium=ez2winapp#edition");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.vendor-site.example/upgrade.html?utm_source=winapp&utm_medium=ez2winapp#edition") { UseShellExecute = true });
         }
 
         private void validateOn_LostFocus(object sender, RoutedEventArgs e)

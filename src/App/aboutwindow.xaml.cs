@@ -45,12 +45,12 @@ VersionText.Text = "Version " + CodeFormatter.GetSoftwareVersion();
 /// </summary>
 private void credits_Click(object sender, RoutedEventArgs e)
 {
-System.Diagnostics.Process.Start("https://www.product-site.example/credits-windows.txt");
+System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.product-site.example/credits-windows.txt") { UseShellExecute = true });
 }
 
 private void creditsfonts_Click(object sender, RoutedEventArgs e)
 {
-System.Diagnostics.Process.Start("https://www.product-site.example/credits-fonts.txt");
+System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.product-site.example/credits-fonts.txt") { UseShellExecute = true });
 }
 }
 }
