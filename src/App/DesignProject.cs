@@ -384,14 +384,14 @@ namespace App
 		{
 			foreach (DrawingSheet page in this.Pages) {
 				foreach (DrawingObject shape in page.Shapes) {
-					if (shape.Kind == BlendMode.Image2) {
+					if (shape.Kind == BlendMode.Multiply) {
 						this.RestoreImage (((PlainPicture)shape).Settings);
-					} else if (shape.Kind == BlendMode.Text2) {
-						this.RestoreImage (((PlainFrame)shape).Backdrop);
-					} else if (shape.Kind == BlendMode.FilledShape) {
+					} else if (shape.Kind == BlendMode.Darken) {
+						this.RestoreImage (((PlainFrame)shape).Picture);
+					} else if (shape.Kind == BlendMode.Overlay) {
 						List<GridCell> cells = ((GridLayout)shape).cells;
 						foreach (GridCell cell in cells) {
-							this.RestoreImage (cell.Picture);
+							this.RestoreImage (cell.Image);
 						}
 					}
 				}
@@ -424,17 +424,17 @@ namespace App
 				List<PlainPicture> list = new List<PlainPicture> ();
 				for (int i = 0; i < page.Shapes.Count; i++) {
 					DrawingObject shape = page.Shapes [i];
-					if (shape.Kind == BlendMode.Image2) {
+					if (shape.Kind == BlendMode.Multiply) {
 						PlainPicture picture = (PlainPicture)shape;
 						if (!picture.Settings.HasNoImage && picture.Settings.ImagePath.Equals (imageId)) {
 							list.Add (picture);
 						}
-					} else if (shape.Kind == BlendMode.Text2) {
-						this.ClearImageReferences (imageId, ((PlainFrame)shape).Backdrop);
-					} else if (shape.Kind == BlendMode.FilledShape) {
+					} else if (shape.Kind == BlendMode.Darken) {
+						this.ClearImageReferences (imageId, ((PlainFrame)shape).Picture);
+					} else if (shape.Kind == BlendMode.Overlay) {
 						List<GridCell> cells = ((GridLayout)shape).cells;
 						foreach (GridCell cell in cells) {
-							this.ClearImageReferences (imageId, cell.Picture);
+							this.ClearImageReferences (imageId, cell.Image);
 						}
 					}
 				}

@@ -1726,14 +1726,14 @@ namespace App
 						GridCell cell = ((GridLayout)shape).cells[cellIndex];
 						frame = cell.GetCellBounds(gridBounds, cellScale);
 						// The cell colour is cleared so the image shows instead of a solid fill.
-						cell.Color = null;
-						settings = cell.Settings;
+						cell.BackgroundColor = null;
+						settings = cell.Image;
 					}
 					else if (shape.Kind == BlendMode.Darken)
 					{
 						Bounds frameBounds = ((PlainFrame)shape).GetBounds(width, height, viewport);
-						frame = ((PlainFrame)shape).Border.GetInnerBounds(frameBounds, width, viewport.Width);
-						settings = ((PlainFrame)shape).Backdrop;
+						frame = ((PlainFrame)shape).Border.AdjustBounds(frameBounds, width, viewport.Width);
+						settings = ((PlainFrame)shape).Picture;
 					}
 					settings.ImagePath = imagePath;
 					settings.Image = image;

@@ -218,7 +218,7 @@ namespace App {
                                     );
 
                         BitmapImage bitmap =
-                            cell.Image.GetBitmap (
+                            cell.Image.GetImage (
 
                                     forExport, project
                                     );
@@ -256,7 +256,7 @@ namespace App {
                                             ));
 
                             if (!cell.Image.
-                                        IsEmpty) {
+                                        HasNoImage) {
 
                                 dc.PushOpacity (this.Opacity);
                                 dc.DrawImage (bitmap,

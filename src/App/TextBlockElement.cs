@@ -70,9 +70,9 @@ namespace App
             {
                 // Embedded fonts are looked up under the resource prefix and loaded from the
                 // application pack URI; other names go to the system font lookup.
-                if (FontRegistry.EmbeddedFonts.ContainsKey(FontRegistry.ResourcePrefix+FontFamilyName))
+                if (FontRegistry.FamilyNameMap.ContainsKey(FontRegistry.FontsPathPrefix+FontFamilyName))
                 {
-                    return new FontFamily(new System.Uri("pack://application:,,,/"), FontRegistry.ResourcePrefix + FontFamilyName);
+                    return new FontFamily(new System.Uri("pack://application:,,,/"), FontRegistry.FontsPathPrefix + FontFamilyName);
                 }
                 return new FontFamily(FontFamilyName);
             }
@@ -132,9 +132,9 @@ namespace App
         public override double ComputeHeight(double pageWidth, double pageHeight, Viewport viewport)
         {
             FormattedText t = CreateFormattedText(viewport);
-            // Text height is measured in viewport units and scaled to page units. Example: height
+            // Text height is measured in page pixels (Viewport.Zoom) and scaled to page units. Example: height
             // 50, page width 1000, viewport width 500 gives 100.
-            double maxHeight = t.Height * (pageWidth / viewport.Width);
+            double maxHeight = t.Height * (pageWidth / viewport.Zoom);
             return maxHeight;
         }
 
@@ -148,7 +148,7 @@ namespace App
                 new SolidColorBrush(Color.MediaColor));
             // Wrapping width comes from the element's own width, so long lines wrap inside the
             // element box and the height grows.
-            t.MaxTextWidth = ComputeWidth(viewport.Width, viewport.Height, viewport);
+            t.MaxTextWidth = ComputeWidth(viewport.PixelWidth, viewport.PixelHeight, viewport);
             t.TextAlignment = TextAlign;
             return t;
         }
@@ -253,7 +253,7 @@ namespace App
                     // Text is measured in viewport units, so the element transform is undone by
                     // the inverse scale. Example: viewport 500, page 1000 gives scaleFactor 0.5
                     // and inverse 2.
-                    double scaleFactor = viewport.Width * 1.0 / (pageWidth);
+                    double scaleFactor = viewport.Zoom * 1.0 / (pageWidth);
                     double invX = 1.0 / scaleFactor;
                     double invY = 1.0 / scaleFactor;
                     ScaleTransform local = new ScaleTransform(invX, invY);

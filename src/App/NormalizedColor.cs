@@ -1,6 +1,6 @@
-namespace Layout
+namespace App
 {
-    public class RgbaColor
+    public class NormalizedColor
     {
         public double Red;
         public double Green;
@@ -10,7 +10,7 @@ namespace Layout
         /// Clamps each channel to 0..255, so 300 becomes 255 and -4 becomes 0. NaN fails both
         /// checks and is stored unchanged.
         /// </summary>
-        public RgbaColor( double red,double green, double blue, double alpha)
+        public NormalizedColor( double red,double green, double blue, double alpha)
         {
 
             if (red > 255) { red = 255; }
@@ -39,7 +39,7 @@ namespace Layout
             {
 
 
-                return System.Windows.Media.Color.FromArgb((byte)(250 * this.Alpha), (byte)(250 * this.Red), (byte)(250 * this.Green), (byte)(250 * this.Blue));
+                return System.Windows.Media.Color.FromArgb((byte)(255 * this.Alpha), (byte)(255 * this.Red), (byte)(255 * this.Green), (byte)(255 * this.Blue));
             }
         }
     }

@@ -1,14 +1,14 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Layout
+namespace App
 {
     /// <summary>
-    /// Interaction logic for UpdateProgressWindow.xaml
+    /// Interaction logic for UpdateDownloadWindow.xaml
     /// </summary>
-    public partial class UpdateProgressWindow : Window
+    public partial class UpdateDownloadWindow : Window
     {
-        public UpdateProgressWindow()
+        public UpdateDownloadWindow()
         {
             InitializeComponent();
         }
@@ -19,7 +19,7 @@ namespace Layout
         /// </summary>
         private void CancelDownload(object sender, RoutedEventArgs e)
         {
-            ((MainWindow)Owner).EmptyHook();
+            ((MainWindow)Owner).NoOperation();
             
             this.Close();
         }
