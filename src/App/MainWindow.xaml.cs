@@ -70,8 +70,9 @@ namespace App {
         public void LaunchSetupAndExit() {
             String downloadedSetupFileName = GetSetupFilePath();
             // The setup file is started before the application shuts down. If Process.Start
-            // throws, the application stays open.
-            Process.Start(downloadedSetupFileName);
+            // throws, the application stays open. It starts through the shell, which asks for the
+            // elevation that an installer needs; a plain process start would refuse it.
+            Process.Start(new ProcessStartInfo(downloadedSetupFileName) { UseShellExecute = true });
             System.Windows.Application.Current.Shutdown();
         }
         

@@ -391,30 +391,15 @@ namespace App
                     CodeFormatter.Log("=======Downloaded appcast============");
                     CodeFormatter.Log(downloadedData);
                     CodeFormatter.Log("===================");
-                    XmlDocument doc = new XmlDocument();
-                    // With no resolver, DTDs and external entities in the downloaded feed are not
-                    // fetched while the XML is parsed.
-                    doc.XmlResolver = null;
-                    doc.LoadXml(downloadedData);
-                    string xmlPath = "rss/channel/item";
-                    XmlNode itemNode = doc.SelectSingleNode(xmlPath);
-                    // Any missing node or attribute from here on throws a NullReferenceException.
+                    // Any missing node or attribute in the feed throws a NullReferenceException.
                     // The catch below only logs it, so even a manual check then shows no message.
-                    XmlNode enclosureNode = itemNode.SelectSingleNode("enclosure");
-                    string updatedOnlineVersion = enclosureNode.Attributes["sparkle:version"].Value;
-                    CodeFormatter.Log("Online Version:" + updatedOnlineVersion);
-                    // Both values are kept in fields for DownloadUpdate, which runs later from the
+                    // Url and hash are kept in fields for DownloadUpdate, which runs later from the
                     // update dialog. Until a feed has been parsed, updateDownloadUrl is null.
-                    updateDownloadUrl = enclosureNode.Attributes["url"].Value;
-                    expectedHash = enclosureNode.Attributes["shasum"].Value;
-                    XmlNode releaseLinkNode = itemNode.SelectSingleNode("releaseNotesLink");
-                    string newUpdateReleaseNotes = null;
-                    if (releaseLinkNode != null && releaseLinkNode.InnerText != null)
-                    {
-                        newUpdateReleaseNotes = releaseLinkNode.InnerText.Trim();
-                    }
-                    Version updateVersion = new Version(updatedOnlineVersion);
+                    string newUpdateReleaseNotes;
+                    string updatedOnlineVersion = UpdateFeed.Parse(downloadedData, out updateDownloadUrl, out expectedHash, out newUpdateReleaseNotes);
+                    CodeFormatter.Log("Online Version:" + updatedOnlineVersion);
                     Version currentVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+                    int comparison = UpdateFeed.Compare(currentVersion, updatedOnlineVersion);
                     // The marker is rewritten only after the feed parsed and the version was read.
                     // A failed or malformed download therefore leaves the old age, and the next
                     // automatic check is not held off for another 20 hours.
@@ -422,14 +407,14 @@ namespace App
                     // A newer online version always shows the update dialog, even for an automatic
                     // check. Only the up-to-date and running-newer messages are limited to manual
                     // checks.
-                    if (currentVersion.CompareTo(updateVersion) < 0)
+                    if (comparison < 0)
                     {
                         CodeFormatter.Log("=================== Requires Update =============");
                         UpdateWindow dialog = new UpdateWindow(updatedOnlineVersion, currentVersion.ToString(), newUpdateReleaseNotes);
                         dialog.Owner = this;
                         dialog.ShowDialog();
                     }
-                    else if (currentVersion.CompareTo(updateVersion) == 0)
+                    else if (comparison == 0)
                     {
                         CodeFormatter.Log("=================== Up to Date =============");
                         if (isManualCheck)
