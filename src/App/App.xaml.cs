@@ -5,6 +5,8 @@ namespace App
 {
 public partial class App2 : Application
 {
+internal const string ProjectFileExtension = ".obdatiaproj";
+
 private void App_SessionEnding(object sender, System.Windows.SessionEndingCancelEventArgs e)
 {
 ((MainWindow)MainWindow).HandleSessionEnding(e);
@@ -18,7 +20,7 @@ if (args.Length > 1)
 {
 string fileName = args[1];
 // The match is case-sensitive, so other extensions and differently cased ones are ignored.
-if (fileName.EndsWith(".obdatiaproj"))
+if (fileName.EndsWith(ProjectFileExtension))
 {
 Properties["FileToLoad"] = fileName;
 }

@@ -376,7 +376,7 @@ namespace App {
             // Debug timing code
             String SelectedSaveAsFileFormat = GetCurrentFileFormatType(filePath);
             // A project file can't be sent to the printer as an image, so JPEG is used instead.
-            if (SelectedSaveAsFileFormat.Equals("Ezee Graphic Designer Project File (.ezeegraphicdesignerproj)")) {
+            if (SelectedSaveAsFileFormat.Equals(ProjectFileFormatName)) {
                 SelectedSaveAsFileFormat = "JPEG (.jpg)";
             }
             String tempDirectoryForPrintingPath = Path.GetTempPath();
