@@ -31,6 +31,8 @@ namespace App
 		public string Description;
 		public int PageIndex;
 		public bool HasChanges;
+		// Raised once for every picture added; the preview cache keeps the value per preview.
+		public int versionString;
 
 		/// <summary>
 		/// A new project always has one empty page, so CurrentPage is valid at index 0 from the

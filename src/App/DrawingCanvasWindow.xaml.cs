@@ -19,17 +19,17 @@ namespace App
 
             PictureSettings imageInformation = null;
 
-            if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Multiply)
+            if (document.CurrentPage.SelectedShape.Kind == BlendMode.Multiply)
             {
-                imageInformation = ((PlainPicture)document.CurrentPage.currentDrawingObject).Settings;
+                imageInformation = ((PlainPicture)document.CurrentPage.SelectedShape).Settings;
             }
-            else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Darken)
+            else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Darken)
             {
-                imageInformation = ((PlainFrame)document.CurrentPage.currentDrawingObject).Backdrop;
+                imageInformation = ((PlainFrame)document.CurrentPage.SelectedShape).Picture;
             }
-            else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Overlay)
+            else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
             {
-                imageInformation = ((GridLayout)document.CurrentPage.currentDrawingObject).SelectedCell.Settings;
+                imageInformation = ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.Image;
             }
 
             double x = imageInformation.OffsetX;
@@ -75,17 +75,17 @@ namespace App
 
             PictureSettings imageInformation = null;
 
-            if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Multiply)
+            if (document.CurrentPage.SelectedShape.Kind == BlendMode.Multiply)
             {
-                imageInformation = ((PlainPicture)document.CurrentPage.currentDrawingObject).Settings;
+                imageInformation = ((PlainPicture)document.CurrentPage.SelectedShape).Settings;
             }
-            else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Darken)
+            else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Darken)
             {
-                imageInformation = ((PlainFrame)document.CurrentPage.currentDrawingObject).Backdrop;
+                imageInformation = ((PlainFrame)document.CurrentPage.SelectedShape).Picture;
             }
-            else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Overlay)
+            else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
             {
-                imageInformation = ((GridLayout)document.CurrentPage.currentDrawingObject).SelectedCell.Settings;
+                imageInformation = ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.Image;
             }
 
             double x = imageInformation.OffsetX;
@@ -127,11 +127,11 @@ namespace App
                 return;
             }
 
-            if (document.CurrentPage.currentDrawingObject != null)
+            if (document.CurrentPage.SelectedShape != null)
             {
                 // Each slider change records its own undo entry before the new opacity is applied.
                 captureAndReflectAllUndoRedo(true, true, "changeOpacityAction");
-                document.CurrentPage.currentDrawingObject.Opacity = OpacitySlider.Value;
+                document.CurrentPage.SelectedShape.Opacity = OpacitySlider.Value;
 
                 Canvas.InvalidateVisual();
             }
@@ -185,28 +185,28 @@ namespace App
 
         private void moveSelectedDrawingObjectToTop()
         {
-            DrawingObject selectedDOBJ = document.CurrentPage.currentDrawingObject;
+            DrawingObject selectedDOBJ = document.CurrentPage.SelectedShape;
 
             if (selectedDOBJ != null)
             {
                 // The lowest selected index is taken as the position of the current object in the
                 // stacking list.
-                int smallest = document.CurrentPage.selectedIndices.Min;
+                int smallest = document.CurrentPage.SelectedIndices.Min;
 
                 // An object already last in the list is on top, so there is nothing to do.
-                if (smallest != (document.CurrentPage.allSlidesDrawingObjects.Count - 1))
+                if (smallest != (document.CurrentPage.Shapes.Count - 1))
                 {
                     //can be moved
                     captureAndReflectAllUndoRedo(true, false, "moveSelectedDrawingObjectToTop");
 
                     // The object is removed before it is re-added, so Add puts it at the very end,
                     // which is the top. The selection is then reset to that single new index.
-                    document.CurrentPage.allSlidesDrawingObjects.RemoveAt(smallest);
+                    document.CurrentPage.Shapes.RemoveAt(smallest);
 
-                    document.CurrentPage.selectedIndices.Clear();
+                    document.CurrentPage.SelectedIndices.Clear();
 
-                    document.CurrentPage.allSlidesDrawingObjects.Add(selectedDOBJ);
-                    document.CurrentPage.selectedIndices.Add(document.CurrentPage.allSlidesDrawingObjects.Count - 1);
+                    document.CurrentPage.Shapes.Add(selectedDOBJ);
+                    document.CurrentPage.SelectedIndices.Add(document.CurrentPage.Shapes.Count - 1);
 
                     this.RefreshView();
 
@@ -217,24 +217,24 @@ namespace App
 
         private void moveSelectedDrawingObjectToBottom()
         {
-            DrawingObject selectedDOBJ = document.CurrentPage.currentDrawingObject;
+            DrawingObject selectedDOBJ = document.CurrentPage.SelectedShape;
 
             if (selectedDOBJ != null)
             {
-                int smallest = document.CurrentPage.selectedIndices.Min;
+                int smallest = document.CurrentPage.SelectedIndices.Min;
 
                 if (smallest != 0)
                 {
                     //can be moved
                     captureAndReflectAllUndoRedo(true, false, "moveSelectedDrawingObjectToBottom");
 
-                    document.CurrentPage.allSlidesDrawingObjects.RemoveAt(smallest);
+                    document.CurrentPage.Shapes.RemoveAt(smallest);
 
-                    document.CurrentPage.selectedIndices.Clear();
+                    document.CurrentPage.SelectedIndices.Clear();
 
                     // Index 0 is the bottom of the stacking order.
-                    document.CurrentPage.allSlidesDrawingObjects.Insert(0, selectedDOBJ);
-                    document.CurrentPage.selectedIndices.Add(0);
+                    document.CurrentPage.Shapes.Insert(0, selectedDOBJ);
+                    document.CurrentPage.SelectedIndices.Add(0);
 
                     this.RefreshView();
 
@@ -245,11 +245,11 @@ namespace App
 
         private void moveSelectedDrawingObjectDown()
         {
-            DrawingObject selectedDOBJ = document.CurrentPage.currentDrawingObject;
+            DrawingObject selectedDOBJ = document.CurrentPage.SelectedShape;
 
             if (selectedDOBJ != null)
             {
-                int smallest = document.CurrentPage.selectedIndices.Min;
+                int smallest = document.CurrentPage.SelectedIndices.Min;
 
                 if (smallest != 0)
                 {
@@ -263,9 +263,9 @@ namespace App
                     // effect.
                     for (; moveTo >= 0; moveTo--)
                     {
-                        DrawingObject intermediateDrawingObject = document.CurrentPage.allSlidesDrawingObjects[moveTo];
+                        DrawingObject intermediateDrawingObject = document.CurrentPage.Shapes[moveTo];
 
-                        if (selectedDOBJ.Overlaps(intermediateDrawingObject, document.Settings.slideX, document.Settings.slideY, document.Settings))
+                        if (selectedDOBJ.Overlaps(intermediateDrawingObject, document.Settings.Width, document.Settings.Height, document.Settings))
                         {
                             break;
                         }
@@ -277,15 +277,15 @@ namespace App
                         moveTo = 0;
                     }
 
-                    document.CurrentPage.allSlidesDrawingObjects.RemoveAt(smallest);
+                    document.CurrentPage.Shapes.RemoveAt(smallest);
 
-                    document.CurrentPage.selectedIndices.Clear();
+                    document.CurrentPage.SelectedIndices.Clear();
 
                     // moveTo is below smallest, so removing at smallest does not shift it. The
                     // object lands in the overlapping object's slot and pushes that object one
                     // step above it.
-                    document.CurrentPage.allSlidesDrawingObjects.Insert(moveTo, selectedDOBJ);
-                    document.CurrentPage.selectedIndices.Add(moveTo);
+                    document.CurrentPage.Shapes.Insert(moveTo, selectedDOBJ);
+                    document.CurrentPage.SelectedIndices.Add(moveTo);
 
                     this.RefreshView();
 
@@ -296,13 +296,13 @@ namespace App
 
         private void moveSelectedDrawingObjectUp()
         {
-            DrawingObject selectedDOBJ = document.CurrentPage.currentDrawingObject;
+            DrawingObject selectedDOBJ = document.CurrentPage.SelectedShape;
 
             if (selectedDOBJ != null)
             {
-                int smallest = document.CurrentPage.selectedIndices.Min;
+                int smallest = document.CurrentPage.SelectedIndices.Min;
 
-                if (smallest != (document.CurrentPage.allSlidesDrawingObjects.Count - 1))
+                if (smallest != (document.CurrentPage.Shapes.Count - 1))
                 {
                     //can be moved
                     captureAndReflectAllUndoRedo(true, false, "moveSelectedDrawingObjectUp");
@@ -310,11 +310,11 @@ namespace App
                     int moveTo = smallest + 1;
 
                     // Walk upward to the nearest overlapping object.
-                    for (; moveTo < document.CurrentPage.allSlidesDrawingObjects.Count; moveTo++)
+                    for (; moveTo < document.CurrentPage.Shapes.Count; moveTo++)
                     {
-                        DrawingObject intermediateDrawingObject = document.CurrentPage.allSlidesDrawingObjects[moveTo];
+                        DrawingObject intermediateDrawingObject = document.CurrentPage.Shapes[moveTo];
 
-                        if (selectedDOBJ.Overlaps(intermediateDrawingObject, document.Settings.slideX, document.Settings.slideY, document.Settings))
+                        if (selectedDOBJ.Overlaps(intermediateDrawingObject, document.Settings.Width, document.Settings.Height, document.Settings))
                         {
                             break;
                         }
@@ -323,19 +323,19 @@ namespace App
                     // If nothing above overlaps, moveTo becomes the last index. After the removal
                     // below, that index is the end of the shorter list, so the object goes to the
                     // top.
-                    if (moveTo == document.CurrentPage.allSlidesDrawingObjects.Count)
+                    if (moveTo == document.CurrentPage.Shapes.Count)
                     {
                         moveTo--;
                     }
 
-                    document.CurrentPage.allSlidesDrawingObjects.RemoveAt(smallest);
+                    document.CurrentPage.Shapes.RemoveAt(smallest);
 
-                    document.CurrentPage.selectedIndices.Clear();
+                    document.CurrentPage.SelectedIndices.Clear();
 
                     // Removing at smallest shifts every later item down by one. Inserting at
                     // moveTo therefore places the object just above the overlapping one.
-                    document.CurrentPage.allSlidesDrawingObjects.Insert(moveTo, selectedDOBJ);
-                    document.CurrentPage.selectedIndices.Add(moveTo);
+                    document.CurrentPage.Shapes.Insert(moveTo, selectedDOBJ);
+                    document.CurrentPage.SelectedIndices.Add(moveTo);
 
                     this.RefreshView();
 
@@ -352,30 +352,30 @@ namespace App
             }
 
             // Duplicating is only allowed in the Low and Medium canvas modes.
-            if (document.CurrentPage.currentCanvasMode == QualityLevel.Low || document.CurrentPage.currentCanvasMode == QualityLevel.Medium)
+            if (document.CurrentPage.Selection == QualityLevel.Low || document.CurrentPage.Selection == QualityLevel.Medium)
             {
                 captureAndReflectAllUndoRedo(true, false, "duplicateSelectedObjectAction");
 
                 // Clones are appended to the end, above everything else, in selection order. Each
                 // clone is offset by 0.02 on both axes so it does not sit exactly on its source.
-                foreach (int index in document.CurrentPage.selectedIndices)
+                foreach (int index in document.CurrentPage.SelectedIndices)
                 {
-                    DrawingObject toBeDuplicatedDrawingObject = document.CurrentPage.allSlidesDrawingObjects[index];
+                    DrawingObject toBeDuplicatedDrawingObject = document.CurrentPage.Shapes[index];
                     DrawingObject duplicatedDrawingObject = toBeDuplicatedDrawingObject.Clone();
                     duplicatedDrawingObject.CenterX = duplicatedDrawingObject.CenterX + 0.02;
                     duplicatedDrawingObject.CenterY = duplicatedDrawingObject.CenterY + 0.02;
 
-                    document.CurrentPage.allSlidesDrawingObjects.Add(duplicatedDrawingObject);
+                    document.CurrentPage.Shapes.Add(duplicatedDrawingObject);
                 }
 
-                int numberCount = document.CurrentPage.selectedIndices.Count;
-                document.CurrentPage.selectedIndices.Clear();
+                int numberCount = document.CurrentPage.SelectedIndices.Count;
+                document.CurrentPage.SelectedIndices.Clear();
 
                 // The selection moves to the new clones, which occupy the last numberCount slots.
                 // Example: 3 clones in a list of 10 select 9, 8 and 7.
                 for (int i = 0; i < numberCount; i++)
                 {
-                    document.CurrentPage.selectedIndices.Add(document.CurrentPage.allSlidesDrawingObjects.Count - i - 1);
+                    document.CurrentPage.SelectedIndices.Add(document.CurrentPage.Shapes.Count - i - 1);
                 }
 
                 RefreshView();
@@ -386,12 +386,12 @@ namespace App
 
         public void deleteSelectedImmidiately()
         {
-            if (document.CurrentPage.selectedIndices.Count > 0)
+            if (document.CurrentPage.SelectedIndices.Count > 0)
             {
-                if (document.CurrentPage.currentCanvasMode == QualityLevel.Medium || document.CurrentPage.currentCanvasMode == QualityLevel.Low)
+                if (document.CurrentPage.Selection == QualityLevel.Medium || document.CurrentPage.Selection == QualityLevel.Low)
                 {
-                    // Deletion is skipped while overwritingStep is anything other than None.
-                    if (document.CurrentPage.overwritingStep == HitRegion.None)
+                    // Deletion is skipped while ActiveHandle is anything other than None.
+                    if (document.CurrentPage.ActiveHandle == HitRegion.None)
                     {
                         captureAndReflectAllUndoRedo(true, false, "deleteSelectedImmidiately");
 
@@ -399,19 +399,19 @@ namespace App
                         // removing by index would shift the positions of the other selected items.
                         List<DrawingObject> todelete = new List<DrawingObject>();
 
-                        foreach (int index in document.CurrentPage.selectedIndices)
+                        foreach (int index in document.CurrentPage.SelectedIndices)
                         {
-                            todelete.Add(document.CurrentPage.allSlidesDrawingObjects[index]);
+                            todelete.Add(document.CurrentPage.Shapes[index]);
                         }
 
                         foreach (DrawingObject dobj in todelete)
                         {
-                            document.CurrentPage.allSlidesDrawingObjects.Remove(dobj);
+                            document.CurrentPage.Shapes.Remove(dobj);
                         }
 
                         // After the list changes, the selection state is reset through this call
                         // before the view is redrawn.
-                        document.CurrentPage.selectedChangedFromStrokeToAnythingElse();
+                        document.CurrentPage.ClearSelection();
 
                         RefreshView();
 
@@ -430,15 +430,15 @@ namespace App
 
         public void directlyDeleteSelectedDrawingObject()
         {
-            if (document.CurrentPage.currentDrawingObject != null)
+            if (document.CurrentPage.SelectedShape != null)
             {
                 captureAndReflectAllUndoRedo(true, false, "directlyDeleteSelectedDrawingObject");
 
                 // Removes the item at the lowest selected index, which is taken to be the current
                 // object.
-                document.CurrentPage.allSlidesDrawingObjects.RemoveAt(document.CurrentPage.selectedIndices.Min);
+                document.CurrentPage.Shapes.RemoveAt(document.CurrentPage.SelectedIndices.Min);
 
-                document.CurrentPage.selectedChangedFromStrokeToAnythingElse();
+                document.CurrentPage.ClearSelection();
 
                 RefreshView();
 
@@ -455,33 +455,33 @@ namespace App
 
             // In Medium mode the whole selection is deleted. In Low mode only the current object
             // is acted on.
-            if (document.CurrentPage.currentCanvasMode == QualityLevel.Medium)
+            if (document.CurrentPage.Selection == QualityLevel.Medium)
             {
                 deleteSelectedImmidiately();
             }
-            else if (document.CurrentPage.currentCanvasMode == QualityLevel.Low)
+            else if (document.CurrentPage.Selection == QualityLevel.Low)
             {
-                if (document.CurrentPage.currentDrawingObject != null)
+                if (document.CurrentPage.SelectedShape != null)
                 {
-                    if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Overlay)
+                    if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
                     {
-                        GridLayout temp_object = ((GridLayout)document.CurrentPage.currentDrawingObject);
+                        GridLayout temp_object = ((GridLayout)document.CurrentPage.SelectedShape);
 
                         // A grid cell or frame that holds a picture opens a menu, so the user can
                         // choose between removing just the picture and removing the whole object.
                         // Without a picture, the object is deleted directly.
-                        if (!temp_object.SelectedCell.Settings.HasNoImage)
+                        if (!temp_object.SelectedCell.Image.HasNoImage)
                         {
                             deleteImageOrWholeMenu(sender);
 
                             return;
                         }
                     }
-                    else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Darken)
+                    else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Darken)
                     {
-                        PlainFrame temp_object = ((PlainFrame)document.CurrentPage.currentDrawingObject);
+                        PlainFrame temp_object = ((PlainFrame)document.CurrentPage.SelectedShape);
 
-                        if (!temp_object.Backdrop.HasNoImage)
+                        if (!temp_object.Picture.HasNoImage)
                         {
                             deleteImageOrWholeMenu(sender);
 
@@ -503,28 +503,28 @@ namespace App
 
             captureAndReflectAllUndoRedo(true, false, "removeImageFromSelectedDrawingObjectAction");
 
-            if (document.CurrentPage.currentDrawingObject != null)
+            if (document.CurrentPage.SelectedShape != null)
             {
-                if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Overlay)
+                if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
                 {
-                    GridLayout temp_object = ((GridLayout)document.CurrentPage.currentDrawingObject);
+                    GridLayout temp_object = ((GridLayout)document.CurrentPage.SelectedShape);
 
-                    if (!temp_object.SelectedCell.Settings.HasNoImage)
+                    if (!temp_object.SelectedCell.Image.HasNoImage)
                     {
                         // Assigning a fresh PictureSettings clears the picture from the cell while
                         // leaving the cell itself in place.
-                        temp_object.SelectedCell.Settings = new PictureSettings();
+                        temp_object.SelectedCell.Image = new PictureSettings();
                     }
                 }
-                else if (document.CurrentPage.currentDrawingObject.Kind == BlendMode.Darken)
+                else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Darken)
                 {
-                    PlainFrame temp_object = ((PlainFrame)document.CurrentPage.currentDrawingObject); 
+                    PlainFrame temp_object = ((PlainFrame)document.CurrentPage.SelectedShape); 
 
-                    if (!temp_object.Backdrop.HasNoImage)
+                    if (!temp_object.Picture.HasNoImage)
                     {
                         // Assigning a fresh PictureSettings clears the frame's picture while
                         // keeping the frame.
-                        temp_object.Backdrop = new PictureSettings();
+                        temp_object.Picture = new PictureSettings();
                     }
                 }
             }
@@ -561,15 +561,15 @@ namespace App
                 return;
             }
 
-            if (document.CurrentPage.currentDrawingObject != null)
+            if (document.CurrentPage.SelectedShape != null)
             {
                 captureAndReflectAllUndoRedo(true, false, "lockSelectedItemAction");
 
                 // The snapshot is taken first so that locking can be undone, and the selection is
                 // then reset.
-                document.CurrentPage.currentDrawingObject.IsLocked = true;
+                document.CurrentPage.SelectedShape.IsLocked = true;
 
-                document.CurrentPage.selectedChangedFromStrokeToAnythingElse();
+                document.CurrentPage.ClearSelection();
 
                 RefreshView();
 

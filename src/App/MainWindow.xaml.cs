@@ -137,7 +137,7 @@ namespace App {
         * Sets custom size
         */
         public void SetCustomSize(Viewport viewport) {
-            DoActionWithUndoRedo(true, false, "setCustomSize");
+            captureAndReflectAllUndoRedo(true, false, "setCustomSize");
             document.Settings = viewport;
             RefreshView();
             Canvas.InvalidateVisual();
@@ -172,13 +172,13 @@ namespace App {
          */
         private RenderTargetBitmap RenderBitmap(int width, int height, BackgroundWorker worker) {
             // If less than 96, make a new bitmap rendering directly at this resolution.  If you scale down an image, it will not look good.
-            if (document.Settings.selectedDPI < 96) {
+            if (document.Settings.Resolution < 96) {
                 // Below 96 DPI the bitmap is created at the target DPI and the page is drawn in
                 // device-independent units scaled by 96/DPI. Example: at 72 DPI with width 720,
                 // the page is drawn 960 units wide, which fills 720 pixels.
-                RenderTargetBitmap renderTargetBitmapSave = new System.Windows.Media.Imaging.RenderTargetBitmap(width, height, document.Settings.selectedDPI, document.Settings.selectedDPI, System.Windows.Media.PixelFormats.Pbgra32);
+                RenderTargetBitmap renderTargetBitmapSave = new System.Windows.Media.Imaging.RenderTargetBitmap(width, height, document.Settings.Resolution, document.Settings.Resolution, System.Windows.Media.PixelFormats.Pbgra32);
                 DrawingVisual drawingVisual = new DrawingVisual();
-                document.RenderPage(drawingVisual, width * (96d / document.Settings.selectedDPI), height * (96d / document.Settings.selectedDPI), true, 5, 90, worker);
+                document.RenderPage(drawingVisual, width * (96d / document.Settings.Resolution), height * (96d / document.Settings.Resolution), true, 5, 90, worker);
                 renderTargetBitmapSave.Render(drawingVisual);
                 return renderTargetBitmapSave;
             }
@@ -192,18 +192,18 @@ namespace App {
             renderTargetBitmapBigger.Render(drawingVisualBigger);
 
             // If 96 DPI, just return the 96 DPI image
-            if (document.Settings.selectedDPI == 96) {
+            if (document.Settings.Resolution == 96) {
                 return renderTargetBitmapBigger;
             }
 
             // Not using extreme DPI, use bigger image to resize down so it's high quality (especially for printing)
-            RenderTargetBitmap renderTargetBitmapSmaller = new System.Windows.Media.Imaging.RenderTargetBitmap(width, height, document.Settings.selectedDPI, document.Settings.selectedDPI, System.Windows.Media.PixelFormats.Pbgra32);
+            RenderTargetBitmap renderTargetBitmapSmaller = new System.Windows.Media.Imaging.RenderTargetBitmap(width, height, document.Settings.Resolution, document.Settings.Resolution, System.Windows.Media.PixelFormats.Pbgra32);
             DrawingVisual drawingVisualSmaller = new DrawingVisual();
             using (DrawingContext dc = drawingVisualSmaller.RenderOpen()) {
                 // Scaling by 96/DPI maps the 96 DPI pixel grid onto the target DPI. Example: at
                 // 300 DPI the factor is 0.32, so 1000 units are drawn as 320 units, which covers
                 // 1000 pixels at 300 DPI.
-                dc.PushTransform(new ScaleTransform((96d / document.Settings.selectedDPI), (96d / document.Settings.selectedDPI)));
+                dc.PushTransform(new ScaleTransform((96d / document.Settings.Resolution), (96d / document.Settings.Resolution)));
                 dc.DrawImage(renderTargetBitmapBigger, new Rect(0, 0, width, height));
             }
             renderTargetBitmapSmaller.Render(drawingVisualSmaller);
@@ -286,7 +286,7 @@ namespace App {
         * Used to add images
         */
         public void AddImagesFromPaths(String[] dirsOrFiles) {
-            DoActionWithUndoRedo(true, false, "addImagesFromDirectoriesOrFiles");
+            captureAndReflectAllUndoRedo(true, false, "addImagesFromDirectoriesOrFiles");
             ShowBusyStatus("Adding Pictures...");
             BackgroundWorker addImagesWorker = new BackgroundWorker();
             addImagesWorker.WorkerReportsProgress = true;
@@ -304,15 +304,16 @@ namespace App {
                             // without regard to case. The "TIF" test has no dot, so it matches any
                             // name ending in those letters.
                             if (fileNameUppercase.EndsWith(".JPEG") || fileNameUppercase.EndsWith(".JPG") || fileNameUppercase.EndsWith(".PNG") || fileNameUppercase.EndsWith(".BMP") || fileNameUppercase.EndsWith(".TIFF") || fileNameUppercase.EndsWith("TIF") || fileNameUppercase.EndsWith(".GIF")) {
-                                Guid guid = Guid.NewGuid();
-                                String filename = guid.ToString();
+                                // The picture is copied to a temp file and keyed by the MD5 of its
+                                // bytes, so adding the same picture twice keeps one entry.
+                                String filename = AddImageFile(file);
+                                if (filename == null) {
+                                    continue;
+                                }
                                 // versionString goes up once for each picture added. The same
                                 // value is stored for that picture's preview in the cache, so the
                                 // cache entry can be checked against the document version.
                                 document.versionString = document.versionString + 1;
-                                // A new GUID is used as the key, so adding the same file twice
-                                // gives two separate entries instead of a duplicate-key error.
-                                document.TempFilePaths.Add(filename, file);
                                 // TempFilePaths.Count is sent as the progress value. It is a
                                 // running count of pictures, not a percentage, and the progress
                                 // handler shows it as a number.
@@ -330,10 +331,11 @@ namespace App {
                         // Individual file...
                         String fileNameUppercase = dir_file.ToUpper();
                         if (fileNameUppercase.EndsWith(".JPEG") || fileNameUppercase.EndsWith(".JPG") || fileNameUppercase.EndsWith(".PNG") || fileNameUppercase.EndsWith(".BMP") || fileNameUppercase.EndsWith(".TIFF") || fileNameUppercase.EndsWith("TIF") || fileNameUppercase.EndsWith(".GIF")) {
-                            Guid guid = Guid.NewGuid();
-                            String filename = guid.ToString();
+                            String filename = AddImageFile(dir_file);
+                            if (filename == null) {
+                                continue;
+                            }
                             document.versionString = document.versionString + 1;
-                            document.TempFilePaths.Add(filename, dir_file);
                             addImagesWorker.ReportProgress(document.TempFilePaths.Count);
                             // Create preview image
                             EGDUtil.versionStringOfBitmapImageCache[filename] = document.versionString;
@@ -353,6 +355,19 @@ namespace App {
                 Canvas.InvalidateVisual();
             };
             addImagesWorker.RunWorkerAsync();
+        }
+
+        /**
+        * Adds one picture file to the project; returns its id, or null when it can't be read
+        */
+        private String AddImageFile(String path) {
+            Dictionary<object, object> saved = DesignProject.SaveImageToTempFile(File.ReadAllBytes(path));
+            if (saved == null) {
+                return null;
+            }
+            String imageId = (String)saved["SAVE_IMAGE_FUNC_MD5_KEY"];
+            document.AddImage(imageId, (BitmapImage)saved["SAVE_IMAGE_FUNC_ONSCREEN_IMAGE_KEY"], (String)saved["SAVE_IMAGE_FUNC_TEMP_FILEPATH_KEY"], Path.GetFileName(path), File.GetLastWriteTime(path), (Size2D)saved["SAVE_IMAGE_FUNC_ORIGINAL_IMAGE_SIZE_KEY"]);
+            return imageId;
         }
 
         private void AddImagesWorker_ProgressChanged(object sender, ProgressChangedEventArgs e) {
@@ -426,9 +441,17 @@ namespace App {
         * Used to refresh image list & preview
         */
         private void RefreshImageList() {
+            // Item i is the picture ImageIds[i], shown by its preview and file name.
             ImageBrowser.Items.Clear();
-            foreach (KeyValuePair<String, String> entry in document.TempFilePaths) {
-                ImageBrowser.Items.Add(entry.Value);
+            foreach (String imageId in document.ImageIds) {
+                StackPanel item = new StackPanel();
+                BitmapImage preview;
+                if (!EGDUtil.bitmapImageCache.TryGetValue(imageId, out preview)) {
+                    preview = document.OnScreenImages[imageId];
+                }
+                item.Children.Add(new Image { Source = preview, Height = 80 });
+                item.Children.Add(new TextBlock { Text = document.ImageFileNames[imageId] });
+                ImageBrowser.Items.Add(item);
             }
         }
         
@@ -514,7 +537,7 @@ namespace App {
             }
             // The undo state is saved before the mode is changed, so undo goes back to the earlier
             // mode.
-            SaveUndoState(true, false, "changeBackgroundIsTransparentAction");
+            captureAndReflectAllUndoRedo(true, false, "changeBackgroundIsTransparentAction");
             if (TransparentBackgroundBox.IsChecked == true) {
                 document.CurrentPage.Mode = ViewMode.Single;
             } else {
@@ -536,8 +559,8 @@ namespace App {
                 // depend on that check.
                 if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay) {
                     ColorPickerDialog picker = new ColorPickerDialog();
-                    if (((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.solidColor != null) {
-                        picker.StartingColor = ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.solidColor.MediaColor;
+                    if (((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.BackgroundColor != null) {
+                        picker.StartingColor = ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.BackgroundColor.MediaColor;
                     } else {
                         // When the selected cell has no colour yet, the picker opens at opaque
                         // red.
@@ -548,10 +571,10 @@ namespace App {
                     if (resultPickGrid == true) {
                         // The undo state is saved only after the user confirms a colour, so
                         // cancelling the picker leaves no undo step.
-                        SaveUndoState(true, false, "gridColorPickerClickedAction");
+                        captureAndReflectAllUndoRedo(true, false, "gridColorPickerClickedAction");
                         System.Windows.Media.Color clr = (System.Windows.Media.Color)picker.SelectedColor;
-                        ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.solidColor = new NormalizedColor((clr.R / 255.0), (clr.G / 255.0), (clr.B / 255.0), 1.0);
-                        ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.pictureSettings = new PictureSettings();
+                        ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.BackgroundColor = new NormalizedColor((clr.R / 255.0), (clr.G / 255.0), (clr.B / 255.0), 1.0);
+                        ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.Image = new PictureSettings();
                         ColorSwatch.Fill = new System.Windows.Media.SolidColorBrush(clr);
                         RefreshView();
                         Canvas.InvalidateVisual();
@@ -564,8 +587,8 @@ namespace App {
         * Fits the page's aspect ratio inside the given rect, centered.
         */
         public Rect FitToAspect(Rect point) {
-            double realWidth = document.Settings.width;
-            double realHeight = document.Settings.height;
+            double realWidth = document.Settings.Width;
+            double realHeight = document.Settings.Height;
             Point topLeft;
             Size size;
             // Compares the height-to-width ratio of the page with that of the rect. A relatively

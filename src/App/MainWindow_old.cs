@@ -97,9 +97,9 @@ namespace App
                 fontItem.VerticalContentAlignment = VerticalAlignment.Center;
                 String fontName = font.Source;
                 // Falls back to the family's Source when no display name is registered.
-                if (FontRegistry.FontDisplayNames.ContainsKey(font.Source))
+                if (FontRegistry.FamilyNameMap.ContainsKey(font.Source))
                 {
-                    fontName = FontRegistry.FontDisplayNames[font.Source];
+                    fontName = FontRegistry.FamilyNameMap[font.Source];
                 }
                 fontItem.Content = fontName;
                 fontFamilyBox.Items.Add(fontItem);
