@@ -203,54 +203,6 @@ namespace App {
             primaryColorSwatch.Fill = new SolidColorBrush(page.BackgroundColor.MediaColor);
             blurSlider.Value = page.BackgroundOpacity;
         }
-            /**
-        * Saves to the project's file; a project without one is saved as a new file
-        */
-        private void SaveCmdExecuted(object sender, ExecutedRoutedEventArgs e) {
-            if (filePath == null) {
-                SaveAsCmdExecuted(sender, e);
-                return;
-            }
-            File.WriteAllBytes(filePath, document.WriteProjectFile());
-            document.HasChanges = false;
-            UpdateTitle();
-        }
-
-        private void SaveAsCmdExecuted(object sender, ExecutedRoutedEventArgs e) {
-            SaveFileDialog dialog = new SaveFileDialog();
-            dialog.Filter = "Project File (.obdatiaproj)|*.obdatiaproj";
-            dialog.FileName = GetDisplayFileName();
-            if (dialog.ShowDialog(this) == true) {
-                filePath = dialog.FileName;
-                SaveCmdExecuted(sender, e);
-            }
-        }
-
-        /**
-        * The format name that CreateEncoder and ExportPrintFile compare with, from the file's extension
-        */
-        private String GetCurrentFileFormatType(String path) {
-            String extension = path == null ? "" : Path.GetExtension(path).ToLowerInvariant();
-            if (extension == ".png") {
-                return "PNG (.png)";
-            }
-            if (extension == ".tif" || extension == ".tiff") {
-                return "TIFF (.tiff)";
-            }
-            if (extension == ".jpg" || extension == ".jpeg") {
-                return "JPEG (.jpg)";
-            }
-            return "Ezee Graphic Designer Project File (.ezeegraphicdesignerproj)";
-        }
-
-        /**
-        * Called back by the project description dialog
-        */
-        public void SetProjectDescription(String text) {
-            captureAndReflectAllUndoRedo(true, false, "setProjectDescription");
-            document.Description = text;
-        }
-
         /**
         * The selected pictures leave the project, and every page that used them
         */

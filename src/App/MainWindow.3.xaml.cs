@@ -100,6 +100,7 @@ namespace App {
             saveProjectDialog.DefaultExt = App2.ProjectFileExtension;
             saveProjectDialog.AddExtension = true;
             saveProjectDialog.Title = "Save Project";
+            saveProjectDialog.FileName = GetDisplayFileName();
             bool? result = saveProjectDialog.ShowDialog();
             if (result == true) {
                 SaveProjectFile(saveProjectDialog.FileName);
@@ -176,12 +177,6 @@ namespace App {
             int height = document.Settings.PixelHeight;
             ShowBusyStatus("Exporting...");
             BackgroundWorker exportWorker = new BackgroundWorker();
-            // RenderBitmap hands the worker to the page render with a progress range of 5 to 95, so
-            // the worker must allow progress reports.
-            exportWorker.WorkerReportsProgress = true;
-            exportWorker.ProgressChanged += delegate (object s, ProgressChangedEventArgs args) {
-                LoadingBar.Value = args.ProgressPercentage;
-            };
             exportWorker.DoWork += delegate (object s, DoWorkEventArgs args) {
                 RenderTargetBitmap renderTargetBitmap = RenderBitmap(width, height, exportWorker);
                 BitmapEncoder encoder = EncodeBitmap(renderTargetBitmap, jpegQuality, exportFormat, true);
@@ -262,8 +257,6 @@ namespace App {
             // earlier description.
             captureAndReflectAllUndoRedo(true, false, "setProjectDescription");
             document.Description = description;
-            document.HasChanges = true;
-            UpdateTitle();
         }
 
         /**
@@ -279,7 +272,8 @@ namespace App {
         }
 
         /**
-        * Pages Section
+        * Pages Section. The undo state taken before each change also marks the project changed
+        * and updates the title.
         */
 
         /**
@@ -303,7 +297,8 @@ namespace App {
             captureAndReflectAllUndoRedo(true, false, "addNewEmptyPageAction");
             document.Pages.Insert(document.PageIndex + 1, new DrawingSheet());
             document.PageIndex = document.PageIndex + 1;
-            ShowChangedPages();
+            RefreshView();
+            Canvas.InvalidateVisual();
         }
 
         /**
@@ -316,7 +311,8 @@ namespace App {
             captureAndReflectAllUndoRedo(true, false, "duplicateCurrentPageAction");
             document.Pages.Insert(document.PageIndex + 1, document.CurrentPage.Clone());
             document.PageIndex = document.PageIndex + 1;
-            ShowChangedPages();
+            RefreshView();
+            Canvas.InvalidateVisual();
         }
 
         /**
@@ -335,7 +331,8 @@ namespace App {
             if (document.PageIndex >= document.Pages.Count) {
                 document.PageIndex = document.Pages.Count - 1;
             }
-            ShowChangedPages();
+            RefreshView();
+            Canvas.InvalidateVisual();
         }
 
         /**
@@ -374,15 +371,6 @@ namespace App {
             document.Pages.RemoveAt(document.PageIndex);
             document.Pages.Insert(index, page);
             document.PageIndex = index;
-            ShowChangedPages();
-        }
-
-        /**
-        * Marks the project changed after a change to its pages and shows the current page
-        */
-        private void ShowChangedPages() {
-            document.HasChanges = true;
-            UpdateTitle();
             RefreshView();
             Canvas.InvalidateVisual();
         }
