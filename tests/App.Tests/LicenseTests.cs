@@ -7,6 +7,7 @@ using Xunit;
 
 namespace App.Tests
 {
+    [Collection("Settings folder")]
     public class LicenseTests : IDisposable
     {
         private const string StatusStoreKey = "41d7151d472340c5b0cf9463f1731816";
