@@ -128,6 +128,15 @@ namespace App {
             UpdateTitle();
         }
 
+        /**
+        * Another project was loaded: the steps of the one before can't be undone in it
+        */
+        private void ClearUndoHistory() {
+            undoHistory.Clear();
+            redoHistory.Clear();
+            RefreshView();
+        }
+
         private void UndoCmdExecuted(object sender, ExecutedRoutedEventArgs e) {
             if (isInputLocked || undoHistory.Count == 0) {
                 return;

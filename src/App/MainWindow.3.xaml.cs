@@ -30,6 +30,7 @@ namespace App {
                 return;
             }
             LoadDocument(new DesignProject());
+            ClearUndoHistory();
             filePath = null;
             UpdateTitle();
         }
@@ -72,6 +73,7 @@ namespace App {
                 return;
             }
             LoadDocument(project);
+            ClearUndoHistory();
             filePath = openProjectDialog.FileName;
             UpdateTitle();
         }
