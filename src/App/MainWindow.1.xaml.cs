@@ -267,6 +267,9 @@ namespace App {
             for (int i = indices.Count - 1; i >= 0; i--) {
                 document.RemoveImage(indices[i]);
             }
+            // RemoveImage also deletes the picture objects that showed them, so a selection may
+            // point past the end of its page's list.
+            document.RefreshAllPages();
             RefreshImageList();
             RefreshView();
             Canvas.InvalidateVisual();

@@ -100,45 +100,6 @@ namespace App
         // Item i of ImageBrowser is the picture document.ImageIds[i] (RefreshImageList lists the
         // pictures in that order).
 
-        private void deleteImagesAction(object sender, RoutedEventArgs e)
-        {
-            if (isInputLocked)
-            {
-                return;
-            }
-
-            if (ImageBrowser.SelectedItems.Count > 0)
-            {
-                captureAndReflectAllUndoRedo(true, false, "deleteImagesAction");
-
-                List<int> indices = new List<int>();
-                foreach (object item in ImageBrowser.SelectedItems)
-                {
-                    indices.Add(ImageBrowser.Items.IndexOf(item));
-                }
-                indices.Sort();
-
-                // Removed from the highest index down, so the lower indices still name the same
-                // pictures.
-                for (int i = indices.Count - 1; i >= 0; i--)
-                {
-                    document.RemoveImage(indices[i]);
-                }
-
-                // RemoveImage also deletes the picture objects that showed these pictures, so a
-                // selection on any page may point past the end of its list.
-                document.RefreshAllPages();
-
-                document.HasChanges = true;
-                UpdateTitle();
-
-                RefreshImageList();
-                RefreshView();
-
-                Canvas.InvalidateVisual();
-            }
-        }
-
         private void picturesListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             if (isInputLocked)
@@ -154,9 +115,6 @@ namespace App
                 // DrawingSheet.AddImage).
                 Rect pageRect = FitToAspect(new Rect(0, 0, Canvas.ActualWidth, Canvas.ActualHeight));
                 document.ResizeImage(document.ImageIds[ImageBrowser.SelectedIndex], pageRect.Width, pageRect.Height);
-
-                document.HasChanges = true;
-                UpdateTitle();
 
                 RefreshView();
 
@@ -183,9 +141,6 @@ namespace App
                 DrawingObject element = ((ThumbnailItem)list.SelectedItem).Item.Clone();
                 Rect pageRect = FitToAspect(new Rect(0, 0, Canvas.ActualWidth, Canvas.ActualHeight));
                 document.PlaceElement(element, new Vector2D(0.5 * pageRect.Width, 0.5 * pageRect.Height), pageRect.Width, pageRect.Height);
-
-                document.HasChanges = true;
-                UpdateTitle();
 
                 RefreshView();
 
@@ -306,9 +261,6 @@ namespace App
                 DrawingObject element = ((ThumbnailItem)templates.Items[index]).Item.Clone();
                 document.PlaceElement(element, pagePoint, pageWidth, pageHeight);
             }
-
-            document.HasChanges = true;
-            UpdateTitle();
 
             RefreshView();
 
@@ -454,9 +406,6 @@ namespace App
                     style.Colors[key] = new NormalizedColor((clr.R / 255.0), (clr.G / 255.0), (clr.B / 255.0), 1.0);
                     swatchRectangles[index].Fill = new SolidColorBrush(clr);
 
-                    document.HasChanges = true;
-                    UpdateTitle();
-
                     RefreshView();
 
                     Canvas.InvalidateVisual();
@@ -482,9 +431,6 @@ namespace App
                 captureAndReflectAllUndoRedo(true, false, "additionalSliderAction");
                 style.Parameters[key].Spacing = ((Slider)sender).Value;
 
-                document.HasChanges = true;
-                UpdateTitle();
-
                 Canvas.InvalidateVisual();
             }
         }
@@ -502,9 +448,6 @@ namespace App
             {
                 captureAndReflectAllUndoRedo(true, false, "changeGridSpacingAction");
                 ((GridLayout)shape).scale = shadowSlider.Value;
-
-                document.HasChanges = true;
-                UpdateTitle();
 
                 Canvas.InvalidateVisual();
             }
@@ -533,9 +476,6 @@ namespace App
                 document.CurrentPage.BackgroundColor = new NormalizedColor((clr.R / 255.0), (clr.G / 255.0), (clr.B / 255.0), 1.0);
                 primaryColorSwatch.Fill = new SolidColorBrush(clr);
 
-                document.HasChanges = true;
-                UpdateTitle();
-
                 RefreshView();
 
                 Canvas.InvalidateVisual();
@@ -551,9 +491,6 @@ namespace App
 
             captureAndReflectAllUndoRedo(true, false, "changeBackgroundOpacityAction");
             document.CurrentPage.BackgroundOpacity = blurSlider.Value;
-
-            document.HasChanges = true;
-            UpdateTitle();
 
             Canvas.InvalidateVisual();
         }
@@ -595,9 +532,6 @@ namespace App
             {
                 document.CurrentPage.MarkSingleSelected();
 
-                document.HasChanges = true;
-                UpdateTitle();
-
                 RefreshView();
 
                 Canvas.InvalidateVisual();
@@ -637,9 +571,6 @@ namespace App
                 // Unlike locking, the selection stays.
                 document.CurrentPage.SelectedShape.IsLocked = false;
 
-                document.HasChanges = true;
-                UpdateTitle();
-
                 RefreshView();
 
                 Canvas.InvalidateVisual();
@@ -662,9 +593,6 @@ namespace App
                 {
                     document.CurrentPage.Shapes[i].IsLocked = !document.CurrentPage.SelectedIndices.Contains(i);
                 }
-
-                document.HasChanges = true;
-                UpdateTitle();
 
                 RefreshView();
 
@@ -689,9 +617,6 @@ namespace App
             // As with locking the selected object, the selection is reset.
             document.CurrentPage.ClearSelection();
 
-            document.HasChanges = true;
-            UpdateTitle();
-
             RefreshView();
 
             Canvas.InvalidateVisual();
@@ -710,9 +635,6 @@ namespace App
             {
                 shape.IsLocked = false;
             }
-
-            document.HasChanges = true;
-            UpdateTitle();
 
             RefreshView();
 
@@ -782,9 +704,6 @@ namespace App
                             document.CurrentPage.Shapes[index].CenterY += dy;
                         }
 
-                        document.HasChanges = true;
-                        UpdateTitle();
-
                         RefreshView();
 
                         Canvas.InvalidateVisual();
@@ -836,9 +755,6 @@ namespace App
             document.CurrentPage.Shapes.Add(text);
             // Selects the last object, the new text.
             document.RedrawCurrentPage();
-
-            document.HasChanges = true;
-            UpdateTitle();
 
             RefreshView();
 
@@ -913,9 +829,6 @@ namespace App
                 captureAndReflectAllUndoRedo(true, false, "contentTextBox_TextChanged");
                 text.Text = hexInput.Text;
 
-                document.HasChanges = true;
-                UpdateTitle();
-
                 Canvas.InvalidateVisual();
             }
         }
@@ -935,9 +848,6 @@ namespace App
 
                 // Item i of fontFamilyBox is FontRegistry.FontFamilies[i] (see the constructor).
                 text.FontFamilyName = GetFontFamilyName(FontRegistry.FontFamilies[fontFamilyBox.SelectedIndex]);
-
-                document.HasChanges = true;
-                UpdateTitle();
 
                 RefreshView();
 
@@ -959,9 +869,6 @@ namespace App
                 captureAndReflectAllUndoRedo(true, false, "changeFontStyleAction");
                 text.IsItalic = lineSpacingBox.SelectedIndex == 1;
 
-                document.HasChanges = true;
-                UpdateTitle();
-
                 RefreshView();
 
                 Canvas.InvalidateVisual();
@@ -981,9 +888,6 @@ namespace App
             {
                 captureAndReflectAllUndoRedo(true, false, "changeFontWeightAction");
                 text.FontWeightValue = alignmentBox.SelectedIndex + 1;
-
-                document.HasChanges = true;
-                UpdateTitle();
 
                 RefreshView();
 
@@ -1015,9 +919,6 @@ namespace App
                     captureAndReflectAllUndoRedo(true, false, "changeFontSizeAction");
                     text.FontSize = size;
 
-                    document.HasChanges = true;
-                    UpdateTitle();
-
                     Canvas.InvalidateVisual();
                 }
             }
@@ -1046,9 +947,6 @@ namespace App
                     Color clr = picker.SelectedColor;
                     text.Color = new NormalizedColor((clr.R / 255.0), (clr.G / 255.0), (clr.B / 255.0), 1.0);
                     previewRectangle.Fill = new SolidColorBrush(clr);
-
-                    document.HasChanges = true;
-                    UpdateTitle();
 
                     RefreshView();
 
@@ -1086,9 +984,6 @@ namespace App
                 {
                     text.TextAlignMode = AlignmentMode.Justify;
                 }
-
-                document.HasChanges = true;
-                UpdateTitle();
 
                 RefreshView();
 
