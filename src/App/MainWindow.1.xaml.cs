@@ -200,8 +200,12 @@ namespace App {
         private void UpdateDrawingView() {
             DrawingSheet page = document.CurrentPage;
             DrawingObject selected = page.SelectedShape;
+            ShowShapeSettings(GetSelectedStyle());
             if (selected != null) {
                 OpacitySlider.Value = selected.Opacity;
+                if (selected.Kind == BlendMode.Screen) {
+                    ShowTextSettings((TextBlockElement)selected);
+                }
                 if (selected.Kind == BlendMode.Overlay) {
                     GridLayout grid = (GridLayout)selected;
                     shadowSlider.Value = grid.scale;

@@ -530,7 +530,9 @@ namespace App
 
             if (document.CurrentPage.Selection == QualityLevel.High)
             {
+                // The copy kept to go back to is no longer needed once the crop is kept.
                 document.CurrentPage.MarkSingleSelected();
+                document.CurrentPage.CropSnapshot = null;
 
                 RefreshView();
 

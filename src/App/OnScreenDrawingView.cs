@@ -95,5 +95,17 @@ namespace App
             InvalidateVisual();
             HostWindow.RefreshView();
         }
+
+        protected override void OnDrop(DragEventArgs e)
+        {
+            base.OnDrop(e);
+            if (HostWindow == null)
+            {
+                return;
+            }
+            Rect page;
+            Vector2D point = ToPagePoint(e.GetPosition(this), out page);
+            HostWindow.HandleCanvasDrop(e.Data.GetData(DataFormats.StringFormat), point, page.Width, page.Height);
+        }
     }
 }
