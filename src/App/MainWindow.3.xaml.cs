@@ -297,10 +297,7 @@ namespace App {
                 return;
             }
             captureAndReflectAllUndoRedo(true, false, "addNewEmptyPageAction");
-            document.Pages.Insert(document.PageIndex + 1, new DrawingSheet());
-            document.PageIndex = document.PageIndex + 1;
-            RefreshView();
-            Canvas.InvalidateVisual();
+            InsertPageAfterCurrent(new DrawingSheet());
         }
 
         /**
@@ -311,7 +308,14 @@ namespace App {
                 return;
             }
             captureAndReflectAllUndoRedo(true, false, "duplicateCurrentPageAction");
-            document.Pages.Insert(document.PageIndex + 1, document.CurrentPage.Clone());
+            InsertPageAfterCurrent(document.CurrentPage.Clone());
+        }
+
+        /**
+        * Puts the page after the current page and makes it current
+        */
+        private void InsertPageAfterCurrent(DrawingSheet page) {
+            document.Pages.Insert(document.PageIndex + 1, page);
             document.PageIndex = document.PageIndex + 1;
             RefreshView();
             Canvas.InvalidateVisual();

@@ -1,31 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using App;
 using Xunit;
 
 namespace App.Tests
 {
     [Collection("Settings folder")]
-    public class LicenseTests : IDisposable
+    public class LicenseTests : SettingsFolderTest
     {
         private const string StatusStoreKey = "41d7151d472340c5b0cf9463f1731816";
         private const string Code = "ABCD-EFGH-IJKL-MNOP";
-        private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-        public LicenseTests()
-        {
-            KeyValueStore.Folder = folder;
-        }
-
-        public void Dispose()
-        {
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
 
         [Fact]
         public void NewInstallationIsInTheTrialStateThatWatermarksExports()

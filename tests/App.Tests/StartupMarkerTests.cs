@@ -1,28 +1,12 @@
 using System;
-using System.IO;
 using App;
 using Xunit;
 
 namespace App.Tests
 {
     [Collection("Settings folder")]
-    public class StartupMarkerTests : IDisposable
+    public class StartupMarkerTests : SettingsFolderTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-        public StartupMarkerTests()
-        {
-            KeyValueStore.Folder = folder;
-        }
-
-        public void Dispose()
-        {
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         [Fact]
         public void AutomaticUpdateCheckWaitsTwentyHoursAfterTheLastCheck()
         {
