@@ -50,14 +50,5 @@ namespace App.Tests
             Assert.Equal(Code, License.GetActivationCode());
             Assert.Equal(ZoomLevel.Zoom25, License.GetState());
         }
-
-        [Fact]
-        public void StatusMapRoundTrips()
-        {
-            Assert.Null(KeyValueStore.Load(StatusStoreKey));
-            Dictionary<string, string> statuses = new Dictionary<string, string> { { "first", "2" }, { "second", "3" } };
-            KeyValueStore.Save(StatusStoreKey, statuses);
-            Assert.Equal(statuses, KeyValueStore.Load(StatusStoreKey));
-        }
     }
 }

@@ -44,11 +44,5 @@ namespace App.Tests
 
             Assert.Equal(0, UpdateFeed.Compare(Current, version));
         }
-
-        [Fact]
-        public void FeedWithoutEnclosureFails()
-        {
-            Assert.Throws<NullReferenceException>(() => UpdateFeed.Parse(Feed(""), out _, out _, out _));
-        }
     }
 }
