@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
@@ -76,6 +75,7 @@ namespace App {
             redoHistory.Clear();
             document.HasChanges = true;
             UpdateTitle();
+            UpdateUndoItems();
         }
 
         private AnalysisResult CreateSnapshot(bool storeProject, bool storePage) {
@@ -90,19 +90,7 @@ namespace App {
         }
 
         private static DesignProject CopyProject(DesignProject source) {
-            DesignProject copy = new DesignProject();
-            copy.Pages.Clear();
-            foreach (DrawingSheet page in source.Pages) {
-                copy.Pages.Add(page.Clone());
-            }
-            copy.Settings = source.Settings;
-            copy.ImageIds.AddRange(source.ImageIds);
-            copy.OnScreenImages = new Dictionary<string, System.Windows.Media.Imaging.BitmapImage>(source.OnScreenImages);
-            copy.TempFilePaths = new Dictionary<string, string>(source.TempFilePaths);
-            copy.ImageFileNames = new Dictionary<string, string>(source.ImageFileNames);
-            copy.ImageTimes = new Dictionary<string, DateTime>(source.ImageTimes);
-            copy.ImageSizes = new Dictionary<string, Size2D>(source.ImageSizes);
-            copy.Description = source.Description;
+            DesignProject copy = source.Clone();
             copy.PageIndex = source.PageIndex;
             copy.HasChanges = source.HasChanges;
             copy.versionString = source.versionString;
@@ -188,6 +176,13 @@ namespace App {
             exportMenuItem.IsEnabled = document.PageIndex > 0;
             checkUpdatesMenuItem.IsEnabled = document.PageIndex < count - 1;
             saveAsMenuItem.IsEnabled = count > 1;
+            UpdateUndoItems();
+        }
+
+        /**
+        * The Undo and Redo menu items are enabled while their list has a step
+        */
+        private void UpdateUndoItems() {
             fileMenuItem.IsEnabled = undoHistory.Count > 0;
             viewMenuItem.IsEnabled = redoHistory.Count > 0;
         }

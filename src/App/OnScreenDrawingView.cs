@@ -75,8 +75,14 @@ namespace App
             }
             Rect page;
             Vector2D point = ToPagePoint(e.GetPosition(this), out page);
-            HostWindow.Document.CurrentPage.OnMouseMove(point, page.Width, page.Height, HostWindow.Document.Settings, e, HostWindow.IsSnapping);
-            HostWindow.MarkCanvasChanged();
+            DrawingSheet sheet = HostWindow.Document.CurrentPage;
+            sheet.OnMouseMove(point, page.Width, page.Height, HostWindow.Document.Settings, e, HostWindow.IsSnapping);
+            // A press on the empty page or a locked element selects nothing, so its drag changes
+            // nothing; neither does a press that has not moved from where it began.
+            if (sheet.Selection != QualityLevel.Draft && (point.X != sheet.PressPoint.X || point.Y != sheet.PressPoint.Y))
+            {
+                HostWindow.MarkCanvasChanged();
+            }
             InvalidateVisual();
         }
 
