@@ -12,7 +12,7 @@ namespace App
     {
         private void cropZoomInAction(object sender, RoutedEventArgs e)
         {
-            if (isInputLocked)
+            if (isInputLocked || document.CurrentPage.SelectedShape == null)
             {
                 return;
             }
@@ -30,6 +30,11 @@ namespace App
             else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
             {
                 imageInformation = ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.Image;
+            }
+            // Only a picture, a frame or a grid cell holds a picture to zoom.
+            if (imageInformation == null)
+            {
+                return;
             }
 
             double x = imageInformation.OffsetX;
@@ -68,7 +73,7 @@ namespace App
 
         private void cropZoomOutAction(object sender, RoutedEventArgs e)
         {
-            if (isInputLocked)
+            if (isInputLocked || document.CurrentPage.SelectedShape == null)
             {
                 return;
             }
@@ -86,6 +91,11 @@ namespace App
             else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
             {
                 imageInformation = ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.Image;
+            }
+            // Only a picture, a frame or a grid cell holds a picture to zoom.
+            if (imageInformation == null)
+            {
+                return;
             }
 
             double x = imageInformation.OffsetX;
@@ -160,27 +170,21 @@ namespace App
             if (ArrangeComboBox.SelectedIndex == 1)
             {
                 moveSelectedDrawingObjectToTop();
-
-                return;
             }
             else if (ArrangeComboBox.SelectedIndex == 2)
             {
                 moveSelectedDrawingObjectToBottom();
-
-                return;
             }
             else if (ArrangeComboBox.SelectedIndex == 3)
             {
                 moveSelectedDrawingObjectUp();
-
-                return;
             }
             else if (ArrangeComboBox.SelectedIndex == 4)
             {
                 moveSelectedDrawingObjectDown();
-
-                return;
             }
+            // The refresh shows "Arrange" again, so any entry can be picked once more.
+            RefreshView();
         }
 
         private void moveSelectedDrawingObjectToTop()

@@ -208,6 +208,7 @@ namespace App {
             TransparentBackgroundBox.IsChecked = page.Mode == ViewMode.Single;
             primaryColorSwatch.Fill = new SolidColorBrush(page.BackgroundColor.MediaColor);
             blurSlider.Value = page.BackgroundOpacity;
+            ArrangeComboBox.SelectedIndex = 0;
         }
         /**
         * The selected pictures leave the project, and every page that used them
