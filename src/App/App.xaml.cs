@@ -14,6 +14,8 @@ private void App_SessionEnding(object sender, System.Windows.SessionEndingCancel
 
 protected override void OnStartup(StartupEventArgs e)
 {
+// The trial runs from the first start.
+License.IsTrialExpired();
 string[] args = Environment.GetCommandLineArgs();
 // Element zero is the executable path, so the project path is the first real argument.
 if (args.Length > 1)

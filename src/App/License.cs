@@ -51,7 +51,8 @@ namespace App
         }
 
         /// <summary>
-        /// The trial runs 90 days from the first run, whose time the first call records.
+        /// The trial runs 90 days from the first run, whose time the first call, at the program's
+        /// start, records.
         /// </summary>
         public static bool IsTrialExpired()
         {

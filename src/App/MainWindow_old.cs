@@ -190,6 +190,8 @@ namespace App
                         }
                         else
                         {
+                            // The project read so far is dropped.
+                            document = new DesignProject();
                             // The error dictionary must contain both keys. If either is missing,
                             // the lookup throws, and the catch below logs it and rethrows.
                             MessageBox.Show(
