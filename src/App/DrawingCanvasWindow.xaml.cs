@@ -10,29 +10,36 @@ namespace App
 {
     public partial class MainWindow : Window
     {
+        /// <summary>
+        /// The picture settings under the selection: those of a picture, of a frame or of a grid's
+        /// selected cell; null when no single such element is selected.
+        /// </summary>
+        private PictureSettings GetSelectedPictureSettings()
+        {
+            DrawingObject selected = document.CurrentPage.SelectedShape;
+            if (selected == null)
+            {
+                return null;
+            }
+            if (selected.Kind == BlendMode.Multiply)
+            {
+                return ((PlainPicture)selected).Settings;
+            }
+            if (selected.Kind == BlendMode.Darken)
+            {
+                return ((PlainFrame)selected).Picture;
+            }
+            if (selected.Kind == BlendMode.Overlay)
+            {
+                return ((GridLayout)selected).SelectedCell.Image;
+            }
+            return null;
+        }
+
         private void cropZoomInAction(object sender, RoutedEventArgs e)
         {
-            if (isInputLocked || document.CurrentPage.SelectedShape == null)
-            {
-                return;
-            }
-
-            PictureSettings imageInformation = null;
-
-            if (document.CurrentPage.SelectedShape.Kind == BlendMode.Multiply)
-            {
-                imageInformation = ((PlainPicture)document.CurrentPage.SelectedShape).Settings;
-            }
-            else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Darken)
-            {
-                imageInformation = ((PlainFrame)document.CurrentPage.SelectedShape).Picture;
-            }
-            else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
-            {
-                imageInformation = ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.Image;
-            }
-            // Only a picture, a frame or a grid cell holds a picture to zoom.
-            if (imageInformation == null)
+            PictureSettings imageInformation = GetSelectedPictureSettings();
+            if (isInputLocked || imageInformation == null)
             {
                 return;
             }
@@ -73,27 +80,8 @@ namespace App
 
         private void cropZoomOutAction(object sender, RoutedEventArgs e)
         {
-            if (isInputLocked || document.CurrentPage.SelectedShape == null)
-            {
-                return;
-            }
-
-            PictureSettings imageInformation = null;
-
-            if (document.CurrentPage.SelectedShape.Kind == BlendMode.Multiply)
-            {
-                imageInformation = ((PlainPicture)document.CurrentPage.SelectedShape).Settings;
-            }
-            else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Darken)
-            {
-                imageInformation = ((PlainFrame)document.CurrentPage.SelectedShape).Picture;
-            }
-            else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
-            {
-                imageInformation = ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.Image;
-            }
-            // Only a picture, a frame or a grid cell holds a picture to zoom.
-            if (imageInformation == null)
+            PictureSettings imageInformation = GetSelectedPictureSettings();
+            if (isInputLocked || imageInformation == null)
             {
                 return;
             }
