@@ -199,10 +199,9 @@ namespace App
             int[,] result
                 = new int[Width,
                 Height];
-            // result refers to the same array as input, so smoothing happens in place. Pixels
-            // already smoothed feed later sums, and the Grayscale array passed in is overwritten.
-            // The array allocated just above is discarded.
-            result = input;
+            // result starts as a copy of input, so the border keeps its input values while every
+            // sum reads the unsmoothed input, and the Grayscale array passed in stays as it is.
+            Array.Copy(input, result, input.Length);
 
             // Only pixels at least kernelSize/2 away from every border are smoothed, and the
             // border keeps its input values. An image smaller than the kernel is left unchanged.
@@ -466,8 +465,6 @@ namespace App
                 }
             }
             // The first loop already marks every strong pixel, so this pass only adds tracing.
-            // Visited is set after the follow call, so the visited check inside FollowWeakEdges
-            // does not stop the walk from its starting pixel.
             for (i = c; i <= Width - 1 - c; i++)
             {
                 for (j = c; j <= Height - 1 - c; j++)
@@ -483,39 +480,35 @@ namespace App
         }
         /// <summary>
         /// Follows a single chain of weak pixels. At each step it moves to the first weak neighbour
-        /// in a fixed clockwise order starting at x+1. Branches are not explored, and deep
-        /// recursion on a long chain can overflow the stack.
+        /// not yet visited, in a fixed clockwise order starting at x+1. Branches are not explored,
+        /// and deep recursion on a long chain can overflow the stack.
         /// </summary>
         private void FollowWeakEdges(int x, int y)
         {
-            if (Visited[x, y] == 1)
-            {
-                return;
-            }
             // Neighbours are not bounds-checked, so a weak pixel on the processed border reads the
             // unprocessed ring, which is class 0. With kernelSize 1 this read goes out of range.
-            if (edgeClasses[x + 1, y] == 2)
+            if (edgeClasses[x + 1, y] == 2 && Visited[x + 1, y] == 0)
             {
                 Edges[x + 1, y] = 1;
                 Visited[x + 1, y] = 1;
                 FollowWeakEdges(x + 1, y);
                 return;
             }
-            if (edgeClasses[x + 1, y - 1] == 2)
+            if (edgeClasses[x + 1, y - 1] == 2 && Visited[x + 1, y - 1] == 0)
             {
                 Edges[x + 1, y - 1] = 1;
                 Visited[x + 1, y - 1] = 1;
                 FollowWeakEdges(x + 1, y - 1);
                 return;
             }
-            if (edgeClasses[x, y - 1] == 2)
+            if (edgeClasses[x, y - 1] == 2 && Visited[x, y - 1] == 0)
             {
                 Edges[x, y - 1] = 1;
                 Visited[x, y - 1] = 1;
                 FollowWeakEdges(x, y - 1);
                 return;
             }
-            if (edgeClasses[x - 1, y - 1] == 2)
+            if (edgeClasses[x - 1, y - 1] == 2 && Visited[x - 1, y - 1] == 0)
             {
                 Edges[x - 1, y - 1] = 1;
                 Visited[x - 1, y - 1] = 1;
@@ -523,7 +516,7 @@ namespace App
                 return;
             }
 
-            if (edgeClasses[x - 1, y] == 2)
+            if (edgeClasses[x - 1, y] == 2 && Visited[x - 1, y] == 0)
             {
                 Edges[x - 1, y] = 1;
                 Visited[x - 1, y] = 1;
@@ -531,7 +524,7 @@ namespace App
                 return;
             }
 
-            if (edgeClasses[x - 1, y + 1] == 2)
+            if (edgeClasses[x - 1, y + 1] == 2 && Visited[x - 1, y + 1] == 0)
             {
                 Edges[x - 1, y + 1] = 1;
                 Visited[x - 1, y + 1] = 1;
@@ -539,7 +532,7 @@ namespace App
                 return;
             }
 
-            if (edgeClasses[x, y + 1] == 2)
+            if (edgeClasses[x, y + 1] == 2 && Visited[x, y + 1] == 0)
             {
                 Edges[x, y + 1] = 1;
                 Visited[x, y + 1] = 1;
@@ -547,7 +540,7 @@ namespace App
                 return;
             }
 
-            if (edgeClasses[x + 1, y + 1] == 2)
+            if (edgeClasses[x + 1, y + 1] == 2 && Visited[x + 1, y + 1] == 0)
             {
                 Edges[x + 1, y + 1] = 1;
                 Visited[x + 1, y + 1] = 1;

@@ -513,6 +513,8 @@ namespace App
 						};
 					}
 				}
+				// A file that no bitmap could be read from is not kept.
+				File.Delete (filePath);
 				result = null;
 			}
 			return result;

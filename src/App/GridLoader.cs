@@ -26,9 +26,9 @@ namespace App
                  Uri(@"/MiscResources/grids.json",
                  UriKind.Relative);
             // GetResourceStream returns null when the resource is missing, and the next line then
-            // throws. The reader is never disposed.
+            // throws. The reader, and the resource stream with it, is disposed when the method ends.
             StreamResourceInfo fileResourceInfo = Application.GetResourceStream(uri);
-            StreamReader r = new StreamReader(fileResourceInfo.Stream);
+            using StreamReader r = new StreamReader(fileResourceInfo.Stream);
             String json = r.ReadToEnd();
             // A JSON null deserializes to null items, and the foreach then throws. A cell with
             // fewer than four numbers throws when it is indexed.

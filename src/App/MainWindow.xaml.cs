@@ -348,9 +348,14 @@ namespace App {
                 }
             };
             // This runs back on the UI thread after the worker finishes. It restores input first,
-            // then rebuilds the list and redraws the view.
+            // tells the user when the loop ended on an error, then rebuilds the list and redraws
+            // the view with the pictures added so far.
             addImagesWorker.RunWorkerCompleted += delegate (object s, RunWorkerCompletedEventArgs args) {
                 ClearBusyStatus(null);
+                if (args.Error != null) {
+                    CodeFormatter.Log(args.Error.ToString());
+                    System.Windows.MessageBox.Show("Some pictures couldn't be added.", "Add Pictures", MessageBoxButton.OK, MessageBoxImage.Error);
+                }
                 RefreshImageList();
                 RefreshView();
                 Canvas.InvalidateVisual();

@@ -294,7 +294,7 @@ namespace App
                     CodeFormatter.Log(downloadedData);
                     CodeFormatter.Log("===================");
                     // Any missing node or attribute in the feed throws a NullReferenceException.
-                    // The catch below only logs it, so even a manual check then shows no message.
+                    // The catch below logs it and, for a manual check, shows the update error.
                     // Url and hash are kept in fields for DownloadUpdate, which runs later from the
                     // update dialog. Until a feed has been parsed, updateDownloadUrl is null.
                     string newUpdateReleaseNotes;
@@ -356,6 +356,10 @@ namespace App
             {
                 CodeFormatter.Log ("Exception in DownloadAppcastDataCompleted");
                 CodeFormatter.Log(ex.ToString());
+                if (isManualCheck)
+                {
+                    MessageBox.Show("An error occured in retrieving update information. Please try again later.", "Update Error!", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
             }
         }
 

@@ -32,7 +32,7 @@ namespace App
         /// </summary>
         public TextBlockElement()
         {
-            Text = "New Text long text ha ha\\nwith newline";
+            Text = "New Text long text ha ha\nwith newline";
             FontFamilyName = DefaultFontFamily;
             FontSize = 100d; // The unit is device independent pixels
             IsItalic = false;
