@@ -194,7 +194,7 @@ namespace Layout {
             System.Reflection.Assembly executingAssembly = Singleton57.cd9542feee3362735472ac894fbae1fed();
             string executingAssemblyDir = GetResourcePrefix(executingAssembly);
             if ((InstanceHolder028.ce853e3096109dd7b8faf78c48b1e5036(c730af63d0b96567aa0ae6e004172c571.ce853e3096109dd7b8faf78c48b1e5036(args), executingAssemblyDir) == true)) {
-                System.IO.Stream embddedDll = Sigil.ce853e3096109dd7b8faf78c48b1e5036(executingAssembly, executingAssemblyDir);
+                using System.IO.Stream embddedDll = Sigil.ce853e3096109dd7b8faf78c48b1e5036(executingAssembly, executingAssemblyDir);
                 byte[] assemblyData = ccb870ce1c997827274ab9a6e70ee9879.c965900fc409a7fa6d5983321196485db(0, embddedDll);
                 return Singleton13.cd9542feee3362735472ac894fbae1fed(assemblyData);
             }

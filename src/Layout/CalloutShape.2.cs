@@ -223,6 +223,7 @@ namespace Layout
                 shape.IsFilled = ValueTable.Get(10736) != 0;
                 shape.OffsetY = ValueTable.GetDouble(10740);
                 shape.RegisterThirdPage();
+                shape.RegisterFrame();
                 // Two readings in a row sit 28 keys apart (10748, then 10776), and the block grows
                 // to +76, so the next compare key is 10804. The two name keys differ, so each
                 // reading is inserted into Frames under its own name.

@@ -5,7 +5,6 @@ namespace Layout
 
     internal partial class CalloutShape
     {
-        public HandleKind Kind;
         /// <summary>
         /// Returns the frame adjusted for the current Kind. Checks run in order and the first match
         /// wins, so two keys that resolve to the same value would make the later branch
@@ -85,8 +84,8 @@ namespace Layout
             }
             if ((int)this.Kind == Constants.Get(13792))
             {
-                // Unlike the two branches above, this and the later shifted branches build with
-                // InstanceHolder016 rather than AnchorPoint.
+                // Like the inset branch just above, and unlike the two before it, this and the
+                // later shifted branches build with InstanceHolder016 rather than AnchorPoint.
                 return InstanceHolder016.Build(ComputeBounds(ShiftNorth(rect)));
             }
             if ((int)this.Kind == Constants.Get(13796))

@@ -50,7 +50,7 @@ return null;
 }
 // The radius comes from the height only, so the width does not change the outline's size.
 double radius =bounds.Height / ValueTable.GetDouble(15832);
-Point center =new Point(bounds.X + ValueTable.GetDouble(15840) * bounds.Height, bounds.Y + ValueTable.GetDouble(15848) * bounds.Bottom);
+Point center =new Point(bounds.X + ValueTable.GetDouble(15840) * bounds.Width, bounds.Y + ValueTable.GetDouble(15848) * bounds.Height);
 PathGeometry geometry =new PathGeometry();
 PathFigureCollection figures =new PathFigureCollection();
 geometry.Figures =figures;
@@ -88,7 +88,7 @@ double step =ValueTable.GetDouble(15924) / count;
 double radius =bounds.Height / ValueTable.GetDouble(15932);
 double innerBase =radius * Math.Cos(ValueTable.GetDouble(15940) * step);
 double innerRadius =innerBase * depth;
-Point center =new Point(bounds.X + ValueTable.GetDouble(15948) * bounds.Height, bounds.Y + ValueTable.GetDouble(15956) * bounds.Bottom);
+Point center =new Point(bounds.X + ValueTable.GetDouble(15948) * bounds.Width, bounds.Y + ValueTable.GetDouble(15956) * bounds.Height);
 PathGeometry geometry =new PathGeometry();
 PathFigureCollection figures =new PathFigureCollection();
 geometry.Figures =figures;

@@ -3,12 +3,8 @@ using Newtonsoft.Json.Linq;
 
 namespace Layout
 {
-	internal class CalloutShape
+	internal partial class CalloutShape
 	{
-		public HandleKind Kind;
-		public Dictionary<string, RgbaColor> Attributes;
-		public Dictionary<string, Reading> Frames;
-
 		public virtual void Load(Dictionary<object, object> json)
 		{
 			// Unboxed as long first, since JSON integers arrive boxed as long and unboxing one

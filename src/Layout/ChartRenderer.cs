@@ -8,7 +8,7 @@ namespace Layout
     /// Holds one drawing's editable state. Every starting value except the collections comes from
     /// the constants table.
     /// </summary>
-    public class ChartRenderer
+    public partial class ChartRenderer
     {
         public List<DiagramElement> Items;
         public CellState Mode;

@@ -4,7 +4,7 @@ using System.Windows.Media;
 
 namespace Layout
 {
-    public abstract class DiagramElement
+    public abstract partial class DiagramElement
     {
         /// <summary>
         /// Returns exactly four marker outlines in a fixed order: top-left, top-right,
@@ -38,7 +38,7 @@ namespace Layout
             topLeftGeometry.Figures = topLeftFigures;
             ret.Add(topLeftGeometry);
 
-            Point topRight = new Point(bounds.X + bounds.Height, bounds.Y);
+            Point topRight = new Point(bounds.X + bounds.Width, bounds.Y);
             var topRightFigure = new PathFigure();
             topRightFigure.StartPoint = topRight;
             var topRightSegments = new PathSegmentCollection();
@@ -55,7 +55,7 @@ namespace Layout
             topRightGeometry.Figures = topRightFigures;
             ret.Add(topRightGeometry);
 
-            Point bottomRight = new Point(bounds.X + bounds.Height, bounds.Y + bounds.Bottom);
+            Point bottomRight = new Point(bounds.X + bounds.Width, bounds.Y + bounds.Height);
             var bottomRightFigure = new PathFigure();
             bottomRightFigure.StartPoint = bottomRight;
             var bottomRightSegments = new PathSegmentCollection();
@@ -72,7 +72,7 @@ namespace Layout
             bottomRightGeometry.Figures = bottomRightFigures;
             ret.Add(bottomRightGeometry);
 
-            Point bottomLeft = new Point(bounds.X, bounds.Y + bounds.Bottom);
+            Point bottomLeft = new Point(bounds.X, bounds.Y + bounds.Height);
             var bottomLeftFigure = new PathFigure();
             bottomLeftFigure.StartPoint = bottomLeft;
             var bottomLeftSegments = new PathSegmentCollection();

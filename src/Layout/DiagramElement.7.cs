@@ -4,26 +4,8 @@ using System.Windows.Controls;
 
 namespace Layout
 {
-	public abstract class DiagramElement
+	public abstract partial class DiagramElement
 	{
-		public double FirstValue;
-
-		public double ScaleX;
-
-		public double ScaleY;
-
-		public int Level;
-
-		public double FourthValue;
-
-		public double Depth;
-
-		public bool FlagOne;
-
-		public bool FlagTwo;
-
-		public virtual BrushKind Kind { get; }
-
 		public virtual Dictionary<object, object> WriteState(Dictionary<object, object> state, bool full)
 		{
 			// Each key must match the one ReadState reads. Kind is written but never read back.

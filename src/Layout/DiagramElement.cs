@@ -67,8 +67,9 @@ namespace Layout {
 
         public double RotationAngle {
             get {
-                // Level holds twice the angle, so Level 90 gives 45.
-                return 0.5 * Level;
+                // Level holds the angle in degrees, as the rotate drag stores it, so Level 90
+                // gives 90.
+                return Level;
             }
         }
 
@@ -180,7 +181,7 @@ namespace Layout {
         }
 
         public bool CollidesWith(DiagramElement other, double width, double height, Measurement measurement) {
-            // Both elements must sit at a multiple of 90 degrees, or the result is always false.
+            // Both elements must sit at a multiple of 90 degrees, or they always count as colliding.
             if (IsAligned()) {
                 if (other.IsAligned()) {
                     Rectangle2 ownBounds = GetBounds(width, height, measurement);
@@ -188,18 +189,18 @@ namespace Layout {
                     Rectangle2 otherBounds = other.GetBounds(width, height, measurement);
                     Rectangle2 otherArea = new Rectangle2(other.ScaleX * width + otherBounds.X, other.ScaleY * height + otherBounds.Y, otherBounds.Width, otherBounds.Height);
                     if (ownArea.X > otherArea.X + otherArea.Width) {
-                        return true;
+                        return false;
                     } else if (otherArea.X > ownArea.X + ownArea.Width) {
-                        return true;
+                        return false;
                     } else if (ownArea.Y > otherArea.Y + otherArea.Height) {
-                        return true;
+                        return false;
                     } else if (otherArea.Y > ownArea.Y + ownArea.Height) {
-                        return true;
+                        return false;
                     }
                 }
             }
 
-            return (false);
+            return (true);
         }
 
         public bool ContainsPoint(Point2 point, double width, double height, Measurement measurement) {

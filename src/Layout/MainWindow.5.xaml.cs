@@ -263,7 +263,7 @@ namespace Layout
                         BitmapEncoder encoder = Owner.CreateEncoder(renderTarget, Scale, extension, Constants.Get(25764) != 0);
 
                         // save to external file:
-                        FileStream externalWriter = new FileStream(FilePath, FileMode.Create);
+                        using FileStream externalWriter = new FileStream(FilePath, FileMode.Create);
                         encoder.Save(externalWriter);
                         externalWriter.Close();
 

@@ -180,7 +180,7 @@ namespace Layout
                 Logger.Log(ResourceStrings.Resolve(8387));
                 Logger.Log(err.ToString());
             }
-            if (downloadOk)
+            if (!downloadOk)
             {
                 activeOptions.StatusLabel.Content = ResourceStrings.Resolve(8466);
             }
@@ -225,8 +225,8 @@ namespace Layout
 
         public void SetStatusMessage(string message)
         {
-            isDirty = false;
-            downloadProgressBar.Visibility = Visibility.Collapsed;
+            isDirty = true;
+            downloadProgressBar.Visibility = Visibility.Visible;
             if (message != null)
             {
                 statusLabel.Content = message;
@@ -236,14 +236,14 @@ namespace Layout
             {
                 statusLabel.Visibility = Visibility.Collapsed;
             }
-            mainGrid.IsEnabled = true;
+            mainGrid.IsEnabled = false;
         }
 
         public void BeginStatusUpdate(string message)
         {
-            isDirty = true;
-            mainGrid.IsEnabled = false;
-            downloadProgressBar.Visibility = Visibility.Visible;
+            isDirty = false;
+            mainGrid.IsEnabled = true;
+            downloadProgressBar.Visibility = Visibility.Collapsed;
             if (message != null)
             {
                 statusLabel.Content = message;

@@ -223,12 +223,12 @@ namespace Layout {
             }
             else if (viewModel.isReadOnly && autoRefresh)
             {
-                string message = ResourceStrings.Resolve(6970);
-                string caption = ResourceStrings.Resolve(6979);
+                string caption = ResourceStrings.Resolve(6970);
+                string message = ResourceStrings.Resolve(6979);
                 MessageBoxButton button = (MessageBoxButton)ValueTable.Get(908);
                 MessageBoxImage icon = (MessageBoxImage)ValueTable.Get(912);
                 MessageBoxResult result;
-                result = MessageBox.Show(caption, message, button, icon);
+                result = MessageBox.Show(message, caption, button, icon);
             }
         }
     }

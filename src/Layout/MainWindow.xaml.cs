@@ -260,10 +260,10 @@ namespace Layout
         /// <returns>position within the viewport</returns>
         private Point2 ComputeOffset(Point pointDropped, Rect rect_To_Fit_This)
         {
-            // X is measured from the viewport's left edge, and Y is Bottom minus the distance from
-            // the top. For example, with a rect at (10,20) and height 100, Bottom is 120, so the
-            // point (30,50) gives (20, 90).
-            return new Point2(pointDropped.X - rect_To_Fit_This.X, rect_To_Fit_This.Bottom - (pointDropped.Y - rect_To_Fit_This.Y));
+            // X is measured from the viewport's left edge, and Y is the height minus the distance
+            // from the top. For example, with a rect at (10,20) and height 100, the point (30,50)
+            // gives (20, 70).
+            return new Point2(pointDropped.X - rect_To_Fit_This.X, rect_To_Fit_This.Height - (pointDropped.Y - rect_To_Fit_This.Y));
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace Layout
             if (imageTypeTag == Alignment.Picture)
             {
                 // The index comes straight from the drag payload and must be valid for pageKeys.
-                viewModel.DrawImage(viewModel.pageKeys[index], position, visibleRect.Height, visibleRect.Bottom);
+                viewModel.DrawImage(viewModel.pageKeys[index], position, visibleRect.Width, visibleRect.Height);
             }
             else if (imageTypeTag == Alignment.Grid)
             {
@@ -290,13 +290,13 @@ namespace Layout
                 // A clone is drawn so the browser's template stays unchanged and repeated drops
                 // produce independent items.
                 DiagramElement groupClone = group.Clone();
-                viewModel.DrawElement(groupClone, position, visibleRect.Height, visibleRect.Bottom);
+                viewModel.DrawElement(groupClone, position, visibleRect.Width, visibleRect.Height);
             }
             else if (imageTypeTag == Alignment.Shape)
             {
                 DiagramElement group = ((ItemViewModel)channelList.Items.GetItemAt(index)).groupData;
                 DiagramElement groupClone = group.Clone();
-                viewModel.DrawElement(groupClone, position, visibleRect.Height, visibleRect.Bottom);
+                viewModel.DrawElement(groupClone, position, visibleRect.Width, visibleRect.Height);
                 // This assumes shape entries are CornerHandle instances. A path longer than 50000
                 // characters or svg longer than 5000 switches the view to the pictures tab.
                 if (((CornerHandle)groupClone).Strategy.vectorPath.Length > 50000 || ((CornerHandle)groupClone).Strategy.svg.Length > 5000)
@@ -308,7 +308,7 @@ namespace Layout
             {
                 DiagramElement group = ((ItemViewModel)settingsList.Items.GetItemAt(index)).groupData;
                 DiagramElement groupClone = group.Clone();
-                viewModel.DrawElement(groupClone, position, visibleRect.Height, visibleRect.Bottom);
+                viewModel.DrawElement(groupClone, position, visibleRect.Width, visibleRect.Height);
                 // This assumes frame entries are ShapeLayer instances, with the same size
                 // thresholds as shapes.
                 if (((ShapeLayer)groupClone).Style.pngMask.Length > 50000 || ((ShapeLayer)groupClone).Style.svg.Length > 5000)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Layout
@@ -449,13 +450,13 @@ namespace Layout
 			}
 			if (json_param.ContainsKey(ResourceStrings.Resolve(29822)))
 			{
-				// The value must be a boxed long, as a JSON parser produces for integers. A boxed
-				// int, as FillDictionary writes, fails the unboxing with InvalidCastException.
-				this.Unit = (Phase)(int)(long)json_param[ResourceStrings.Resolve(29822)];
+				// Converted rather than unboxed, so both the boxed long that a JSON parser produces
+				// and the boxed int that FillDictionary writes are read.
+				this.Unit = (Phase)Convert.ToInt32(json_param[ResourceStrings.Resolve(29822)]);
 			}
 			if (json_param.ContainsKey(ResourceStrings.Resolve(29831)))
 			{
-				this.Multiplier = (int)(long)json_param[ResourceStrings.Resolve(29831)];
+				this.Multiplier = Convert.ToInt32(json_param[ResourceStrings.Resolve(29831)]);
 			}
 			if (json_param.ContainsKey(ResourceStrings.Resolve(29840)))
 			{

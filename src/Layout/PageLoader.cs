@@ -13,7 +13,7 @@ namespace Layout
         {
             var uri = new Uri(@"/Images/InvitationDesigner/Invitations/Templates/GeometricMerged.json", UriKind.Relative);
             StreamResourceInfo info = Application.GetResourceStream(uri);
-            StreamReader js = new StreamReader(info.Stream);
+            using StreamReader js = new StreamReader(info.Stream);
             string text = js.ReadToEnd();
             // The JSON is an array of patterns, each a list of rectangles given as number lists.
             // Only the first four numbers of each are read, and fewer than four throws.
