@@ -196,7 +196,9 @@ namespace App
         }
         public override void OnMouseDown(Vector2D start, Vector2D previous, Vector2D current, double width, double height, Viewport viewport, MouseEventArgs e, DrawingObject target, HitRegion region)
         {
-            Transform transform = CreateTransform(width, height);
+            // The crop drag moves this element, so the points are mapped through target, the copy
+            // taken at the press, like the bounds below and the result in ResizeByHandle.
+            Transform transform = target.CreateTransform(width, height);
             // The points are brought into the object's untransformed space and then negated back
             // to y-up, to match the Bounds convention.
             Point startPoint = transform.Inverse.Transform(FlipToScreen(start, width, height));

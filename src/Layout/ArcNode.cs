@@ -206,7 +206,9 @@ namespace Layout
 
         public override void OnMapMouseMove(Point2 startPoint, Point2 previousPoint, Point2 currentPoint, double width, double height, Measurement measurement, MouseEventArgs e, DiagramElement source, Grade grade)
         {
-            Transform transform = BuildTransform(width, height);
+            // The crop drag moves this element, so the points are mapped through source, like its
+            // bounds below and the result in UpdateViewport.
+            Transform transform = source.BuildTransform(width, height);
             Point start = transform.Inverse.Transform(ToScreenPoint(startPoint, width, height));
             Point previous = transform.Inverse.Transform(ToScreenPoint(previousPoint, width, height));
             Point current = transform.Inverse.Transform(ToScreenPoint(currentPoint, width, height));

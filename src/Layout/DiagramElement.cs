@@ -36,14 +36,14 @@ namespace Layout {
         public abstract void Render(ContainerVisual container, double width, double height, Measurement measurement, bool isSelected, bool isHighlighted, DragKind dragKind, double offsetX, double offsetY, BackgroundWorker worker, Document document);
 
         public DiagramElement() {
-            FirstValue = 0d;
+            FirstValue = 1d;
             ScaleX = 1d;
             ScaleY = 1d;
             Level = 0;
             FourthValue = 0d;
             Depth = 0d;
             FlagOne = false;
-            FlagTwo = false;
+            FlagTwo = true;
         }
 
         public static BitmapImage StartImage = new BitmapImage(new Uri("pack://application:,,,/ZQObdaTia;component/Images/lock.png"));

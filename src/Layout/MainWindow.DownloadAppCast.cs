@@ -36,7 +36,7 @@ namespace Layout
                     string latestVersionText = enclosureNode.Attributes["sparkle:version"].InnerText;
                     Logger.Log(ResourceStrings.Resolve(7253) + latestVersionText);
                     lastError = enclosureNode.Attributes["url"].InnerText;
-                    expectedHash = enclosureNode.Attributes["sparkle:primaryDefault"].InnerText;
+                    expectedHash = enclosureNode.Attributes["shasum"].InnerText;
 
                     XmlNode releaseNotesNode = channelNode.SelectSingleNode(ResourceStrings.Resolve(7304));
                     string releaseNotesLink = null;

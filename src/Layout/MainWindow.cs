@@ -148,9 +148,9 @@ namespace Layout {
                     try
                     {
                         // Anything that throws in this block is logged and thrown again, so the
-                        // window is never built. That includes stored text that is not valid
-                        // Base64 and a parsed dictionary that lacks either key read below.
-                        byte[] data = Convert.FromBase64String(softkeys);
+                        // window is never built. That includes a file that can't be read and a
+                        // parsed dictionary that lacks either key read below.
+                        byte[] data = System.IO.File.ReadAllBytes(softkeys);
                         Dictionary<string, string> obj = this.viewModel.ParseArchive(data);
                         // When ParseArchive yields no dictionary, the raw stored string becomes
                         // the custom title. Otherwise the dictionary supplies the notice's text
@@ -161,6 +161,8 @@ namespace Layout {
                         }
                         else
                         {
+                            // The project read so far is dropped, so the window opens empty.
+                            this.viewModel = new Document();
                             MessageBox.Show(obj[ResourceStrings.Resolve(17999)], obj[ResourceStrings.Resolve(18060)], (MessageBoxButton)ValueTable.Get(5516), (MessageBoxImage)ValueTable.Get(5520));
                         }
                     }
