@@ -129,8 +129,8 @@ namespace Layout
 
         public override void Render(ContainerVisual container, double width, double height, Measurement measurement, bool isAbsolute, bool isEditing, DragKind dragKind, double offsetX, double offsetY, BackgroundWorker worker, Document document)
         {
-            // When FlagTwo is false, nothing is drawn and no visual is added to the container.
-            if (!FlagTwo)
+            // When IsVisible is false, nothing is drawn and no visual is added to the container.
+            if (!IsVisible)
                 return;
 
             Transform transform = BuildTransform(width, height);
@@ -151,7 +151,7 @@ namespace Layout
                 // the frame.
                 if ((showWhole & (isEditing ? 1 : 0)) != 0)
                 {
-                    context.PushOpacity(FirstValue);
+                    context.PushOpacity(Opacity);
                     context.DrawImage(image, imageRect);
                     context.Pop();
                 }
@@ -160,7 +160,7 @@ namespace Layout
                     // The clip is pushed before the opacity, and the two Pops below remove them in
                     // reverse order.
                     context.PushClip(new RectangleGeometry(rect));
-                    context.PushOpacity(FirstValue);
+                    context.PushOpacity(Opacity);
                     context.DrawImage(image, imageRect);
                     context.Pop();
                     context.Pop();

@@ -75,7 +75,7 @@ namespace Layout
             for (int i = Items.Count - 1; i >= 0; i--)
             {
                 DiagramElement shape = Items[i];
-                if (shape.FlagOne == false && shape.FlagTwo)
+                if (shape.IsLocked == false && shape.IsVisible)
                 {
                     if (shape.ContainsPoint(point, w, h, opti))
                     {

@@ -84,7 +84,7 @@ namespace Layout {
             else {
                 ActiveNode = null;
             }
-            Depth = (int)(long)DictionaryValues.Get(
+            StoredRotation = (int)(long)DictionaryValues.Get(
                 data, "ribbonGraphicsCount");
             StartPoint = Logger.ConvertToPoint(
                 ((Newtonsoft.Json.Linq.JObject)DictionaryValues.Get(
@@ -199,16 +199,16 @@ namespace Layout {
                     Constants.GetDouble(21152);
                 arcNode.State.Height =
                     Constants.GetDouble(21160);
-                arcNode.FourthValue = Constants.GetDouble(21168);
-                arcNode.Depth =
-                    arcNode.FourthValue *
+                arcNode.WidthScaleFactor = Constants.GetDouble(21168);
+                arcNode.HeightScaleFactor =
+                    arcNode.WidthScaleFactor *
                     measurement.ScaledLength * size.Height /
                     (measurement.ScaledWidth * size.Width);
-                arcNode.ScaleX = position.X /
+                arcNode.CenterX = position.X /
                                  width;
-                arcNode.ScaleY =
+                arcNode.CenterY =
                     position.Y / height;
-                arcNode.FirstValue = Constants.GetDouble(21176);
+                arcNode.Opacity = Constants.GetDouble(21176);
                 Items.Add(arcNode);
                 RefreshShapeCount();
             }

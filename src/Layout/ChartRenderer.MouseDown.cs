@@ -56,7 +56,7 @@ namespace Layout {
                     if ((int)target != ValueTable.Get(19100))
                     {
                         Alignment = target;
-                        Depth = activeItem.Level;
+                        StoredRotation = activeItem.RotationStep;
                     }
                     else
                     {
@@ -230,9 +230,9 @@ namespace Layout {
                     {
                         Rectangle2 size = element.GetBounds(zoomX, zoomY, measurement);
                         // The box is placed from the scaled position minus a fraction of its size.
-                        // For example, with ScaleX 10, zoom 2, width 6 and fraction f, X is 20 -
+                        // For example, with CenterX 10, zoom 2, width 6 and fraction f, X is 20 -
                         // 6f.
-                        Rectangle2 bounds = new Rectangle2(element.ScaleX * zoomX - ValueTable.GetDouble(19316) * size.Width, element.ScaleY * zoomY - ValueTable.GetDouble(19324) * size.Height, size.Width, size.Height);
+                        Rectangle2 bounds = new Rectangle2(element.CenterX * zoomX - ValueTable.GetDouble(19316) * size.Width, element.CenterY * zoomY - ValueTable.GetDouble(19324) * size.Height, size.Width, size.Height);
                         if (minX > bounds.X)
                         {
                             minX = bounds.X;

@@ -34,10 +34,10 @@ namespace Layout
                         double startAngle = Logger.AngleBetween(center, StartPoint);
                         double currentAngle = Logger.AngleBetween(center, CurrentPoint);
                         // The rotation is measured from the drag start and added to the starting
-                        // Depth, so it never accumulates. For example, a start angle of 90, a
-                        // current angle of 60 and a Depth angle of 30 give 60.
-                        double angle = Logger.ToAngle(Depth) + (startAngle - currentAngle);
-                        item.Level = Logger.FromAngle(angle);
+                        // StoredRotation, so it never accumulates. For example, a start angle of 90, a
+                        // current angle of 60 and a StoredRotation angle of 30 give 60.
+                        double angle = Logger.ToAngle(StoredRotation) + (startAngle - currentAngle);
+                        item.RotationStep = Logger.FromAngle(angle);
                     }
                     else if ((int)Alignment == ValueTable.Get(19408) || (int)Alignment == ValueTable.Get(19412) || (int)Alignment == ValueTable.Get(19416) || (int)Alignment == ValueTable.Get(19420))
                     {
@@ -76,11 +76,11 @@ namespace Layout
                         {
                             // Offset from ActiveNode, the position at drag start, not the item's
                             // current one; without ActiveNode nothing moves.
-                            double newX = ActiveNode.ScaleX + deltaX;
-                            double newY = ActiveNode.ScaleY + deltaY;
+                            double newX = ActiveNode.CenterX + deltaX;
+                            double newY = ActiveNode.CenterY + deltaY;
                             var location = snap ? Clip(newX, newY, scaleX, scaleY, measurement) : new Point2(newX, newY);
-                            item.ScaleX = location.X;
-                            item.ScaleY = location.Y;
+                            item.CenterX = location.X;
+                            item.CenterY = location.Y;
                         }
                     }
                 }
@@ -106,8 +106,8 @@ namespace Layout
                         // keeps repeated moves from compounding.
                         DiagramElement snapshot = ItemSnapshots[index];
                         DiagramElement element = Items[index];
-                        element.ScaleX = snapshot.ScaleX + shiftX;
-                        element.ScaleY = snapshot.ScaleY + shiftY;
+                        element.CenterX = snapshot.CenterX + shiftX;
+                        element.CenterY = snapshot.CenterY + shiftY;
                     }
                 }
             }

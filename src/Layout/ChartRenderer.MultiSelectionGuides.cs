@@ -58,10 +58,10 @@ namespace Layout
                     {
                         DiagramElement element = SharedSingleton91.Invoke(Items, index);
                         Rectangle2 elementBounds = element.GetBounds(width, height, measurement);
-                        // ScaleX and ScaleY are multiplied by the canvas size, so they act as
+                        // CenterX and CenterY are multiplied by the canvas size, so they act as
                         // fractions of it. The rectangle is then offset from that point by a
                         // table-given share of its own width and height.
-                        Rectangle2 elementRect = new Rectangle2(element.ScaleX * width - ValueTable.GetDouble(18584) * elementBounds.Width, element.ScaleY * height - ValueTable.GetDouble(18592) * elementBounds.Height, elementBounds.Width, elementBounds.Height);
+                        Rectangle2 elementRect = new Rectangle2(element.CenterX * width - ValueTable.GetDouble(18584) * elementBounds.Width, element.CenterY * height - ValueTable.GetDouble(18592) * elementBounds.Height, elementBounds.Width, elementBounds.Height);
                         System.Windows.Rect elementScreenRect = default(System.Windows.Rect);
                         // This uses the same y flip as the selection rectangle, so both outlines
                         // line up on screen.

@@ -142,7 +142,7 @@ namespace Layout
             {
                 if ((int)Alignment == ValueTable.Get(17596))
                 {
-                    String text = Singleton16.cd9542feee3362735472ac894fbae1fed((Object)ActiveItem.Level, ResourceStrings.Resolve(24737));
+                    String text = Singleton16.cd9542feee3362735472ac894fbae1fed((Object)ActiveItem.RotationStep, ResourceStrings.Resolve(24737));
                     DrawingVisual drawing = InstanceHolder086.cd9542feee3362735472ac894fbae1fed();
                     DrawingContext drawingContext = Cadence.ce853e3096109dd7b8faf78c48b1e5036(drawing);
                     try

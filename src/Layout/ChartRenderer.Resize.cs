@@ -149,7 +149,7 @@ namespace Layout
                            + newBounds.Height / Constants.GetDouble(20328));
             // The point is mapped back out through the same transform, with Y negated again and
             // then taken from canvasHeight, so the stored position is in the same frame that
-            // ScaleY is read back in.
+            // CenterY is read back in.
             Point transformedCenter = PointTransformer.Apply(transform, new Point(center.X,
                                                            -center.Y));
             Point2 position = new Point2(InstanceHolder094.GetX(ref transformedCenter),
@@ -229,8 +229,8 @@ namespace Layout
                             if (element.IsAligned())
                             {
                                 Rectangle2 elementBounds = element.GetBounds(canvasWidth, canvasHeight, measurement);
-                                Rectangle2 elementRect = new Rectangle2(element.ScaleX * canvasWidth -
-                                                 Constants.GetDouble(20532) * elementBounds.Width, element.ScaleY * canvasHeight - Constants.GetDouble(20540) *
+                                Rectangle2 elementRect = new Rectangle2(element.CenterX * canvasWidth -
+                                                 Constants.GetDouble(20532) * elementBounds.Width, element.CenterY * canvasHeight - Constants.GetDouble(20540) *
                                                  elementBounds.Height, elementBounds.Width, elementBounds.Height);
                                 if (SingletonHolder062.Abs(candidate.X - elementRect.X) < Constants.GetDouble(20548))
                                 {
@@ -355,10 +355,10 @@ namespace Layout
             }
             // Position and size are stored as fractions of the canvas, so canvasWidth and
             // canvasHeight must be nonzero.
-            ActiveItem.ScaleX = position.X / canvasWidth;
-            ActiveItem.ScaleY = position.Y / canvasHeight;
-            ActiveItem.FourthValue = newBounds.Width / canvasWidth;
-            ActiveItem.Depth = newBounds.Height / canvasHeight;
+            ActiveItem.CenterX = position.X / canvasWidth;
+            ActiveItem.CenterY = position.Y / canvasHeight;
+            ActiveItem.WidthScaleFactor = newBounds.Width / canvasWidth;
+            ActiveItem.HeightScaleFactor = newBounds.Height / canvasHeight;
             // Text scales its font by the change in width fraction. Example: width fraction 0.2
             // becoming 0.3 turns font 12 into 18. If activeNode and ActiveItem are the same
             // object, the ratio is 1 and the font size stays the same.
@@ -366,7 +366,7 @@ namespace Layout
             {
                 ((TextAnnotation)ActiveItem).FontSize =
                     ((TextAnnotation)activeNode).FontSize *
-                    (ActiveItem.FourthValue / activeNode.FourthValue);
+                    (ActiveItem.WidthScaleFactor / activeNode.WidthScaleFactor);
             }
         }
     }

@@ -93,7 +93,7 @@ namespace Layout
             this.SelectedIds.Clear();
             bool added = this.SelectedIds.Add(id);
             this.ContentKind = ((DragKind)(Constants.Get(20908)));
-            this.ActiveItem.FlagOne = (Constants.Get(20912) != 0);
+            this.ActiveItem.IsLocked = (Constants.Get(20912) != 0);
         }
         
         public void AddImageShape(string path, System.Windows.Media.Imaging.BitmapImage image, Size2 size, double width, double height, Measurement measurement)
@@ -107,15 +107,15 @@ namespace Layout
             element.State.SecondFactor = Constants.GetDouble(20924);
             element.State.ThirdFactor = Constants.GetDouble(20932);
             element.State.FourthFactor = Constants.GetDouble(20940);
-            element.FourthValue = Constants.GetDouble(20948);
-            // Derived from the page and image proportions. With FourthValue 0.5, ScaledLength 600,
+            element.WidthScaleFactor = Constants.GetDouble(20948);
+            // Derived from the page and image proportions. With WidthScaleFactor 0.5, ScaledLength 600,
             // ScaledWidth 800 and an image 400 wide and 300 high: 0.5*600*300/(800*400) = 0.28125.
             // A zero image width or page width gives infinity or NaN.
-            element.Depth = (element.FourthValue * measurement.ScaledLength 
+            element.HeightScaleFactor = (element.WidthScaleFactor * measurement.ScaledLength 
                         * size.Height / (measurement.ScaledWidth * size.Width));
-            element.ScaleX = Constants.GetDouble(20956);
-            element.ScaleY = Constants.GetDouble(20964);
-            element.FirstValue = Constants.GetDouble(20972);
+            element.CenterX = Constants.GetDouble(20956);
+            element.CenterY = Constants.GetDouble(20964);
+            element.Opacity = Constants.GetDouble(20972);
             this.Items.Add(element);
             this.RefreshShapeCount();
         }
@@ -125,20 +125,20 @@ namespace Layout
             this.ClearSelection();
             // Position is stored as a fraction of the surface, e.g. (200,150) on 800x600 gives
             // 0.25 and 0.25. A zero width or height gives infinity or NaN.
-            element.ScaleX = (position.X / width);
-            element.ScaleY = (position.Y / height);
-            // Circular shapes set only FourthValue and keep their existing Depth.
+            element.CenterX = (position.X / width);
+            element.CenterY = (position.Y / height);
+            // Circular shapes set only WidthScaleFactor and keep their existing HeightScaleFactor.
             if (element.IsCircular)
             {
                 if ((measurement.ScaledLength 
                             < measurement.ScaledWidth))
                 {
-                    element.FourthValue = Constants.GetDouble(20980);
+                    element.WidthScaleFactor = Constants.GetDouble(20980);
                 }
                 else
                 {
                     double factor = Constants.GetDouble(20988);
-                    element.FourthValue = (factor 
+                    element.WidthScaleFactor = (factor 
                                 * measurement.ScaledWidth * element.Pitch 
                                 / measurement.ScaledLength);
                 }
@@ -167,15 +167,15 @@ namespace Layout
                     // the shape keeps that ratio on the page.
                     if ((ratio > Constants.GetDouble(21020)))
                     {
-                        element.FourthValue = Constants.GetDouble(21028);
-                        element.Depth = (element.FourthValue 
+                        element.WidthScaleFactor = Constants.GetDouble(21028);
+                        element.HeightScaleFactor = (element.WidthScaleFactor 
                                     * measurement.ScaledLength 
                                     / ratio / measurement.ScaledWidth);
                     }
                     else
                     {
-                        element.Depth = Constants.GetDouble(21036);
-                        element.FourthValue = (element.Depth 
+                        element.HeightScaleFactor = Constants.GetDouble(21036);
+                        element.WidthScaleFactor = (element.HeightScaleFactor 
                                     * measurement.ScaledWidth * ratio 
                                     / measurement.ScaledLength);
                     }
@@ -186,15 +186,15 @@ namespace Layout
                     // from it.
                     if ((measurement.ScaledLength < measurement.ScaledWidth))
                     {
-                        element.FourthValue = Constants.GetDouble(21044);
-                        element.Depth = (element.FourthValue 
+                        element.WidthScaleFactor = Constants.GetDouble(21044);
+                        element.HeightScaleFactor = (element.WidthScaleFactor 
                                     * measurement.ScaledLength 
                                     / measurement.ScaledWidth);
                     }
                     else
                     {
-                        element.Depth = Constants.GetDouble(21052);
-                        element.FourthValue = (element.Depth 
+                        element.HeightScaleFactor = Constants.GetDouble(21052);
+                        element.WidthScaleFactor = (element.HeightScaleFactor 
                                     * measurement.ScaledWidth 
                                     / measurement.ScaledLength);
                     }
@@ -247,7 +247,7 @@ namespace Layout
             {
                 values.Add(StringTable.Resolve(24864), this.ActiveNode.CreateProperties(full));
             }
-            values.Add(StringTable.Resolve(24875), this.Depth);
+            values.Add(StringTable.Resolve(24875), this.StoredRotation);
             values.Add(StringTable.Resolve(24886), Logger.SerializePoint(this.StartPoint));
             values.Add(StringTable.Resolve(24897), Logger.SerializePoint(this.PreviousPoint));
             values.Add(StringTable.Resolve(24908), Logger.SerializePoint(this.CurrentPoint));

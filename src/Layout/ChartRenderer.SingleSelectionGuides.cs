@@ -30,10 +30,10 @@ namespace Layout
                 int activeIndex = SelectedIds.First();
                 double margin = ValueTable.GetDouble(17692);
                 Rectangle2 activeBounds = ActiveItem.GetBounds(width, height, measurement);
-                // ScaleX and ScaleY are canvas fractions scaled to pixels, and the corner is
+                // CenterX and CenterY are canvas fractions scaled to pixels, and the corner is
                 // offset from that anchor by a table factor times the bounds size. For example,
-                // ScaleX 0.25 on width 800 anchors at 200 px.
-                Rectangle2 activeRect = new Rectangle2(ActiveItem.ScaleX * width - ValueTable.GetDouble(17700) * activeBounds.Width, ActiveItem.ScaleY * height - ValueTable.GetDouble(17708) * activeBounds.Height, activeBounds.Width, activeBounds.Height);
+                // CenterX 0.25 on width 800 anchors at 200 px.
+                Rectangle2 activeRect = new Rectangle2(ActiveItem.CenterX * width - ValueTable.GetDouble(17700) * activeBounds.Width, ActiveItem.CenterY * height - ValueTable.GetDouble(17708) * activeBounds.Height, activeBounds.Width, activeBounds.Height);
                 // The Y axis is mirrored against height because this rectangle is drawn straight
                 // into the DrawingContext with no ToScreenPoint call. For example, with height
                 // 600, Y 100 and Height 50, the top becomes 600 - 150 = 450.
@@ -58,7 +58,7 @@ namespace Layout
                         DiagramElement.ToScreenPoint(new Point2(ValueTable.GetDouble(17804), ValueTable.GetDouble(17812)), width, height),
                         DiagramElement.ToScreenPoint(new Point2(width + ValueTable.GetDouble(17820), ValueTable.GetDouble(17828)), width, height));
                 }
-                // Y + Height is the element's far edge on the same axis as ScaleY * height, so
+                // Y + Height is the element's far edge on the same axis as CenterY * height, so
                 // this compares it with the far canvas edge.
                 if (Math.Abs(height - (activeRect.Y + activeRect.Height)) < ValueTable.GetDouble(17836))
                 {
@@ -67,13 +67,13 @@ namespace Layout
                         DiagramElement.ToScreenPoint(new Point2(width + ValueTable.GetDouble(17852), height), width, height));
                 }
                 // Canvas centre lines
-                if (Math.Abs(ActiveItem.ScaleX - ValueTable.GetDouble(17860)) * width < ValueTable.GetDouble(17868))
+                if (Math.Abs(ActiveItem.CenterX - ValueTable.GetDouble(17860)) * width < ValueTable.GetDouble(17868))
                 {
                     dc.DrawLine(guidePen,
                         DiagramElement.ToScreenPoint(new Point2(ValueTable.GetDouble(17876) * width, ValueTable.GetDouble(17884)), width, height),
                         DiagramElement.ToScreenPoint(new Point2(ValueTable.GetDouble(17892) * width, height + ValueTable.GetDouble(17900)), width, height));
                 }
-                if (Math.Abs(ActiveItem.ScaleY - ValueTable.GetDouble(17908)) * height < ValueTable.GetDouble(17916))
+                if (Math.Abs(ActiveItem.CenterY - ValueTable.GetDouble(17908)) * height < ValueTable.GetDouble(17916))
                 {
                     dc.DrawLine(guidePen,
                         DiagramElement.ToScreenPoint(new Point2(ValueTable.GetDouble(17924), ValueTable.GetDouble(17932) * height), width, height),
@@ -86,33 +86,33 @@ namespace Layout
                     {
                         DiagramElement other = Items[index];
                         // The guide runs from the lower to the higher of the two centres and is
-                        // stretched by margin at each end. With ScaleY 0.2 and 0.7 it spans (0.2 -
+                        // stretched by margin at each end. With CenterY 0.2 and 0.7 it spans (0.2 -
                         // margin) to (0.7 + margin) times height.
-                        double minY = ActiveItem.ScaleY < other.ScaleY ? ActiveItem.ScaleY : other.ScaleY;
-                        double maxY = ActiveItem.ScaleY > other.ScaleY ? ActiveItem.ScaleY : other.ScaleY;
-                        double minX = ActiveItem.ScaleX < other.ScaleX ? ActiveItem.ScaleX : other.ScaleX;
-                        double maxX = ActiveItem.ScaleX > other.ScaleX ? ActiveItem.ScaleX : other.ScaleX;
+                        double minY = ActiveItem.CenterY < other.CenterY ? ActiveItem.CenterY : other.CenterY;
+                        double maxY = ActiveItem.CenterY > other.CenterY ? ActiveItem.CenterY : other.CenterY;
+                        double minX = ActiveItem.CenterX < other.CenterX ? ActiveItem.CenterX : other.CenterX;
+                        double maxX = ActiveItem.CenterX > other.CenterX ? ActiveItem.CenterX : other.CenterX;
 
                         Rectangle2 otherBounds = other.GetBounds(width, height, measurement);
-                        Rectangle2 otherRect = new Rectangle2(other.ScaleX * width - ValueTable.GetDouble(17960) * otherBounds.Width, other.ScaleY * height - ValueTable.GetDouble(17968) * otherBounds.Height, otherBounds.Width, otherBounds.Height);
+                        Rectangle2 otherRect = new Rectangle2(other.CenterX * width - ValueTable.GetDouble(17960) * otherBounds.Width, other.CenterY * height - ValueTable.GetDouble(17968) * otherBounds.Height, otherBounds.Width, otherBounds.Height);
                         System.Windows.Rect otherArea = new System.Windows.Rect(otherRect.X, height - (otherRect.Y + otherRect.Height), otherRect.Width, otherRect.Height);
 
                         // Each guide that matches overwrites this flag from its own table entry.
                         // The last match wins, and if nothing matches the starting value stays.
                         bool highlight = ValueTable.Get(17976) != 0;
                         // Centres in line
-                        if (Math.Abs(ActiveItem.ScaleX - other.ScaleX) * width < ValueTable.GetDouble(17980))
+                        if (Math.Abs(ActiveItem.CenterX - other.CenterX) * width < ValueTable.GetDouble(17980))
                         {
                             dc.DrawLine(guidePen,
-                                DiagramElement.ToScreenPoint(new Point2(ActiveItem.ScaleX * width, (minY - margin) * height), width, height),
-                                DiagramElement.ToScreenPoint(new Point2(ActiveItem.ScaleX * width, (maxY + margin) * height), width, height));
+                                DiagramElement.ToScreenPoint(new Point2(ActiveItem.CenterX * width, (minY - margin) * height), width, height),
+                                DiagramElement.ToScreenPoint(new Point2(ActiveItem.CenterX * width, (maxY + margin) * height), width, height));
                             highlight = ValueTable.Get(17988) != 0;
                         }
-                        if (Math.Abs(ActiveItem.ScaleY - other.ScaleY) * height < ValueTable.GetDouble(17992))
+                        if (Math.Abs(ActiveItem.CenterY - other.CenterY) * height < ValueTable.GetDouble(17992))
                         {
                             dc.DrawLine(guidePen,
-                                DiagramElement.ToScreenPoint(new Point2((minX - margin) * width, ActiveItem.ScaleY * height), width, height),
-                                DiagramElement.ToScreenPoint(new Point2((maxX + margin) * width, ActiveItem.ScaleY * height), width, height));
+                                DiagramElement.ToScreenPoint(new Point2((minX - margin) * width, ActiveItem.CenterY * height), width, height),
+                                DiagramElement.ToScreenPoint(new Point2((maxX + margin) * width, ActiveItem.CenterY * height), width, height));
                             highlight = ValueTable.Get(18000) != 0;
                         }
 
@@ -120,10 +120,10 @@ namespace Layout
                         if (ActiveItem.IsCircular)
                         {
                             // Extents are fractions of canvas height, so pixel sizes are divided
-                            // by height. For example, width 800, FourthValue 0.1, Pitch 2 and
+                            // by height. For example, width 800, WidthScaleFactor 0.1, Pitch 2 and
                             // height 400 give 0.1. A Pitch of zero gives an infinite or NaN
                             // extent, and then every vertical edge test that uses it fails.
-                            activeExtent = width * ActiveItem.FourthValue / ActiveItem.Pitch / height;
+                            activeExtent = width * ActiveItem.WidthScaleFactor / ActiveItem.Pitch / height;
                         }
                         else if ((int)ActiveItem.Kind == ValueTable.Get(18004))
                         {
@@ -133,13 +133,13 @@ namespace Layout
                         }
                         else
                         {
-                            activeExtent = ActiveItem.Depth;
+                            activeExtent = ActiveItem.HeightScaleFactor;
                         }
 
                         double otherExtent;
                         if (other.IsCircular)
                         {
-                            otherExtent = width * other.FourthValue / other.Pitch / height;
+                            otherExtent = width * other.WidthScaleFactor / other.Pitch / height;
                         }
                         else if ((int)other.Kind == ValueTable.Get(18008))
                         {
@@ -147,7 +147,7 @@ namespace Layout
                         }
                         else
                         {
-                            otherExtent = other.Depth;
+                            otherExtent = other.HeightScaleFactor;
                         }
 
                         // Edge guides are only tried when both elements pass IsAligned. The centre
@@ -159,18 +159,18 @@ namespace Layout
                                 // Both sides are in canvas fractions, and multiplying by width
                                 // turns the gap into pixels. The rectangle tests below already
                                 // work in pixels and compare directly.
-                                if (Math.Abs(ActiveItem.ScaleX - ValueTable.GetDouble(18012) * ActiveItem.FourthValue - (other.ScaleX - ValueTable.GetDouble(18020) * other.FourthValue)) * width < ValueTable.GetDouble(18028))
+                                if (Math.Abs(ActiveItem.CenterX - ValueTable.GetDouble(18012) * ActiveItem.WidthScaleFactor - (other.CenterX - ValueTable.GetDouble(18020) * other.WidthScaleFactor)) * width < ValueTable.GetDouble(18028))
                                 {
                                     dc.DrawLine(guidePen,
-                                        DiagramElement.ToScreenPoint(new Point2((ActiveItem.ScaleX - ValueTable.GetDouble(18036) * ActiveItem.FourthValue) * width, (minY - margin) * height), width, height),
-                                        DiagramElement.ToScreenPoint(new Point2((ActiveItem.ScaleX - ValueTable.GetDouble(18044) * ActiveItem.FourthValue) * width, (maxY + margin) * height), width, height));
+                                        DiagramElement.ToScreenPoint(new Point2((ActiveItem.CenterX - ValueTable.GetDouble(18036) * ActiveItem.WidthScaleFactor) * width, (minY - margin) * height), width, height),
+                                        DiagramElement.ToScreenPoint(new Point2((ActiveItem.CenterX - ValueTable.GetDouble(18044) * ActiveItem.WidthScaleFactor) * width, (maxY + margin) * height), width, height));
                                     highlight = ValueTable.Get(18052) != 0;
                                 }
-                                if (Math.Abs(ActiveItem.ScaleX + ValueTable.GetDouble(18056) * ActiveItem.FourthValue - (other.ScaleX + ValueTable.GetDouble(18064) * other.FourthValue)) * width < ValueTable.GetDouble(18072))
+                                if (Math.Abs(ActiveItem.CenterX + ValueTable.GetDouble(18056) * ActiveItem.WidthScaleFactor - (other.CenterX + ValueTable.GetDouble(18064) * other.WidthScaleFactor)) * width < ValueTable.GetDouble(18072))
                                 {
                                     dc.DrawLine(guidePen,
-                                        DiagramElement.ToScreenPoint(new Point2((ActiveItem.ScaleX + ValueTable.GetDouble(18080) * ActiveItem.FourthValue) * width, (minY - margin) * height), width, height),
-                                        DiagramElement.ToScreenPoint(new Point2((ActiveItem.ScaleX + ValueTable.GetDouble(18088) * ActiveItem.FourthValue) * width, (maxY + margin) * height), width, height));
+                                        DiagramElement.ToScreenPoint(new Point2((ActiveItem.CenterX + ValueTable.GetDouble(18080) * ActiveItem.WidthScaleFactor) * width, (minY - margin) * height), width, height),
+                                        DiagramElement.ToScreenPoint(new Point2((ActiveItem.CenterX + ValueTable.GetDouble(18088) * ActiveItem.WidthScaleFactor) * width, (maxY + margin) * height), width, height));
                                     highlight = ValueTable.Get(18096) != 0;
                                 }
                                 if (Math.Abs(otherRect.X - activeRect.X) < ValueTable.GetDouble(18100))
@@ -187,18 +187,18 @@ namespace Layout
                                         DiagramElement.ToScreenPoint(new Point2(activeRect.X + activeRect.Width, (maxY + margin) * height), width, height));
                                     highlight = ValueTable.Get(18120) != 0;
                                 }
-                                if (Math.Abs(ActiveItem.ScaleY - ValueTable.GetDouble(18124) * activeExtent - (other.ScaleY - ValueTable.GetDouble(18132) * otherExtent)) * height < ValueTable.GetDouble(18140))
+                                if (Math.Abs(ActiveItem.CenterY - ValueTable.GetDouble(18124) * activeExtent - (other.CenterY - ValueTable.GetDouble(18132) * otherExtent)) * height < ValueTable.GetDouble(18140))
                                 {
                                     dc.DrawLine(guidePen,
-                                        DiagramElement.ToScreenPoint(new Point2((minX - margin) * width, (ActiveItem.ScaleY - ValueTable.GetDouble(18148) * activeExtent) * height), width, height),
-                                        DiagramElement.ToScreenPoint(new Point2((maxX + margin) * width, (ActiveItem.ScaleY - ValueTable.GetDouble(18156) * activeExtent) * height), width, height));
+                                        DiagramElement.ToScreenPoint(new Point2((minX - margin) * width, (ActiveItem.CenterY - ValueTable.GetDouble(18148) * activeExtent) * height), width, height),
+                                        DiagramElement.ToScreenPoint(new Point2((maxX + margin) * width, (ActiveItem.CenterY - ValueTable.GetDouble(18156) * activeExtent) * height), width, height));
                                     highlight = ValueTable.Get(18164) != 0;
                                 }
-                                if (Math.Abs(ActiveItem.ScaleY + ValueTable.GetDouble(18168) * activeExtent - (other.ScaleY + ValueTable.GetDouble(18176) * otherExtent)) * height < ValueTable.GetDouble(18184))
+                                if (Math.Abs(ActiveItem.CenterY + ValueTable.GetDouble(18168) * activeExtent - (other.CenterY + ValueTable.GetDouble(18176) * otherExtent)) * height < ValueTable.GetDouble(18184))
                                 {
                                     dc.DrawLine(guidePen,
-                                        DiagramElement.ToScreenPoint(new Point2((minX - margin) * width, (ActiveItem.ScaleY + ValueTable.GetDouble(18192) * activeExtent) * height), width, height),
-                                        DiagramElement.ToScreenPoint(new Point2((maxX + margin) * width, (ActiveItem.ScaleY + ValueTable.GetDouble(18200) * activeExtent) * height), width, height));
+                                        DiagramElement.ToScreenPoint(new Point2((minX - margin) * width, (ActiveItem.CenterY + ValueTable.GetDouble(18192) * activeExtent) * height), width, height),
+                                        DiagramElement.ToScreenPoint(new Point2((maxX + margin) * width, (ActiveItem.CenterY + ValueTable.GetDouble(18200) * activeExtent) * height), width, height));
                                     highlight = ValueTable.Get(18208) != 0;
                                 }
                                 if (Math.Abs(otherRect.Y - activeRect.Y) < ValueTable.GetDouble(18212))

@@ -55,9 +55,9 @@ namespace Layout
                 {
                     var element = Items[i];
                     var bounds = element.GetBounds(width, height, measurement);
-                    // Places the element's bounds relative to its ScaleX/ScaleY point, scaled by
+                    // Places the element's bounds relative to its CenterX/CenterY point, scaled by
                     // the canvas width and height.
-                    var target = new Rectangle2(element.ScaleX * width - ValueTable.GetDouble(19668) * bounds.Width, element.ScaleY * height - ValueTable.GetDouble(19676) * bounds.Height, bounds.Width, bounds.Height);
+                    var target = new Rectangle2(element.CenterX * width - ValueTable.GetDouble(19668) * bounds.Width, element.CenterY * height - ValueTable.GetDouble(19676) * bounds.Height, bounds.Width, bounds.Height);
                     if (!IsCanceled)
                     {
                         if (Math.Abs(box.X + ValueTable.GetDouble(19684) * box.Width - (target.X + ValueTable.GetDouble(19692) * target.Width)) < ValueTable.GetDouble(19700))

@@ -21,24 +21,24 @@ namespace Layout
             if (SingletonHolder062.Abs(x - Constants.GetDouble(19836)) * scaleX < Constants.GetDouble(19844)) {
                 px = Constants.GetDouble(19852);
                 IsCanceled = Constants.Get(19860) != 0;
-            } else if (SingletonHolder062.Abs(x - ActiveItem.FourthValue * Constants.GetDouble(19864)) * scaleX < Constants.GetDouble(19872)) {
-                px = ActiveItem.FourthValue * Constants.GetDouble(19880);
+            } else if (SingletonHolder062.Abs(x - ActiveItem.WidthScaleFactor * Constants.GetDouble(19864)) * scaleX < Constants.GetDouble(19872)) {
+                px = ActiveItem.WidthScaleFactor * Constants.GetDouble(19880);
                 IsCanceled = Constants.Get(19888) != 0;
-            } else if (SingletonHolder062.Abs(x + ActiveItem.FourthValue * Constants.GetDouble(19892) - Constants.GetDouble(19900)) * scaleX < Constants.GetDouble(19908)) {
-                px = Constants.GetDouble(19916) - ActiveItem.FourthValue * Constants.GetDouble(19924);
+            } else if (SingletonHolder062.Abs(x + ActiveItem.WidthScaleFactor * Constants.GetDouble(19892) - Constants.GetDouble(19900)) * scaleX < Constants.GetDouble(19908)) {
+                px = Constants.GetDouble(19916) - ActiveItem.WidthScaleFactor * Constants.GetDouble(19924);
                 IsCanceled = Constants.Get(19932) != 0;
             }
             double height = Constants.GetDouble(19936);
             if (ActiveItem.IsCircular) {
-                // Width is converted into y units. For example, scaleX 2, FourthValue 10, Pitch 1
+                // Width is converted into y units. For example, scaleX 2, WidthScaleFactor 10, Pitch 1
                 // and scaleY 4 give 2*10/1/4 = 5.
-                height = scaleX * ActiveItem.FourthValue / ActiveItem.Pitch / scaleY;
+                height = scaleX * ActiveItem.WidthScaleFactor / ActiveItem.Pitch / scaleY;
             } else if ((int)ActiveItem.Kind == Constants.Get(19944)) {
                 // An item of this kind must be a TextAnnotation, or the cast throws. Its extent is
                 // divided by scaleY to turn it into canvas units.
                 height = ((TextAnnotation)ActiveItem).GetExtent(scaleX, scaleY, measurement) / scaleY;
             } else {
-                height = ActiveItem.Depth;
+                height = ActiveItem.HeightScaleFactor;
             }
             if (SingletonHolder062.Abs(y - Constants.GetDouble(19948)) * scaleY < Constants.GetDouble(19956)) {
                 py = Constants.GetDouble(19964);
@@ -58,18 +58,18 @@ namespace Layout
                     if (!IsCanceled) {
                         // Tests use the raw x rather than px, so an earlier snap does not shift
                         // the point later candidates are measured against.
-                        if (SingletonHolder062.Abs(x - element.ScaleX) * scaleX < Constants.GetDouble(20052)) {
-                            px = element.ScaleX;
+                        if (SingletonHolder062.Abs(x - element.CenterX) * scaleX < Constants.GetDouble(20052)) {
+                            px = element.CenterX;
                             IsCanceled = Constants.Get(20060) != 0;
                         } else {
                             // Edge alignment is tried only when both items are aligned.
                             if (ActiveItem.IsAligned() && element.IsAligned()
-                                && SingletonHolder062.Abs(x - Constants.GetDouble(20064) * ActiveItem.FourthValue - (element.ScaleX - Constants.GetDouble(20072) * element.FourthValue)) * scaleX < Constants.GetDouble(20080)) {
-                                px = element.ScaleX - Constants.GetDouble(20088) * element.FourthValue + Constants.GetDouble(20096) * ActiveItem.FourthValue;
+                                && SingletonHolder062.Abs(x - Constants.GetDouble(20064) * ActiveItem.WidthScaleFactor - (element.CenterX - Constants.GetDouble(20072) * element.WidthScaleFactor)) * scaleX < Constants.GetDouble(20080)) {
+                                px = element.CenterX - Constants.GetDouble(20088) * element.WidthScaleFactor + Constants.GetDouble(20096) * ActiveItem.WidthScaleFactor;
                                 IsCanceled = Constants.Get(20104) != 0;
                             } else if (ActiveItem.IsAligned() && element.IsAligned()) {
-                                if (SingletonHolder062.Abs(x + Constants.GetDouble(20108) * ActiveItem.FourthValue - (element.ScaleX + Constants.GetDouble(20116) * element.FourthValue)) * scaleX < Constants.GetDouble(20124)) {
-                                    px = element.ScaleX + Constants.GetDouble(20132) * element.FourthValue - Constants.GetDouble(20140) * ActiveItem.FourthValue;
+                                if (SingletonHolder062.Abs(x + Constants.GetDouble(20108) * ActiveItem.WidthScaleFactor - (element.CenterX + Constants.GetDouble(20116) * element.WidthScaleFactor)) * scaleX < Constants.GetDouble(20124)) {
+                                    px = element.CenterX + Constants.GetDouble(20132) * element.WidthScaleFactor - Constants.GetDouble(20140) * ActiveItem.WidthScaleFactor;
                                     IsCanceled = Constants.Get(20148) != 0;
                                 }
                             }
@@ -79,24 +79,24 @@ namespace Layout
                     // the comparison use the same units.
                     double elementHeight;
                     if (element.IsCircular) {
-                        elementHeight = scaleX * element.FourthValue / element.Pitch / scaleY;
+                        elementHeight = scaleX * element.WidthScaleFactor / element.Pitch / scaleY;
                     } else if ((int)element.Kind == Constants.Get(20152)) {
                         elementHeight = ((TextAnnotation)element).GetExtent(scaleX, scaleY, measurement) / scaleY;
                     } else {
-                        elementHeight = element.Depth;
+                        elementHeight = element.HeightScaleFactor;
                     }
                     if (!CtrlPressed) {
-                        if (SingletonHolder062.Abs(y - element.ScaleY) * scaleY < Constants.GetDouble(20156)) {
-                            py = element.ScaleY;
+                        if (SingletonHolder062.Abs(y - element.CenterY) * scaleY < Constants.GetDouble(20156)) {
+                            py = element.CenterY;
                             CtrlPressed = Constants.Get(20164) != 0;
                         } else {
                             if (ActiveItem.IsAligned() && element.IsAligned()
-                                && SingletonHolder062.Abs(y - Constants.GetDouble(20168) * height - (element.ScaleY - Constants.GetDouble(20176) * elementHeight)) * scaleY < Constants.GetDouble(20184)) {
-                                py = element.ScaleY - Constants.GetDouble(20192) * elementHeight + Constants.GetDouble(20200) * height;
+                                && SingletonHolder062.Abs(y - Constants.GetDouble(20168) * height - (element.CenterY - Constants.GetDouble(20176) * elementHeight)) * scaleY < Constants.GetDouble(20184)) {
+                                py = element.CenterY - Constants.GetDouble(20192) * elementHeight + Constants.GetDouble(20200) * height;
                                 CtrlPressed = Constants.Get(20208) != 0;
                             } else if (ActiveItem.IsAligned() && element.IsAligned()) {
-                                if (SingletonHolder062.Abs(y + Constants.GetDouble(20212) * height - (element.ScaleY + Constants.GetDouble(20220) * elementHeight)) * scaleY < Constants.GetDouble(20228)) {
-                                    py = element.ScaleY + Constants.GetDouble(20236) * elementHeight - Constants.GetDouble(20244) * height;
+                                if (SingletonHolder062.Abs(y + Constants.GetDouble(20212) * height - (element.CenterY + Constants.GetDouble(20220) * elementHeight)) * scaleY < Constants.GetDouble(20228)) {
+                                    py = element.CenterY + Constants.GetDouble(20236) * elementHeight - Constants.GetDouble(20244) * height;
                                     CtrlPressed = Constants.Get(20252) != 0;
                                 }
                             }

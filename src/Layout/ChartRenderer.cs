@@ -19,7 +19,7 @@ namespace Layout
         public Grade Alignment;
         public DiagramElement ActiveShape;
         public DiagramElement ActiveNode;
-        public int Depth;
+        public int StoredRotation;
         public Dictionary<int, DiagramElement> ItemSnapshots;
         public Point2 StartPoint;
         public Point2 PreviousPoint;
@@ -37,7 +37,7 @@ namespace Layout
 
 
         /// <summary>
-        /// ItemSnapshots, ActiveShape and ActiveNode stay null and Depth stays 0 until set, so
+        /// ItemSnapshots, ActiveShape and ActiveNode stay null and StoredRotation stays 0 until set, so
         /// readers must handle null.
         /// </summary>
         public ChartRenderer()
@@ -144,7 +144,7 @@ namespace Layout
                 delta.ItemSnapshots = null;
             }
 
-            delta.Depth = Depth;
+            delta.StoredRotation = StoredRotation;
 
             delta.StartPoint = StartPoint;
             delta.PreviousPoint = PreviousPoint;

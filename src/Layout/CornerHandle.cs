@@ -43,8 +43,8 @@ namespace Layout
 			return drawingBorderItem;
 		}
 		public override void Render(ContainerVisual targetVisual, double width, double height, Measurement measurement, bool editMode, bool handlesOnly, DragKind dragKind, double originX, double originY, BackgroundWorker worker, Document document) {
-            // When FlagTwo is off nothing is drawn and targetVisual is left untouched.
-            if (!FlagTwo)
+            // When IsVisible is off nothing is drawn and targetVisual is left untouched.
+            if (!IsVisible)
                 return;
 
             var drawingBorderItemTransform = BuildTransform(width, height);
@@ -69,7 +69,7 @@ namespace Layout
                         ValueTable.GetDouble(23008) * RectHeightReader.Call(ref borderCorrectionRect),
                         ValueTable.GetDouble(23016) * RectBottomReader.Call(ref borderCorrectionRect));
                     InstanceHolder02.Invoke(dc, InstanceHolder016.Call(itemWithBorder));
-                    ClipApplier.Invoke(dc, FirstValue);
+                    ClipApplier.Invoke(dc, Opacity);
                     //draw the rect shape including border
                     Strategy.Draw(dc, shapeSizeWithBorder, width, measurement.ScaledLength);
                     Singleton45.Invoke(dc);

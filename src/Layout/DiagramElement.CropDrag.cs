@@ -397,10 +397,10 @@ namespace Layout
                 mapped = new Point2(InstanceHolder094.Invoke(ref value), canvasHeight - PointYReader.Invoke(ref value));
                 // The element's position and size are stored as fractions of the canvas. Changing
                 // canvasWidth or canvasHeight without recomputing these shifts the element.
-                ScaleX = mapped.X / canvasWidth;
-                ScaleY = mapped.Y / canvasHeight;
-                FourthValue = cropRect.Width / canvasWidth;
-                Depth = cropRect.Height / canvasHeight;
+                CenterX = mapped.X / canvasWidth;
+                CenterY = mapped.Y / canvasHeight;
+                WidthScaleFactor = cropRect.Width / canvasWidth;
+                HeightScaleFactor = cropRect.Height / canvasHeight;
                 // Unlike the other two modes, this state is relative to frameBounds. A frame at X
                 // 0 and 500 wide with a crop at X 100 and 250 wide gives Width 0.5 and OffsetX
                 // 0.2.

@@ -41,7 +41,7 @@ namespace Layout {
                 Rectangle2 b = target.GetBounds(canvasWidth, canvasHeight, measurement);
                 // For aligned elements, d becomes the on-canvas rectangle rebuilt from the stored
                 // fractional position; the snap tests compare against it.
-                d = new Rectangle2(target.ScaleX * canvasWidth - ValueTable.GetDouble(17132) * b.Width, target.ScaleY * canvasHeight - ValueTable.GetDouble(17140) * b.Height, b.Width, b.Height);
+                d = new Rectangle2(target.CenterX * canvasWidth - ValueTable.GetDouble(17132) * b.Width, target.CenterY * canvasHeight - ValueTable.GetDouble(17140) * b.Height, b.Width, b.Height);
             }
             x = ValueTable.GetDouble(17148);
             y = ValueTable.GetDouble(17156);
@@ -124,7 +124,7 @@ namespace Layout {
                         DiagramElement other = elements[i];
                         if (other.IsAligned()) {
                             Rectangle2 otherBounds = other.GetBounds(canvasWidth, canvasHeight, measurement);
-                            Rectangle2 otherRect = new Rectangle2(other.ScaleX * canvasWidth - ValueTable.GetDouble(17268) * otherBounds.Width, other.ScaleY * canvasHeight - ValueTable.GetDouble(17276) * otherBounds.Height, otherBounds.Width, otherBounds.Height);
+                            Rectangle2 otherRect = new Rectangle2(other.CenterX * canvasWidth - ValueTable.GetDouble(17268) * otherBounds.Width, other.CenterY * canvasHeight - ValueTable.GetDouble(17276) * otherBounds.Height, otherBounds.Width, otherBounds.Height);
                             if ((int)handle == ValueTable.Get(17284)) {
                                 if (Math.Abs(d.Y + y - (otherRect.Y + otherRect.Height)) < ValueTable.GetDouble(17288)) {
                                     y = otherRect.Y + otherRect.Height - d.Y;
@@ -185,10 +185,10 @@ namespace Layout {
             position = new Point2(screenCenter.X, canvasHeight - screenCenter.Y);
             // Position and size are stored as canvas fractions, e.g. a centre at 300 on a
             // 1200-wide canvas gives 0.25, and a 240 width gives 0.2.
-            ScaleX = position.X / canvasWidth;
-            ScaleY = position.Y / canvasHeight;
-            FourthValue = r.Width / canvasWidth;
-            Depth = r.Height / canvasHeight;
+            CenterX = position.X / canvasWidth;
+            CenterY = position.Y / canvasHeight;
+            WidthScaleFactor = r.Width / canvasWidth;
+            HeightScaleFactor = r.Height / canvasHeight;
             return snapped;
         }
 

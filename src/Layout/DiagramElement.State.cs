@@ -10,30 +10,30 @@ namespace Layout
 		{
 			// Each key must match the one ReadState reads. Kind is written but never read back.
 			state[ResourceStrings.Resolve(24340)] = (int)Kind;
-			state[ResourceStrings.Resolve(24349)] = FirstValue;
-			state[ResourceStrings.Resolve(24360)] = ScaleX;
-			state[ResourceStrings.Resolve(24371)] = ScaleY;
-			state[ResourceStrings.Resolve(24382)] = Level;
-			state[ResourceStrings.Resolve(24393)] = FourthValue;
-			state[ResourceStrings.Resolve(24404)] = Depth;
-			state[ResourceStrings.Resolve(24415)] = FlagOne;
-			state[ResourceStrings.Resolve(24424)] = FlagTwo;
+			state[ResourceStrings.Resolve(24349)] = Opacity;
+			state[ResourceStrings.Resolve(24360)] = CenterX;
+			state[ResourceStrings.Resolve(24371)] = CenterY;
+			state[ResourceStrings.Resolve(24382)] = RotationStep;
+			state[ResourceStrings.Resolve(24393)] = WidthScaleFactor;
+			state[ResourceStrings.Resolve(24404)] = HeightScaleFactor;
+			state[ResourceStrings.Resolve(24415)] = IsLocked;
+			state[ResourceStrings.Resolve(24424)] = IsVisible;
 			return state;
 		}
 
 		public virtual void ReadState(Dictionary<object, object> state)
 		{
-			FirstValue = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24349)));
-			ScaleX = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24360)));
-			ScaleY = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24371)));
+			Opacity = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24349)));
+			CenterX = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24360)));
+			CenterY = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24371)));
 			// The stored value must be a boxed long. The int that WriteState boxes, if read back
 			// without a serialization round trip, makes this unboxing throw InvalidCastException.
-			Level = (int)(long)DictionaryReader.Get(state, ResourceStrings.Resolve(24382));
-			FourthValue = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24393)));
-			Depth = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24404)));
+			RotationStep = (int)(long)DictionaryReader.Get(state, ResourceStrings.Resolve(24382));
+			WidthScaleFactor = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24393)));
+			HeightScaleFactor = SortOrder.ToDouble(DictionaryReader.Get(state, ResourceStrings.Resolve(24404)));
 			// If the entry comes back null, this unboxing throws NullReferenceException.
-			FlagOne = (bool)DictionaryReader.Get(state, ResourceStrings.Resolve(24415));
-			FlagTwo = (bool)DictionaryReader.Get(state, ResourceStrings.Resolve(24424));
+			IsLocked = (bool)DictionaryReader.Get(state, ResourceStrings.Resolve(24415));
+			IsVisible = (bool)DictionaryReader.Get(state, ResourceStrings.Resolve(24424));
 		}
 	}
 }

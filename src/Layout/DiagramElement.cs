@@ -11,21 +11,21 @@ using ColorPickerControl;
 
 namespace Layout {
     public abstract partial class DiagramElement {
-        public double FirstValue;
+        public double Opacity;
 
-        public double ScaleX;
+        public double CenterX;
 
-        public double ScaleY;
+        public double CenterY;
 
-        public int Level;
+        public int RotationStep;
 
-        public double FourthValue;
+        public double WidthScaleFactor;
 
-        public double Depth;
+        public double HeightScaleFactor;
 
-        public bool FlagOne;
+        public bool IsLocked;
 
-        public bool FlagTwo;
+        public bool IsVisible;
 
         public abstract Grade ResolveTarget(Point2 point, double width, double height, Measurement measurement, DragKind dragKind);
 
@@ -36,14 +36,14 @@ namespace Layout {
         public abstract void Render(ContainerVisual container, double width, double height, Measurement measurement, bool isSelected, bool isHighlighted, DragKind dragKind, double offsetX, double offsetY, BackgroundWorker worker, Document document);
 
         public DiagramElement() {
-            FirstValue = 1d;
-            ScaleX = 1d;
-            ScaleY = 1d;
-            Level = 0;
-            FourthValue = 0d;
-            Depth = 0d;
-            FlagOne = false;
-            FlagTwo = true;
+            Opacity = 1d;
+            CenterX = 1d;
+            CenterY = 1d;
+            RotationStep = 0;
+            WidthScaleFactor = 0d;
+            HeightScaleFactor = 0d;
+            IsLocked = false;
+            IsVisible = true;
         }
 
         public static BitmapImage StartImage = new BitmapImage(new Uri("pack://application:,,,/ZQObdaTia;component/Images/lock.png"));
@@ -55,21 +55,21 @@ namespace Layout {
         /// copied too.
         /// </summary>
         public virtual void CopyStateTo(DiagramElement target) {
-            target.FirstValue = FirstValue;
-            target.ScaleX = ScaleX;
-            target.ScaleY = ScaleY;
-            target.Level = Level;
-            target.FourthValue = FourthValue;
-            target.Depth = Depth;
-            target.FlagOne = FlagOne;
-            target.FlagTwo = FlagTwo;
+            target.Opacity = Opacity;
+            target.CenterX = CenterX;
+            target.CenterY = CenterY;
+            target.RotationStep = RotationStep;
+            target.WidthScaleFactor = WidthScaleFactor;
+            target.HeightScaleFactor = HeightScaleFactor;
+            target.IsLocked = IsLocked;
+            target.IsVisible = IsVisible;
         }
 
         public double RotationAngle {
             get {
-                // Level holds the angle in degrees, as the rotate drag stores it, so Level 90
+                // RotationStep holds the angle in degrees, as the rotate drag stores it, so RotationStep 90
                 // gives 90.
-                return Level;
+                return RotationStep;
             }
         }
 
@@ -89,7 +89,7 @@ namespace Layout {
 
         public bool IsAligned() {
             // C# keeps the sign of the left operand in %, so -90 and 270 both count as aligned.
-            if (Level % 90 == 0) {
+            if (RotationStep % 90 == 0) {
                 return (true);
             } else {
                 return (false);
@@ -133,14 +133,14 @@ namespace Layout {
         }
 
         public Point2 GetLocation(double width, double height) {
-            // ScaleX and ScaleY are fractions of the page size. 0.5 on a 400-wide page gives X =
+            // CenterX and CenterY are fractions of the page size. 0.5 on a 400-wide page gives X =
             // 200.
-            return new Point2(ScaleX * width, ScaleY * height);
+            return new Point2(CenterX * width, CenterY * height);
         }
 
         public virtual double GetSpacedLength(double width, double height, Measurement measurement) {
-            // FourthValue is a fraction of the page width. Width 200 and 0.25 give 50.
-            return (width * FourthValue);
+            // WidthScaleFactor is a fraction of the page width. Width 200 and 0.25 give 50.
+            return (width * WidthScaleFactor);
         }
 
         public virtual double GetExtent(double width, double height, Measurement measurement) {
@@ -149,7 +149,7 @@ namespace Layout {
                 // yields infinity because this is double division.
                 return (GetSpacedLength(width, height, measurement) / Pitch);
             } else {
-                return (height * Depth);
+                return (height * HeightScaleFactor);
             }
         }
 
@@ -164,10 +164,10 @@ namespace Layout {
         public Transform BuildTransform(double width, double height) {
             System.Windows.Point origin = ToScreenPoint(GetLocation(width, height), width, height);
             TransformGroup group = new TransformGroup();
-            // WPF turns positive angles clockwise on screen, whose Y axis points down, so Level is
+            // WPF turns positive angles clockwise on screen, whose Y axis points down, so RotationStep is
             // negated. Rotating before translating turns the element about its own origin rather
             // than the page corner.
-            group.Children.Add(new RotateTransform(-Level));
+            group.Children.Add(new RotateTransform(-RotationStep));
             group.Children.Add(new TranslateTransform(origin.X, origin.Y));
             return (group);
         }
@@ -185,9 +185,9 @@ namespace Layout {
             if (IsAligned()) {
                 if (other.IsAligned()) {
                     Rectangle2 ownBounds = GetBounds(width, height, measurement);
-                    Rectangle2 ownArea = new Rectangle2(ScaleX * width + ownBounds.X, ScaleY * height + ownBounds.Y, ownBounds.Width, ownBounds.Height);
+                    Rectangle2 ownArea = new Rectangle2(CenterX * width + ownBounds.X, CenterY * height + ownBounds.Y, ownBounds.Width, ownBounds.Height);
                     Rectangle2 otherBounds = other.GetBounds(width, height, measurement);
-                    Rectangle2 otherArea = new Rectangle2(other.ScaleX * width + otherBounds.X, other.ScaleY * height + otherBounds.Y, otherBounds.Width, otherBounds.Height);
+                    Rectangle2 otherArea = new Rectangle2(other.CenterX * width + otherBounds.X, other.CenterY * height + otherBounds.Y, otherBounds.Width, otherBounds.Height);
                     if (ownArea.X > otherArea.X + otherArea.Width) {
                         return false;
                     } else if (otherArea.X > ownArea.X + ownArea.Width) {

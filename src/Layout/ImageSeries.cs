@@ -83,7 +83,7 @@ namespace Layout
 
 		public override void Render(ContainerVisual objVisual, double itemActualWidth, double itemActualHeight, Measurement measurement, bool isPreviewMode, bool isEditMode, DragKind dragKind, double guiPreviewZoomFactor, double canvasZoomFactor, BackgroundWorker longProcessBackgroundWorker, Document document)
 		{
-			if (!FlagTwo)
+			if (!IsVisible)
 			{
 				return;
 			}
@@ -109,10 +109,10 @@ namespace Layout
 					Rect scaledRect = new Rect(scaledRange.X, -(scaledRange.Y + scaledRange.Height), scaledRange.Width, scaledRange.Height);
 					Rect scaledRangeText = new Rect(ValueTable.GetDouble(22340), ValueTable.GetDouble(22348), ValueTable.GetDouble(22356), ValueTable.GetDouble(22364));
 					// The solid colour fill replaces the image only outside edit mode. Its alpha
-					// comes from FirstValue, not from the selection.
+					// comes from Opacity, not from the selection.
 					if (currentRange.CurrentSelection != null && !isEditMode)
 					{
-						ctx.DrawRectangle(new SolidColorBrush(new RgbaColor(currentRange.CurrentSelection.Red, currentRange.CurrentSelection.Green, currentRange.CurrentSelection.Blue, FirstValue).MediaColor), null, scaledRect);
+						ctx.DrawRectangle(new SolidColorBrush(new RgbaColor(currentRange.CurrentSelection.Red, currentRange.CurrentSelection.Green, currentRange.CurrentSelection.Blue, Opacity).MediaColor), null, scaledRect);
 					}
 					else
 					{
@@ -124,7 +124,7 @@ namespace Layout
 						// through to the clipped drawing below.
 						if (((isPreviewMode || (int)dragKind != ValueTable.Get(22372) ? ValueTable.Get(22376) : (HighlightIndex == index ? 1 : 0)) & (isEditMode ? 1 : 0)) != 0)
 						{
-							ctx.PushOpacity(FirstValue);
+							ctx.PushOpacity(Opacity);
 							ctx.DrawImage(bitmapImage, scaledRangeText);
 							ctx.Pop();
 						}
@@ -136,13 +136,13 @@ namespace Layout
 							ctx.PushClip(new RectangleGeometry(scaledRect));
 							if (!currentRange.Notes.ShouldConsiderText)
 							{
-								ctx.PushOpacity(FirstValue);
+								ctx.PushOpacity(Opacity);
 								ctx.DrawImage(bitmapImage, scaledRangeText);
 								ctx.Pop();
 							}
 							else if (!isPreviewMode)
 							{
-								DiagramElement.DrawIcon(ctx, scaledRect, FirstValue);
+								DiagramElement.DrawIcon(ctx, scaledRect, Opacity);
 							}
 							ctx.Pop();
 						}

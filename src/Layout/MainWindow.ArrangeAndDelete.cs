@@ -209,13 +209,13 @@ namespace Layout
                     // to perform pixel to point conversions if needed since the
                     // canvas object does that for us - handles the transformation
                     // from pixel position to point position in the canvas
-                    duplicateObject.ScaleX += Constants.GetDouble(4008);
+                    duplicateObject.CenterX += Constants.GetDouble(4008);
                     // The shift is applied only to duplicateObject, the value returned by Clone,
                     // and never to selectedObject itself. Only DrawingObjects is added to inside
                     // this loop. SelectedIndices is being enumerated and is left untouched until
                     // the loop ends. Its count is read and it is cleared only after the loop, so
                     // the count still equals the number of duplicates added.
-                    duplicateObject.ScaleY += Constants.GetDouble(4016);
+                    duplicateObject.CenterY += Constants.GetDouble(4016);
 
                     // Add the duplicated drawing object to the canvas now
                     InstanceHolder021.Invoke(viewModel.CurrentPage.DrawingObjects, duplicateObject);
@@ -527,7 +527,7 @@ namespace Layout
                 // ======================================================= //
 
                 // Set flag indicating the locked status of the drawing object
-                viewModel.CurrentPage.SelectedDrawingObject.FlagOne = Constants.Get(4116) != 0;
+                viewModel.CurrentPage.SelectedDrawingObject.IsLocked = Constants.Get(4116) != 0;
 
                 // Perform a general unselect of all selected items
                 viewModel.CurrentPage.UnselectAll();
@@ -558,7 +558,7 @@ namespace Layout
                 // ======================================================= //
 
                 // Set flag indicating the unlocked status of the drawing object
-                viewModel.CurrentPage.SelectedDrawingObject.FlagOne = Constants.Get(4128) != 0;
+                viewModel.CurrentPage.SelectedDrawingObject.IsLocked = Constants.Get(4128) != 0;
 
                 // ======================================================= //
 

@@ -347,7 +347,7 @@ namespace Layout
                 LogAction(ValueTable.Get(3920) != 0, ValueTable.Get(3924) != 0, ResourceStrings.Resolve(14304));
                 // The slider value is stored as it is. RangeBase already coerces it into the
                 // slider's Minimum and Maximum.
-                viewModel.CurrentPage.currentSelectedLayer.FirstValue = OpacitySlider2.Value;
+                viewModel.CurrentPage.currentSelectedLayer.Opacity = OpacitySlider2.Value;
                 Rune.Invoke(drawingCanvas);
                 // The layer list is rebuilt after the value is stored, so it reads the updated
                 // layer.

@@ -22,7 +22,7 @@ using System; using System.Diagnostics; using System.Collections.Generic; using 
                             // Each selected index is looked up in Elements, and every selected
                             // layer gets the same fixed step.
                             DiagramElement element = SharedSingleton91.Invoke(viewModel.CurrentPage.Elements, layerIndex);
-                            element.ScaleY -= Constants.GetDouble(4956);
+                            element.CenterY -= Constants.GetDouble(4956);
                         }
                         Rune.Invoke(drawingCanvas);
                     }
@@ -42,7 +42,7 @@ using System; using System.Diagnostics; using System.Collections.Generic; using 
                         foreach (int layerIndex in viewModel.CurrentPage.SelectedIndices)
                         {
                             DiagramElement element = SharedSingleton91.Invoke(viewModel.CurrentPage.Elements, layerIndex);
-                            element.ScaleX -= Constants.GetDouble(4988);
+                            element.CenterX -= Constants.GetDouble(4988);
                         }
                         Rune.Invoke(drawingCanvas);
                     }
@@ -62,7 +62,7 @@ using System; using System.Diagnostics; using System.Collections.Generic; using 
                         foreach (int layerIndex in viewModel.CurrentPage.SelectedIndices)
                         {
                             DiagramElement element = SharedSingleton91.Invoke(viewModel.CurrentPage.Elements, layerIndex);
-                            element.ScaleX += Constants.GetDouble(5020);
+                            element.CenterX += Constants.GetDouble(5020);
                         }
                         Rune.Invoke(drawingCanvas);
                     }
@@ -148,8 +148,8 @@ using System; using System.Diagnostics; using System.Collections.Generic; using 
                 {
                     PushUndo(Constants.Get(5132) != 0, Constants.Get(5136) != 0, null);
                     DiagramElement element = SharedSingleton91.Invoke(viewModel.CurrentPage.Elements, layerIndex);
-                    bool wasLocked = element.FlagOne;
-                    // The new FlagOne value is worked out from the current one.
+                    bool wasLocked = element.IsLocked;
+                    // The new IsLocked value is worked out from the current one.
                     bool locked = (wasLocked ? 1 : 0) == Constants.Get(5140);
                     // A layer that becomes locked is deselected first, so it does not stay in the
                     // selection.
@@ -157,14 +157,14 @@ using System; using System.Diagnostics; using System.Collections.Generic; using 
                     {
                         viewModel.CurrentPage.Deselect(layerIndex);
                     }
-                    element.FlagOne = locked;
+                    element.IsLocked = locked;
                     ApplyConfiguration();
                     Rune.Invoke(drawingCanvas);
                 }
             }
         }
         /// <summary>
-        /// Same guards as the lock toggle, and layers with FlagOne set are not moved.
+        /// Same guards as the lock toggle, and layers with IsLocked set are not moved.
         /// </summary>
         public void moveLayerDOUp_Click(object sender, RoutedEventArgs e)
         {
@@ -180,8 +180,8 @@ using System; using System.Diagnostics; using System.Collections.Generic; using 
                     if ((int)viewModel.CurrentPage.Mode != Constants.Get(5148))
                     {
                         DiagramElement element = SharedSingleton91.Invoke(viewModel.CurrentPage.Elements, layerIndex);
-                        // FlagOne is the flag the lock button toggles.
-                        if (!element.FlagOne)
+                        // IsLocked is the flag the lock button toggles.
+                        if (!element.IsLocked)
                         {
                             PushUndo(Constants.Get(5152) != 0, Constants.Get(5156) != 0, null);
                             // The layer is selected before the shared handler runs, so the handler
@@ -207,7 +207,7 @@ using System; using System.Diagnostics; using System.Collections.Generic; using 
                     if ((int)viewModel.CurrentPage.Mode != Constants.Get(5164))
                     {
                         DiagramElement element = SharedSingleton91.Invoke(viewModel.CurrentPage.Elements, layerIndex);
-                        if (!element.FlagOne)
+                        if (!element.IsLocked)
                         {
                             PushUndo(Constants.Get(5168) != 0, Constants.Get(5172) != 0, null);
                             // The layer is selected before the shared handler runs, so the handler

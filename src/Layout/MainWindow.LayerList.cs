@@ -63,9 +63,9 @@ namespace Layout
                 InstanceHolder050.Invoke(lockButton, ValueTable.GetDouble(1644));
                 Torch.Invoke(lockButton, new System.Windows.Thickness(ValueTable.GetDouble(1652)));
                 System.Windows.Controls.Image lockImage = Glyph2.Create();
-                // The lock button's image depends on element.FlagOne, so it is chosen from the
+                // The lock button's image depends on element.IsLocked, so it is chosen from the
                 // element's state at the time the list is built.
-                if (element.FlagOne)
+                if (element.IsLocked)
                 {
                     SingletonHolder57.Invoke(lockImage, SingletonHolder272.Create(UriFactory.Create(ResourceStrings.Resolve(9680))));
                 }

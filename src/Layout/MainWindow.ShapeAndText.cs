@@ -190,11 +190,11 @@ namespace Layout
             // times the table value.
             double baseSize = viewModel.options.ScreenHeight * ValueTable.GetDouble(4500) / viewModel.options.DesignHeight;
             annotation.FontSize = baseSize * ValueTable.GetDouble(4508) / ValueTable.GetDouble(4516);
-            annotation.FourthValue = ValueTable.GetDouble(4524);
-            annotation.Level = ValueTable.Get(4532);
-            annotation.ScaleX = ValueTable.GetDouble(4536) + ValueTable.GetDouble(4544) * Logger.PhysicalToLogicalFactor();
-            annotation.ScaleY = ValueTable.GetDouble(4552) + ValueTable.GetDouble(4560) * Logger.PhysicalToLogicalFactor();
-            annotation.FirstValue = ValueTable.GetDouble(4568);
+            annotation.WidthScaleFactor = ValueTable.GetDouble(4524);
+            annotation.RotationStep = ValueTable.Get(4532);
+            annotation.CenterX = ValueTable.GetDouble(4536) + ValueTable.GetDouble(4544) * Logger.PhysicalToLogicalFactor();
+            annotation.CenterY = ValueTable.GetDouble(4552) + ValueTable.GetDouble(4560) * Logger.PhysicalToLogicalFactor();
+            annotation.Opacity = ValueTable.GetDouble(4568);
 
             // The new element is added between ResetCurrentPage and FlushCurrentPage, and
             // ApplyConfiguration runs only after the flush. Keep this order.
@@ -228,11 +228,11 @@ namespace Layout
             // Same screen-to-design scaling as the heading block.
             double baseSize = viewModel.options.ScreenHeight * ValueTable.GetDouble(4584) / viewModel.options.DesignHeight;
             annotation.FontSize = baseSize * ValueTable.GetDouble(4592) / ValueTable.GetDouble(4600);
-            annotation.FourthValue = ValueTable.GetDouble(4608);
-            annotation.Level = ValueTable.Get(4616);
-            annotation.ScaleX = ValueTable.GetDouble(4620) + ValueTable.GetDouble(4628) * Logger.PhysicalToLogicalFactor();
-            annotation.ScaleY = ValueTable.GetDouble(4636) + ValueTable.GetDouble(4644) * Logger.PhysicalToLogicalFactor();
-            annotation.FirstValue = ValueTable.GetDouble(4652);
+            annotation.WidthScaleFactor = ValueTable.GetDouble(4608);
+            annotation.RotationStep = ValueTable.Get(4616);
+            annotation.CenterX = ValueTable.GetDouble(4620) + ValueTable.GetDouble(4628) * Logger.PhysicalToLogicalFactor();
+            annotation.CenterY = ValueTable.GetDouble(4636) + ValueTable.GetDouble(4644) * Logger.PhysicalToLogicalFactor();
+            annotation.Opacity = ValueTable.GetDouble(4652);
 
             viewModel.ResetCurrentPage();
 

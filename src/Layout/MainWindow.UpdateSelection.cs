@@ -37,9 +37,9 @@ namespace Layout
                     {
                         // The layer list shows the elements in reverse order.
                         DiagramElement element = SharedSingleton91.Invoke(page.Elements, Heading.Invoke(page.Elements) - Constants.Get(5220) - layerIndex);
-                        // When the element's FlagOne is set, the current selection stays as it is
+                        // When the element's IsLocked is set, the current selection stays as it is
                         // and only the canvas refresh below runs.
-                        if (!element.FlagOne)
+                        if (!element.IsLocked)
                         {
                             RefreshView(Constants.Get(5224) != 0, Constants.Get(5228) != 0, null);
                             page.SelectElement(Heading.Invoke(page.Elements) - Constants.Get(5232) - layerIndex);

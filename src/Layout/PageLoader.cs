@@ -31,10 +31,10 @@ namespace Layout
                     p.Items.Add(new Viewport((RgbaColor)null, new Rectangle2(bounds[0], bounds[1], bounds[2], bounds[3])));
                 }
                 // Every pattern gets the same fixed values, whatever its rectangles.
-                p.FourthValue = 800;
-                p.Depth = 615;
-                p.ScaleX = 50;
-                p.ScaleY = 50;
+                p.WidthScaleFactor = 800;
+                p.HeightScaleFactor = 615;
+                p.CenterX = 50;
+                p.CenterY = 50;
                 patternsList.Add(p);
             }
             return patternsList;

@@ -111,7 +111,7 @@ namespace Layout {
                         Constants.GetDouble(21876) * RectBottomReader.Call(ref finalcoreRect1));
 
                     InstanceHolder02.Invoke(dc, InstanceHolder016.Call(corevisualrect));
-                    ClipApplier.Invoke(dc, FirstValue);
+                    ClipApplier.Invoke(dc, Opacity);
                 }
 
                 // Draw label backgroud with color

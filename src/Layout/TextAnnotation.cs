@@ -226,8 +226,8 @@ namespace Layout
 
         public override void Render(ContainerVisual visual, double actualWidth, double actualHeight, Measurement measurement, bool isSelected, bool isEditing, DragKind dragKind, double offsetX, double offsetY, BackgroundWorker worker, Document document)
         {
-            // When FlagTwo is false, nothing is added to the visual.
-            if (!FlagTwo)
+            // When IsVisible is false, nothing is added to the visual.
+            if (!IsVisible)
             {
                 return;
             }
@@ -254,7 +254,7 @@ namespace Layout
                     FormattedText formattedText = CreateFormattedText(measurement);
                     // The opacity and scale pushes are undone by the two Pops below. The final Pop
                     // removes the element transform, so every push must stay paired.
-                    drawingContext.PushOpacity(FirstValue);
+                    drawingContext.PushOpacity(Opacity);
                     drawingContext.DrawText(formattedText, new Point(ValueTable.GetDouble(25624) * scaledHeight, ValueTable.GetDouble(25632) * scaledBottom));
                     drawingContext.Pop();
                     drawingContext.Pop();
