@@ -301,8 +301,8 @@ namespace Layout
                     TextAnnotation tempSliderText = ((TextAnnotation)viewModel.CurrentPage.SelectedElement);
 
                     ColorPickerControl.ColorPickerDialog dlg = new ColorPickerControl.ColorPickerDialog();
-                    // Margins holds the colour this handler edits, and the dialog opens on it.
-                    dlg.SelectedColor = tempSliderText.Margins.MediaColor;
+                    // TextColor holds the colour this handler edits, and the dialog opens on it.
+                    dlg.SelectedColor = tempSliderText.TextColor.MediaColor;
                     dlg.Owner = this;
                     bool? dialogResult = dlg.ShowDialog();
                     if (dialogResult != null && (bool)dialogResult)
@@ -312,7 +312,7 @@ namespace Layout
                         System.Windows.Media.Color pickedColor = dlg.SelectedColor;
                         // Same channel rule as the shape colours: each byte is divided by a table
                         // value and alpha is fixed.
-                        tempSliderText.Margins = new RgbaColor(pickedColor.R / ValueTable.GetDouble(4760), pickedColor.G / ValueTable.GetDouble(4768), pickedColor.B / ValueTable.GetDouble(4776), ValueTable.GetDouble(4784));
+                        tempSliderText.TextColor = new RgbaColor(pickedColor.R / ValueTable.GetDouble(4760), pickedColor.G / ValueTable.GetDouble(4768), pickedColor.B / ValueTable.GetDouble(4776), ValueTable.GetDouble(4784));
                         ColorSwatch.Fill = new SolidColorBrush(pickedColor);
 
                         drawingCanvas.InvalidateVisual();

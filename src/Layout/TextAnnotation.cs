@@ -24,20 +24,20 @@ namespace Layout
         public bool IsItalic;
         public int Weight;
         public Stage Justification;
-        public RgbaColor Margins;
+        public RgbaColor TextColor;
 
         public TextAnnotation()
         {
             this.Text = ResourceStrings.Resolve(29969);
-            this.FontFamilyName = DefaultText;
+            this.FontFamilyName = DefaultFontFamily;
             this.FontSize = ValueTable.GetDouble(25660);
             this.IsItalic = ValueTable.Get(25668) != 0;
             this.Weight = DefaultWeight;
             this.Justification = (Stage)ValueTable.Get(25672);
-            this.Margins = new RgbaColor(ValueTable.GetDouble(25676), ValueTable.GetDouble(25684), ValueTable.GetDouble(25692), ValueTable.GetDouble(25700));
+            this.TextColor = new RgbaColor(ValueTable.GetDouble(25676), ValueTable.GetDouble(25684), ValueTable.GetDouble(25692), ValueTable.GetDouble(25700));
         }
 
-        public static string DefaultText = ResourceStrings.Resolve(30046);
+        public static string DefaultFontFamily = ResourceStrings.Resolve(30046);
         public static int DefaultWeight = ValueTable.Get(25708);
         public override bool IsCircular
         {
@@ -136,7 +136,7 @@ namespace Layout
             ((TextAnnotation)target).IsItalic = this.IsItalic;
             ((TextAnnotation)target).Weight = this.Weight;
             ((TextAnnotation)target).Justification = this.Justification;
-            ((TextAnnotation)target).Margins = this.Margins;
+            ((TextAnnotation)target).TextColor = this.TextColor;
         }
 
         public override double GetExtent(double actualWidth, double actualHeight, Measurement measurement)
@@ -148,11 +148,11 @@ namespace Layout
 
         public FormattedText CreateFormattedText(Measurement measurement)
         {
-            // Glyphs missing from the chosen family fall back to the DefaultText family. OpenType
+            // Glyphs missing from the chosen family fall back to the DefaultFontFamily family. OpenType
             // stretch 5 is Normal.
             FormattedText formattedText = new FormattedText(Text, CultureInfo.CurrentCulture, (FlowDirection)ValueTable.Get(25528),
-                new System.Windows.Media.Typeface(FontFamily, FontStyle, FontWeight, FontStretch.FromOpenTypeStretch(5), new System.Windows.Media.FontFamily(DefaultText)),
-                FontSize, new SolidColorBrush(Margins.MediaColor));
+                new System.Windows.Media.Typeface(FontFamily, FontStyle, FontWeight, FontStretch.FromOpenTypeStretch(5), new System.Windows.Media.FontFamily(DefaultFontFamily)),
+                FontSize, new SolidColorBrush(TextColor.MediaColor));
             // MaxTextWidth makes the text wrap within the element's spaced length.
             formattedText.MaxTextWidth = GetSpacedLength(measurement.ScaledLength, measurement.ScaledWidth, measurement);
             formattedText.TextAlignment = Alignment;
@@ -292,7 +292,7 @@ namespace Layout
             shapes.Add(ResourceStrings.Resolve(29918), (int)Justification);
             shapes.Add(ResourceStrings.Resolve(29927), Weight);
             shapes.Add(ResourceStrings.Resolve(29938), IsItalic);
-            shapes.Add(ResourceStrings.Resolve(29953), Logger.ToItemMap(Margins));
+            shapes.Add(ResourceStrings.Resolve(29953), Logger.ToItemMap(TextColor));
             return shapes;
         }
 
@@ -306,13 +306,13 @@ namespace Layout
             Justification = (Stage)(int)(long)shapes[ResourceStrings.Resolve(29918)];
             // The colour was written as a nested map, so after a JSON round trip it arrives as a
             // JObject and is turned back into a dictionary first.
-            Margins = Logger.ConvertToItemMap(((JObject)shapes[ResourceStrings.Resolve(29953)]).ToObject<Dictionary<object, object>>());
+            TextColor = Logger.ConvertToItemMap(((JObject)shapes[ResourceStrings.Resolve(29953)]).ToObject<Dictionary<object, object>>());
             
             // When this key is present, the stored font family, weight and italic values are not
             // read. Defaults are used instead, so those three keys may be absent.
             if (shapes.ContainsKey(ResourceStrings.Resolve(29962)) == true)
             {
-                FontFamilyName = DefaultText;
+                FontFamilyName = DefaultFontFamily;
                 Weight = DefaultWeight;
                 IsItalic = ValueTable.Get(25656) != 0;
             }
