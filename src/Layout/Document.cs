@@ -13,9 +13,9 @@ using Newtonsoft.Json.Linq;
 namespace Layout
 {
     /// <summary>
-    /// Holds the pages, the per-key image maps (images, paths, labels, timestamps, sizes) and the
+    /// Holds the pages, the per-key image maps (images, paths, imageFileNames, timestamps, sizes) and the
     /// active page index. Saves them with Serialize and restores them with ParseArchive. The keys
-    /// in pageKeys are what tie the maps together and order the image records in the archive.
+    /// in imageIds are what tie the maps together and order the image records in the archive.
     /// </summary>
     public class Document
     {
@@ -23,23 +23,23 @@ namespace Layout
 
         public Measurement options;
 
-        public List<string> pageKeys;
+        public List<string> imageIds;
 
         public Dictionary<string, BitmapImage> images;
 
         public Dictionary<string, string> paths;
 
-        public Dictionary<string, string> labels;
+        public Dictionary<string, string> imageFileNames;
 
         public Dictionary<string, DateTime> timestamps;
 
         public Dictionary<string, Size2> sizes;
 
-        public string title;
+        public string description;
 
         public int pageIndex;
 
-        public bool isReadOnly;
+        public bool hasChanges;
 
         /// <summary>
         /// Indexes pages without a bounds check, so pageIndex must stay within 0..pages.Count-1.
@@ -61,20 +61,20 @@ namespace Layout
             // is loaded.
             var defaultRepeatGroup = new ChartRenderer();
             this.pages.Add(defaultRepeatGroup);
-            this.pageKeys = new List<string>();
+            this.imageIds = new List<string>();
             this.images = new Dictionary<string, BitmapImage>();
             this.paths = new Dictionary<string, string>();
-            this.labels = new Dictionary<string, string>();
+            this.imageFileNames = new Dictionary<string, string>();
             this.timestamps = new Dictionary<string, DateTime>();
             this.sizes = new Dictionary<string, Size2>();
-            this.title = "";
+            this.description = "";
             this.pageIndex = ValueTable.Get(21836);
-            this.isReadOnly = ValueTable.Get(21840) != 0;
+            this.hasChanges = ValueTable.Get(21840) != 0;
         }
 
         /// <summary>
         /// The pages are deep-cloned and the key list and maps are copied. The BitmapImage objects
-        /// in images are shared with this document. pageIndex and isReadOnly are not copied; the
+        /// in images are shared with this document. pageIndex and hasChanges are not copied; the
         /// clone keeps the values its constructor set.
         /// </summary>
         public Document Clone()
@@ -89,13 +89,13 @@ namespace Layout
             }
 
             newObject.options = this.options;
-            newObject.pageKeys = new List<string>(this.pageKeys);
+            newObject.imageIds = new List<string>(this.imageIds);
             newObject.images = new Dictionary<string, BitmapImage>(this.images);
             newObject.paths = new Dictionary<string, string>(this.paths);
-            newObject.labels = new Dictionary<string, string>(this.labels);
+            newObject.imageFileNames = new Dictionary<string, string>(this.imageFileNames);
             newObject.timestamps = new Dictionary<string, DateTime>(this.timestamps);
             newObject.sizes = new Dictionary<string, Size2>(this.sizes);
-            newObject.title = this.title;
+            newObject.description = this.description;
 
             return newObject;
         }
@@ -232,7 +232,7 @@ namespace Layout
 
             {
                 // Serialize writes one fixed-size index record for the JSON, then one per key in
-                // pageKeys, in the same order. Record i is paired with pageKeys[i], and the loop
+                // imageIds, in the same order. Record i is paired with imageIds[i], and the loop
                 // stops with an error if i runs past the key list.
                 int numberOfImageData = indexLength / ValueTable.Get(21432) - ValueTable.Get(21436);
 
@@ -241,7 +241,7 @@ namespace Layout
                     int offsetPosition = (i + ValueTable.Get(21444)) * ValueTable.Get(21448);
                     int lengthPosition = (i + ValueTable.Get(21456)) * ValueTable.Get(21460) + ValueTable.Get(21464);
                     int codePosition = (i + ValueTable.Get(21472)) * ValueTable.Get(21476) + ValueTable.Get(21480);
-                    if (i >= this.pageKeys.Count
+                    if (i >= this.imageIds.Count
                         || !IsWithin(lengthOffsetData, offsetPosition, ValueTable.Get(21452))
                         || !IsWithin(lengthOffsetData, lengthPosition, ValueTable.Get(21468))
                         || !IsWithin(lengthOffsetData, codePosition, ValueTable.Get(21484)))
@@ -276,12 +276,12 @@ namespace Layout
                         return imageError;
                     }
 
-                    var imageFileName = this.pageKeys[i];
+                    var imageId = this.imageIds[i];
 
                     // Each key must be the hex form of its image's hash, the same form
                     // DeserializeEntry produces. A key that was swapped or edited is rejected even
                     // when the bytes are intact.
-                    if (imageFileName != Logger.ToHexString(imageCodeData))
+                    if (imageId != Logger.ToHexString(imageCodeData))
                     {
                         var nameError = new Dictionary<string, string>();
                         nameError[ResourceStrings.Resolve(18060)] = ResourceStrings.Resolve(25021);
@@ -303,8 +303,8 @@ namespace Layout
 
                     // An entry already in images or paths under the same key is overwritten. Other
                     // keys already in images are left untouched.
-                    this.images[imageFileName] = (BitmapImage)entry[ResourceStrings.Resolve(26248)];
-                    this.paths[imageFileName] = (string)entry[ResourceStrings.Resolve(26317)];
+                    this.images[imageId] = (BitmapImage)entry[ResourceStrings.Resolve(26248)];
+                    this.paths[imageId] = (string)entry[ResourceStrings.Resolve(26317)];
                 }
             }
             // This must run after every image is in images, because LoadImage looks each
@@ -361,17 +361,17 @@ namespace Layout
         }
 
         /// <summary>
-        /// Removes the image key at this position in pageKeys, along with every map entry for it.
-        /// index must be valid for pageKeys. Arc nodes that show the image are deleted, while the
+        /// Removes the image key at this position in imageIds, along with every map entry for it.
+        /// index must be valid for imageIds. Arc nodes that show the image are deleted, while the
         /// other kinds that reference it are reset to an empty state.
         /// </summary>
         public void RemovePage(int index)
         {
-            string imageKey = this.pageKeys[index];
-            this.pageKeys.RemoveAt(index);
+            string imageKey = this.imageIds[index];
+            this.imageIds.RemoveAt(index);
             this.images.Remove(imageKey);
             this.paths.Remove(imageKey);
-            this.labels.Remove(imageKey);
+            this.imageFileNames.Remove(imageKey);
             this.timestamps.Remove(imageKey);
             this.sizes.Remove(imageKey);
 
@@ -527,9 +527,9 @@ namespace Layout
             index.AddChunk(Logger.ComputeHash(jsonBytes));
             index.AddChunk(new byte[ValueTable.Get(21572)]);
 
-            // Records are written in pageKeys order, and ParseArchive pairs record i with
-            // pageKeys[i].
-            foreach (string imageKey in this.pageKeys)
+            // Records are written in imageIds order, and ParseArchive pairs record i with
+            // imageIds[i].
+            foreach (string imageKey in this.imageIds)
             {
                 buffer.AddChunk(separator);
                 position += separator.Length;
@@ -585,7 +585,7 @@ namespace Layout
         /// The size is logged on every call. A key that already exists is ignored: the first entry
         /// wins and none of the maps change.
         /// </summary>
-        public void AddEntry(string imagePath, BitmapImage image, string path, string label, DateTime writeTime, Size2 size)
+        public void AddEntry(string imagePath, BitmapImage image, string path, string fileName, DateTime writeTime, Size2 size)
         {
             object[] parts = new object[ValueTable.Get(21592)];
             parts[ValueTable.Get(21596)] = ResourceStrings.Resolve(26775);
@@ -594,12 +594,12 @@ namespace Layout
             parts[ValueTable.Get(21608)] = size.Height;
             Logger.Log(string.Concat(parts));
 
-            if (!this.pageKeys.Contains(imagePath))
+            if (!this.imageIds.Contains(imagePath))
             {
-                this.pageKeys.Add(imagePath);
+                this.imageIds.Add(imagePath);
                 this.images[imagePath] = image;
                 this.paths[imagePath] = path;
-                this.labels[imagePath] = label;
+                this.imageFileNames[imagePath] = fileName;
                 this.timestamps[imagePath] = writeTime;
                 this.sizes[imagePath] = size;
             }
@@ -788,7 +788,7 @@ namespace Layout
         }
 
         /// <summary>
-        /// Every key in pageKeys must have a timestamps entry, or the lookup below throws. Sizes
+        /// Every key in imageIds must have a timestamps entry, or the lookup below throws. Sizes
         /// are optional and are written only for keys that have one.
         /// </summary>
         public virtual Dictionary<object, object> FillJsonObject(Dictionary<object, object> jsonObject, bool isExport)
@@ -804,11 +804,11 @@ namespace Layout
 
             jsonObject[ResourceStrings.Resolve(27227)] = pageList;
             jsonObject[ResourceStrings.Resolve(27234)] = this.options.ToDictionary(isExport);
-            jsonObject[ResourceStrings.Resolve(27241)] = this.pageKeys;
-            jsonObject[ResourceStrings.Resolve(27250)] = this.labels;
+            jsonObject[ResourceStrings.Resolve(27241)] = this.imageIds;
+            jsonObject[ResourceStrings.Resolve(27250)] = this.imageFileNames;
 
             var timeValues = new Dictionary<string, double>();
-            foreach (string imageKey in this.pageKeys)
+            foreach (string imageKey in this.imageIds)
             {
                 // This must build the same instant as the epoch in LoadFromJson. If the two
                 // differ, every saved time shifts by the difference when it is loaded.
@@ -830,7 +830,7 @@ namespace Layout
             jsonObject[ResourceStrings.Resolve(27259)] = timeValues;
 
             var sizeValues = new Dictionary<string, Dictionary<object, object>>();
-            foreach (string imageKey in this.pageKeys)
+            foreach (string imageKey in this.imageIds)
             {
                 if (this.sizes.ContainsKey(imageKey))
                 {
@@ -839,7 +839,7 @@ namespace Layout
                 }
             }
             jsonObject[ResourceStrings.Resolve(27270)] = sizeValues;
-            jsonObject[ResourceStrings.Resolve(27277)] = this.title;
+            jsonObject[ResourceStrings.Resolve(27277)] = this.description;
             jsonObject[ResourceStrings.Resolve(27288)] = this.pageIndex;
             return jsonObject;
         }
@@ -870,21 +870,21 @@ namespace Layout
             loadedOptions.LoadFromDictionary(((JObject)jsonObject[ResourceStrings.Resolve(27234)]).ToObject<Dictionary<object, object>>());
             this.options = loadedOptions;
 
-            this.pageKeys.Clear();
+            this.imageIds.Clear();
             var keyArray = (JArray)jsonObject[ResourceStrings.Resolve(27241)];
             if (keyArray != null)
             {
                 foreach (JValue keyValue in keyArray)
                 {
-                    this.pageKeys.Add(keyValue.ToObject<string>());
+                    this.imageIds.Add(keyValue.ToObject<string>());
                 }
             }
 
-            this.labels.Clear();
+            this.imageFileNames.Clear();
             var labelValues = ((JObject)jsonObject[ResourceStrings.Resolve(27250)]).ToObject<Dictionary<object, object>>();
             foreach (var pair in labelValues)
             {
-                this.labels[(string)pair.Key] = (string)pair.Value;
+                this.imageFileNames[(string)pair.Key] = (string)pair.Value;
             }
 
             this.timestamps.Clear();
@@ -916,11 +916,11 @@ namespace Layout
 
             if (jsonObject.ContainsKey(ResourceStrings.Resolve(27277)))
             {
-                this.title = (string)jsonObject[ResourceStrings.Resolve(27277)];
+                this.description = (string)jsonObject[ResourceStrings.Resolve(27277)];
             }
             else
             {
-                this.title = "";
+                this.description = "";
             }
 
             // When the key is absent, pageIndex keeps its previous value. ParseArchive then checks

@@ -212,7 +212,7 @@ namespace Layout
             string prefix = ResourceStrings.Resolve(8552);
             string titleText = GetTitleText();
             string suffix;
-            if (!viewModel.isReadOnly)
+            if (!viewModel.hasChanges)
             {
                 suffix = "";
             }

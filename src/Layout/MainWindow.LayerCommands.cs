@@ -100,10 +100,10 @@ using System; using System.Diagnostics; using System.Collections.Generic; using 
         private void picturesListBox_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             // The selected index is checked against the lower bound before it is used to pick a
-            // key from pageKeys.
+            // key from imageIds.
             if (InstanceHolder113.Invoke(imageBrowser) >= Constants.Get(5108))
             {
-                AddPicture(Label3.Invoke(viewModel.pageKeys, InstanceHolder113.Invoke(imageBrowser)));
+                AddPicture(Label3.Invoke(viewModel.imageIds, InstanceHolder113.Invoke(imageBrowser)));
             }
         }
         private void listBox_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -120,17 +120,17 @@ using System; using System.Diagnostics; using System.Collections.Generic; using 
         }
         private void EditDescriptionCmdExecuted(object sender, RoutedEventArgs e)
         {
-            // The dialog starts with the current title.
-            ProjectDescriptionWindow dialog = new ProjectDescriptionWindow(viewModel.title);
+            // The dialog starts with the current description.
+            ProjectDescriptionWindow dialog = new ProjectDescriptionWindow(viewModel.description);
             InstanceHolder024.Invoke(dialog, this);
             bool? result = InstanceHolder097.Invoke(dialog);
         }
         public void SetDescription(string description)
         {
-            // History is recorded before the assignment, so it is taken while the previous title
+            // History is recorded before the assignment, so it is taken while the previous description
             // is still in place.
             PushHistory(Constants.Get(5116) != 0, Constants.Get(5120) != 0, StringTable.Resolve(17048));
-            viewModel.title = description;
+            viewModel.description = description;
         }
         public void lockUnlockLayerDO_Click(object sender, RoutedEventArgs e)
         {

@@ -105,7 +105,7 @@ namespace Layout
                         {
                             byte[] content = File.ReadAllBytes(filePath);
                             string key = Logger.ToHexString(Logger.ComputeHash(content));
-                            if (!(Owner.viewModel.pageKeys.ContainsKey(key)))
+                            if (!(Owner.viewModel.imageIds.ContainsKey(key)))
                             {
                                 string fileName = Path.GetFileName(filePath);
                                 DateTime lastWriteTime = File.GetLastWriteTime(filePath);
@@ -177,11 +177,11 @@ namespace Layout
                     if (success)
                     {
                         Owner.customTitle = FilePath;
-                        Owner.viewModel.isReadOnly = false;
+                        Owner.viewModel.hasChanges = false;
                     }
                     else
                     {
-                        Owner.viewModel.isReadOnly = true;
+                        Owner.viewModel.hasChanges = true;
                     }
                 }
                 if (success)

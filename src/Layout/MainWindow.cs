@@ -192,7 +192,7 @@ namespace Layout {
             // Other code can read this flag to tell a check the user asked for from an automatic
             // one.
             autoRefresh = fromMenu;
-            if (!viewModel.isReadOnly) {
+            if (!viewModel.hasChanges) {
                 bool checkUpdate = ValueTable.Get(880) != 0;
                 TimeSpan time1 = UpdateStateResetter.GetTimeSinceLastCheck();
                 // The four-integer TimeSpan constructor takes days, hours, minutes and seconds.
@@ -203,7 +203,7 @@ namespace Layout {
                     checkUpdate = ValueTable.Get(904) != 0;
                 }
                 // The request goes out when the user asked for it or the interval has elapsed. It
-                // never goes out in read-only mode.
+                // never goes out while there are unsaved changes.
                 if (autoRefresh | checkUpdate)
                 {
                     try
@@ -223,7 +223,7 @@ namespace Layout {
                     }
                 }
             }
-            else if (viewModel.isReadOnly && autoRefresh)
+            else if (viewModel.hasChanges && autoRefresh)
             {
                 string caption = ResourceStrings.Resolve(6970);
                 string message = ResourceStrings.Resolve(6979);

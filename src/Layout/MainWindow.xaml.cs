@@ -41,7 +41,7 @@ namespace Layout
                     OnSelectionChanged(lastState.Handler);
                 }
 
-                viewModel.isReadOnly = false;
+                viewModel.hasChanges = false;
 
                 ShowInfoMessage();
 
@@ -77,7 +77,7 @@ namespace Layout
                     OnSelectionChanged(lastState.Handler);
                 }
 
-                viewModel.isReadOnly = false;
+                viewModel.hasChanges = false;
 
                 ShowInfoMessage();
 
@@ -281,8 +281,8 @@ namespace Layout
             Point2 position = ComputeOffset(pointDropped, visibleRect);
             if (imageTypeTag == Alignment.Picture)
             {
-                // The index comes straight from the drag payload and must be valid for pageKeys.
-                viewModel.DrawImage(viewModel.pageKeys[index], position, visibleRect.Width, visibleRect.Height);
+                // The index comes straight from the drag payload and must be valid for imageIds.
+                viewModel.DrawImage(viewModel.imageIds[index], position, visibleRect.Width, visibleRect.Height);
             }
             else if (imageTypeTag == Alignment.Grid)
             {
