@@ -58,9 +58,9 @@ namespace Layout {
         
         private bool isDirty;
         
-        private System.Collections.Generic.List<LoadContext> pendingItems;
+        private System.Collections.Generic.List<LoadContext> undoStates;
         
-        private System.Collections.Generic.List<LoadContext> completedItems;
+        private System.Collections.Generic.List<LoadContext> redoStates;
         
         private string outputPath;
         

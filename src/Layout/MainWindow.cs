@@ -12,8 +12,8 @@ namespace Layout {
 
         public MainWindow() {
             this.isBusy = ValueTable.Get(5272) != 0;
-            this.pendingItems = new List<LoadContext>();
-            this.completedItems = new List<LoadContext>();
+            this.undoStates = new List<LoadContext>();
+            this.redoStates = new List<LoadContext>();
             this.lastUpdated = SettingsFactory.Create();
             this.viewModel = new Document();
             this.isBusy2 = ValueTable.Get(5276) != 0;

@@ -18,19 +18,19 @@ namespace Layout
     /// </summary>
     public partial class MainWindow : Window
     {
-        public void AddPicture()
+        public void Undo()
         {
-            if (pendingItems.Count > 0)
+            if (undoStates.Count > 0)
             {
-                // Takes the newest entry from pendingItems and saves the current state into
-                // completedItems before applying it, so AddGrid can step back to the state being
+                // Takes the newest entry from undoStates and saves the current state into
+                // redoStates before applying it, so Redo can step back to the state being
                 // left.
-                LoadContext lastState = pendingItems[pendingItems.Count - 1];
-                pendingItems.RemoveAt(pendingItems.Count - 1);
+                LoadContext lastState = undoStates[undoStates.Count - 1];
+                undoStates.RemoveAt(undoStates.Count - 1);
                 // The captured state is of the same kind as the one being restored (options or
                 // handler), so stepping back restores the matching piece.
                 LoadContext currentState = CaptureState(lastState.Options != null, lastState.Handler != null);
-                completedItems.Add(currentState);
+                redoStates.Add(currentState);
 
                 if (lastState.Options != null)
                 {
@@ -45,8 +45,8 @@ namespace Layout
 
                 ShowInfoMessage();
 
-                Logger.Log(ResourceStrings.Resolve(13667) + pendingItems.Count);
-                Logger.Log(ResourceStrings.Resolve(13728) + completedItems.Count);
+                Logger.Log(ResourceStrings.Resolve(13667) + undoStates.Count);
+                Logger.Log(ResourceStrings.Resolve(13728) + redoStates.Count);
             }
             else
             {
@@ -57,16 +57,16 @@ namespace Layout
             UpdateMenuItems();
         }
 
-        public void AddGrid()
+        public void Redo()
         {
-            if (completedItems.Count > 0)
+            if (redoStates.Count > 0)
             {
-                // This mirrors AddPicture with the two lists swapped. Each step moves exactly one
+                // This mirrors Undo with the two lists swapped. Each step moves exactly one
                 // entry from one list to the other, so the combined count stays the same.
-                LoadContext lastState = completedItems[completedItems.Count - 1];
-                completedItems.RemoveAt(completedItems.Count - 1);
+                LoadContext lastState = redoStates[redoStates.Count - 1];
+                redoStates.RemoveAt(redoStates.Count - 1);
                 LoadContext currentState = CaptureState(lastState.Options != null, lastState.Handler != null);
-                pendingItems.Add(currentState);
+                undoStates.Add(currentState);
 
                 if (lastState.Options != null)
                 {
@@ -81,8 +81,8 @@ namespace Layout
 
                 ShowInfoMessage();
 
-                Logger.Log(ResourceStrings.Resolve(13789) + pendingItems.Count);
-                Logger.Log(ResourceStrings.Resolve(13850) + completedItems.Count);
+                Logger.Log(ResourceStrings.Resolve(13789) + undoStates.Count);
+                Logger.Log(ResourceStrings.Resolve(13850) + redoStates.Count);
             }
             else
             {
@@ -94,8 +94,8 @@ namespace Layout
         public void UpdateMenuItems()
         {
             // Each menu item is enabled only while its list has an entry to step to.
-            fileMenuItem.IsEnabled = (pendingItems.Count > 0);
-            editMenuItem.IsEnabled = (completedItems.Count > 0);
+            fileMenuItem.IsEnabled = (undoStates.Count > 0);
+            editMenuItem.IsEnabled = (redoStates.Count > 0);
         }
 
         private void showPicturesTabAction(object sender, RoutedEventArgs e)
