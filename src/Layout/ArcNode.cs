@@ -58,7 +58,7 @@ namespace Layout
             // The model's Y axis points up while WPF's points down, so the top edge is -(Y +
             // Height). For example, Y = 10 and Height = 30 give a rect spanning -40 to -10.
             Rect rect = new Rect(bounds.X, -(bounds.Y + bounds.Height), bounds.Width, bounds.Height);
-            Rectangle2 visible = ClipSegmentToView(bounds, State);
+            Rectangle2 visible = GetFullImageBounds(bounds, State);
             Rect imageRect = GetFlippedRect(visible);
 
             if ((int)dragKind == Constants.Get(22656))
@@ -136,7 +136,7 @@ namespace Layout
             Transform transform = BuildTransform(width, height);
             Rectangle2 bounds = GetBounds(width, height, measurement);
             Rect rect = new Rect(bounds.X, -(bounds.Y + bounds.Height), bounds.Width, bounds.Height);
-            Rectangle2 visible = ClipSegmentToView(bounds, State);
+            Rectangle2 visible = GetFullImageBounds(bounds, State);
             Rect imageRect = GetFlippedRect(visible);
 
             DrawingVisual visual = new DrawingVisual();
@@ -179,7 +179,7 @@ namespace Layout
                         context.DrawGeometry(new SolidColorBrush(shadeColor), null, shade);
                         DrawHighlight(context, imageRect);
                         DrawMarkerEllipses(context, imageRect);
-                        Draw(context, rect);
+                        DrawCornerMarkers(context, rect);
                     }
 
                     if ((int)dragKind == Constants.Get(22864) || (int)dragKind == Constants.Get(22868))
@@ -204,7 +204,7 @@ namespace Layout
             container.Children.Add(visual);
         }
 
-        public override void OnMapMouseMove(Point2 startPoint, Point2 previousPoint, Point2 currentPoint, double width, double height, Measurement measurement, MouseEventArgs e, DiagramElement source, Grade grade)
+        public override void OnCropDrag(Point2 startPoint, Point2 previousPoint, Point2 currentPoint, double width, double height, Measurement measurement, MouseEventArgs e, DiagramElement source, Grade grade)
         {
             // The crop drag moves this element, so the points are mapped through source, like its
             // bounds below and the result in UpdateViewport.
@@ -222,7 +222,7 @@ namespace Layout
             // drag, and the result is written into this element's State.
             ImageViewState sourceState = ((ArcNode)source).State;
             Rectangle2 sourceBounds = source.GetBounds(width, height, measurement);
-            Rectangle2 sourceVisible = ClipSegmentToView(sourceBounds, sourceState);
+            Rectangle2 sourceVisible = GetFullImageBounds(sourceBounds, sourceState);
             UpdateViewport(startPoint, previousPoint, currentPoint, width, height, measurement, e, source, grade, sourceBounds, sourceVisible, sourceState, State);
         }
 

@@ -210,7 +210,7 @@ namespace Layout {
                     position.Y / height;
                 arcNode.Opacity = Constants.GetDouble(21176);
                 Items.Add(arcNode);
-                RefreshShapeCount();
+                SelectLast();
             }
         }
     }

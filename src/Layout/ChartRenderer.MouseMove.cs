@@ -47,14 +47,14 @@ namespace Layout
                     }
                     else if ((int)Alignment == ValueTable.Get(19428) || (int)Alignment == ValueTable.Get(19432) || (int)Alignment == ValueTable.Get(19436) || (int)Alignment == ValueTable.Get(19440))
                     {
-                        bool routed = ActiveItem.RouteConnector(StartPoint, PreviousPoint, CurrentPoint, scaleX, scaleY, measurement, mouseArgs, ActiveNode, Alignment, Items, Indices.From(SelectedIds), snap);
-                        // Cleared after routing, so at most one of these flags is set, chosen by
-                        // Alignment and only when routing succeeded.
+                        bool snapped = ActiveItem.DragEdge(StartPoint, PreviousPoint, CurrentPoint, scaleX, scaleY, measurement, mouseArgs, ActiveNode, Alignment, Items, Indices.From(SelectedIds), snap);
+                        // Cleared after the drag, so at most one of these flags is set, chosen by
+                        // Alignment and only when the drag snapped.
                         AltPressed = ValueTable.Get(19444) != 0;
                         Dragging = ValueTable.Get(19448) != 0;
                         IsReversed = ValueTable.Get(19452) != 0;
                         IsArchived = ValueTable.Get(19456) != 0;
-                        if (routed)
+                        if (snapped)
                         {
                             if ((int)Alignment == ValueTable.Get(19460))
                                 IsReversed = ValueTable.Get(19464) != 0;
@@ -78,7 +78,7 @@ namespace Layout
                             // current one; without ActiveNode nothing moves.
                             double newX = ActiveNode.CenterX + deltaX;
                             double newY = ActiveNode.CenterY + deltaY;
-                            var location = snap ? Clip(newX, newY, scaleX, scaleY, measurement) : new Point2(newX, newY);
+                            var location = snap ? SnapPoint(newX, newY, scaleX, scaleY, measurement) : new Point2(newX, newY);
                             item.CenterX = location.X;
                             item.CenterY = location.Y;
                         }
@@ -87,7 +87,7 @@ namespace Layout
                 else if ((int)ContentKind == ValueTable.Get(19496))
                 {
                     Logger.Write(ResourceStrings.Resolve(24769));
-                    ActiveItem.OnMapMouseMove(StartPoint, PreviousPoint, CurrentPoint, scaleX, scaleY, measurement, mouseArgs, ActiveNode, Alignment);
+                    ActiveItem.OnCropDrag(StartPoint, PreviousPoint, CurrentPoint, scaleX, scaleY, measurement, mouseArgs, ActiveNode, Alignment);
                 }
                 else if ((int)ContentKind == ValueTable.Get(19500))
                 {
@@ -97,7 +97,7 @@ namespace Layout
                     // The whole selection box is snapped once, so the shapes keep their spacing.
                     // For example, Bounds.X 100 moved by 13 and snapped to 110 gives a shift of 10
                     // / scaleX.
-                    var snapped = snap ? SlideBox(moved, scaleX, scaleY, measurement) : moved;
+                    var snapped = snap ? SnapBox(moved, scaleX, scaleY, measurement) : moved;
                     double shiftX = (snapped.X - Bounds.X) / scaleX;
                     double shiftY = (snapped.Y - Bounds.Y) / scaleY;
                     foreach (int index in SelectedIds)

@@ -4,7 +4,7 @@ namespace Layout
 {
     public partial class ChartRenderer
     {
-        public void DrawMarkers(ContainerVisual container, double width, double height,
+        public void DrawMultiSelectionGuides(ContainerVisual container, double width, double height,
             Measurement measurement)
         {
             System.Windows.Media.DrawingVisual visual = InstanceHolder086.Create();

@@ -166,7 +166,7 @@ namespace Layout
 
             if (!backgroundOnly)
             {
-                // The segment is drawn only when any of these flags is set, an active item exists
+                // The guides are drawn only when any of these flags is set, an active item exists
                 // and ContentKind matches.
                 if (IsCanceled || CtrlPressed || AltPressed || Dragging || IsReversed || IsArchived || Committed)
                 {
@@ -174,7 +174,7 @@ namespace Layout
                     {
                         if ((int)ContentKind == ValueTable.Get(17628))
                         {
-                            RenderSegment(container, width, height, measurement);
+                            DrawSingleSelectionGuides(container, width, height, measurement);
                         }
                     }
                 }
@@ -186,7 +186,7 @@ namespace Layout
                 {
                     if ((int)ContentKind == ValueTable.Get(17632))
                     {
-                        DrawMarkers(container, width, height, measurement);
+                        DrawMultiSelectionGuides(container, width, height, measurement);
                     }
                 }
             }

@@ -58,7 +58,7 @@ namespace Layout
             this.Alignment = ((Grade)(Constants.Get(20884)));
         }
         
-        public void RefreshShapeCount()
+        public void SelectLast()
         {
             // The id comes from the item count, so this must run after Items.Add for the new item
             // to be the one selected.
@@ -117,10 +117,10 @@ namespace Layout
             element.CenterY = Constants.GetDouble(20964);
             element.Opacity = Constants.GetDouble(20972);
             this.Items.Add(element);
-            this.RefreshShapeCount();
+            this.SelectLast();
         }
         
-        public void UpdateShapeBounds(DiagramElement element, Point2 position, double width, double height, Measurement measurement)
+        public void AddShape(DiagramElement element, Point2 position, double width, double height, Measurement measurement)
         {
             this.ClearSelection();
             // Position is stored as a fraction of the surface, e.g. (200,150) on 800x600 gives
@@ -201,7 +201,7 @@ namespace Layout
                 }
             }
             this.Items.Add(element);
-            this.RefreshShapeCount();
+            this.SelectLast();
         }
         
         public Dictionary<object, object> ToDictionary(bool full)

@@ -7,7 +7,7 @@ namespace Layout
 {
     public partial class ChartRenderer
     {
-        public void RenderSegment(System.Windows.Media.ContainerVisual container, double width, double height, Measurement measurement)
+        public void DrawSingleSelectionGuides(System.Windows.Media.ContainerVisual container, double width, double height, Measurement measurement)
         {
             System.Windows.Media.DrawingVisual visual = new System.Windows.Media.DrawingVisual();
             System.Windows.Media.DrawingContext dc = visual.RenderOpen();

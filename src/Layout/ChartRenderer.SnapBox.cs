@@ -9,7 +9,7 @@ namespace Layout
         /// from an x or y already snapped, so a later match replaces an earlier one only while that
         /// axis's flag still allows it.
         /// </summary>
-        public Rectangle2 SlideBox(Rectangle2 box, double width, double height, Measurement measurement)
+        public Rectangle2 SnapBox(Rectangle2 box, double width, double height, Measurement measurement)
         {
             var x = box.X;
             var y = box.Y;

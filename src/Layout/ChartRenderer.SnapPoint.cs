@@ -5,7 +5,7 @@ namespace Layout
     public partial class ChartRenderer
     {
         // Snaps the point (x, y) to the canvas and to the other items on both axes.
-        public Point2 Clip(double x, double y, double scaleX, double scaleY, Measurement measurement)
+        public Point2 SnapPoint(double x, double y, double scaleX, double scaleY, Measurement measurement)
         {
             // The item at this index is skipped in the loop, so the item being dragged never snaps
             // to itself.

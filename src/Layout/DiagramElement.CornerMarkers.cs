@@ -11,7 +11,7 @@ namespace Layout
         /// bottom-right, bottom-left. Each outline is its own geometry, so each can be drawn on its
         /// own.
         /// </summary>
-        public List<PathGeometry> CreateGeometries(Rect bounds)
+        public List<PathGeometry> CreateCornerMarkers(Rect bounds)
         {
             var ret = new List<PathGeometry>();
 
@@ -95,9 +95,9 @@ namespace Layout
         /// Rebuilds the geometries from the given bounds on every call; nothing is cached between
         /// draws.
         /// </summary>
-        public void Draw(DrawingContext dc, Rect bounds)
+        public void DrawCornerMarkers(DrawingContext dc, Rect bounds)
         {
-            List<PathGeometry> geometries = CreateGeometries(bounds);
+            List<PathGeometry> geometries = CreateCornerMarkers(bounds);
       
             foreach (PathGeometry geometry in geometries)
                 dc.DrawGeometry(Brushes.Black, new Pen(Brushes.Black, ValueTable.GetDouble(16664)), geometry);

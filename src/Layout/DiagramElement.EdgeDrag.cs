@@ -13,7 +13,7 @@ namespace Layout {
         /// neighbouring elements. Writes the result into this element's fields and returns whether
         /// a snap took effect.
         /// </summary>
-        public bool RouteConnector(Point2 startPoint, Point2 midPoint, Point2 endPoint, double canvasWidth, double canvasHeight, Measurement measurement, MouseEventArgs mouseArgs, DiagramElement target, Grade handle, List<DiagramElement> elements, int selfIndex, bool snapEnabled) {
+        public bool DragEdge(Point2 startPoint, Point2 midPoint, Point2 endPoint, double canvasWidth, double canvasHeight, Measurement measurement, MouseEventArgs mouseArgs, DiagramElement target, Grade handle, List<DiagramElement> elements, int selfIndex, bool snapEnabled) {
             Transform canvasTransform = target.BuildTransform(canvasWidth, canvasHeight);
             // Drag points go into the element's own frame with Y flipped upward, so the drag
             // deltas follow the element's edges even when it is rotated.

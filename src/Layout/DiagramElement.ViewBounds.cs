@@ -2,7 +2,7 @@ namespace Layout
 {
   public abstract partial class DiagramElement
   {
-    public static Rectangle2 ClipSegmentToView(
+    public static Rectangle2 GetFullImageBounds(
       Rectangle2 bounds,
       ImageViewState view)
     {
@@ -86,10 +86,9 @@ namespace Layout
     }
 
     /// <summary>
-    /// This does nothing by default, so subclasses override it to react to mouse moves over the
-    /// map.
+    /// This does nothing by default, so subclasses override it to react to a crop drag.
     /// </summary>
-    public virtual void OnMapMouseMove(
+    public virtual void OnCropDrag(
       Point2 startPoint,
       Point2 currentPoint,
       Point2 previousPoint,

@@ -738,7 +738,7 @@ namespace Layout
 
         public void DrawElement(DiagramElement element, Point2 position, double width, double height)
         {
-            this.CurrentPage.UpdateShapeBounds(element, position, width, height, this.options);
+            this.CurrentPage.AddShape(element, position, width, height, this.options);
         }
 
         /// <summary>
@@ -766,7 +766,7 @@ namespace Layout
 
         public void FlushCurrentPage()
         {
-            this.CurrentPage.RefreshShapeCount();
+            this.CurrentPage.SelectLast();
         }
 
         public byte[] ToJsonBytes()

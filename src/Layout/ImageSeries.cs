@@ -116,7 +116,7 @@ namespace Layout
 					}
 					else
 					{
-						Rectangle2 clippedRange = DiagramElement.ClipSegmentToView(scaledRange, currentRange.Notes);
+						Rectangle2 clippedRange = DiagramElement.GetFullImageBounds(scaledRange, currentRange.Notes);
 						scaledRangeText = DiagramElement.GetFlippedRect(clippedRange);
 						BitmapImage bitmapImage = currentRange.Notes.BackgroundImage(isPreviewMode, document);
 						// The whole condition is combined with isEditMode by bitwise AND, so this
@@ -286,7 +286,7 @@ namespace Layout
 				// This uses the same inflate, clip and flip steps as Render, so the hit areas line
 				// up with the drawn handles.
 				Rectangle2 scaledRange = HighlightedItem.Inflate(itemBounds, minGap);
-				Rectangle2 clippedRange = DiagramElement.ClipSegmentToView(scaledRange, HighlightedItem.Notes);
+				Rectangle2 clippedRange = DiagramElement.GetFullImageBounds(scaledRange, HighlightedItem.Notes);
 				Rect scaledRangeText = DiagramElement.GetFlippedRect(clippedRange);
 				List<EllipseGeometry> markerEllipses = BuildMarkerEllipses(scaledRangeText);
 				for (int index = ValueTable.Get(22576); index < markerEllipses.Count; index += ValueTable.Get(22608))
@@ -359,7 +359,7 @@ namespace Layout
 			return ValueTable.Get(22632);
 		}
 
-		public override void OnMapMouseMove(Point2 startPosition, Point2 previousPosition, Point2 currentPosition, double itemActualWidth, double itemActualHeight, Measurement measurement, MouseEventArgs e, DiagramElement target, Grade grade)
+		public override void OnCropDrag(Point2 startPosition, Point2 previousPosition, Point2 currentPosition, double itemActualWidth, double itemActualHeight, Measurement measurement, MouseEventArgs e, DiagramElement target, Grade grade)
 		{
 			Transform matrixTransform = BuildTransform(itemActualWidth, itemActualHeight);
 			Point startPoint = matrixTransform.Inverse.Transform(DiagramElement.ToScreenPoint(startPosition, itemActualWidth, itemActualHeight));
@@ -375,7 +375,7 @@ namespace Layout
 			// the target's highlighted picture.
 			double minGap = ComputeMinGap(itemBounds, itemActualWidth, itemActualHeight);
 			Rectangle2 scaledRange = ((ImageSeries)target).HighlightedItem.Inflate(itemBounds, minGap);
-			Rectangle2 clippedRange = DiagramElement.ClipSegmentToView(scaledRange, ((ImageSeries)target).HighlightedItem.Notes);
+			Rectangle2 clippedRange = DiagramElement.GetFullImageBounds(scaledRange, ((ImageSeries)target).HighlightedItem.Notes);
 			UpdateViewport(startPosition, previousPosition, currentPosition, itemActualWidth, itemActualHeight, measurement, e, target, grade, scaledRange, clippedRange, ((ImageSeries)target).HighlightedItem.Notes, HighlightedItem.Notes);
 		}
 

@@ -87,7 +87,7 @@ namespace Layout {
             Rect finalTotalRect1 = new Rect(totalrect.X, -(totalrect.Y + totalrect.Height), totalrect.Width, totalrect.Height);
 
             // color area
-            Rectangle2 labelRect = DiagramElement.ClipSegmentToView(totalrect, Stroke);
+            Rectangle2 labelRect = DiagramElement.GetFullImageBounds(totalrect, Stroke);
             finalTotalRect = DiagramElement.GetFlippedRect(labelRect);
 
 
@@ -260,7 +260,7 @@ namespace Layout {
                 Rectangle2 corerect1 = Style.ApplyTransform(corerect, width, epp.ScaledLength);
                 Rect finalcoreRect11 = new Rect(corerect1.X, -(corerect1.Y + corerect1.Height), corerect1.Width, corerect1.Height);
 
-                Rectangle2 outerRect = DiagramElement.ClipSegmentToView(corerect1, Stroke);
+                Rectangle2 outerRect = DiagramElement.GetFullImageBounds(corerect1, Stroke);
 
                 Rect printF11 = DiagramElement.GetFlippedRect(outerRect);
 
@@ -304,7 +304,7 @@ namespace Layout {
             return dict;
         }
 
-        public override void OnMapMouseMove(Point2 start, Point2 previous, Point2 current, double width, double height, Measurement epp, MouseEventArgs mouseArgs, DiagramElement source, Grade handle) {
+        public override void OnCropDrag(Point2 start, Point2 previous, Point2 current, double width, double height, Measurement epp, MouseEventArgs mouseArgs, DiagramElement source, Grade handle) {
             // Drawing center of item
             Transform t = BuildTransform(width, height);
 
@@ -327,7 +327,7 @@ namespace Layout {
             // element the drag began on. This layer's own Stroke is passed last.
             Rectangle2 corerect1 = ((ShapeLayer)source).Style.ApplyTransform(corerect, width, epp.ScaledLength);
 
-            Rectangle2 outerRect = DiagramElement.ClipSegmentToView(corerect1, ((ShapeLayer)source).Stroke);
+            Rectangle2 outerRect = DiagramElement.GetFullImageBounds(corerect1, ((ShapeLayer)source).Stroke);
 
             // Move the whole label as a marquee while the mouse is down
             UpdateViewport(start, previous,
