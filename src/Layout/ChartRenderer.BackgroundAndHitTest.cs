@@ -57,7 +57,7 @@ namespace Layout
                 DrawingContext dcv = dv.RenderOpen();
                 try
                 {
-                    dcv.DrawRectangle(new SolidColorBrush(new RgbaColor(Bounds2.Red, Bounds2.Green, Bounds2.Blue, Scale).MediaColor), null, new Rect(0, 0, w, h));
+                    dcv.DrawRectangle(new SolidColorBrush(new RgbaColor(BackgroundColor.Red, BackgroundColor.Green, BackgroundColor.Blue, BackgroundOpacity).MediaColor), null, new Rect(0, 0, w, h));
                 }
                 finally
                 {

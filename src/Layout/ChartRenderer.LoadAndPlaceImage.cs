@@ -30,12 +30,12 @@ namespace Layout {
             Mode = (CellState)(int)(long)DictionaryValues.Get(
                 data, "canvasColor");
             if (data.ContainsKey("colorDictionary")) {
-                Bounds2 = Logger.ConvertToItemMap(
+                BackgroundColor = Logger.ConvertToItemMap(
                     ((Newtonsoft.Json.Linq.JObject)DictionaryValues.Get(
                         data, "colorDictionary")).ToObject<System.Collections.Generic.Dictionary<
                         object, object>>());
             }
-            Scale =
+            BackgroundOpacity =
                 SortOrder.ToDouble(
                     DictionaryValues.Get(data, "scale"));
             SelectedIds.Clear();

@@ -199,13 +199,13 @@ namespace Layout {
             }
             // Per-gesture flags are reset at the end of every press, after the mode has been
             // decided.
-            IsCanceled = ValueTable.Get(19252) != 0;
-            CtrlPressed = ValueTable.Get(19256) != 0;
+            SnappedX = ValueTable.Get(19252) != 0;
+            SnappedY = ValueTable.Get(19256) != 0;
             AltPressed = ValueTable.Get(19260) != 0;
             Dragging = ValueTable.Get(19264) != 0;
             IsArchived = ValueTable.Get(19268) != 0;
             IsReversed = ValueTable.Get(19272) != 0;
-            Committed = ValueTable.Get(19276) != 0;
+            ResizeSnapped = ValueTable.Get(19276) != 0;
         }
         
         /// <summary>

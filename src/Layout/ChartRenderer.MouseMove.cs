@@ -15,13 +15,13 @@ namespace Layout
             CurrentPoint = new Point2(point.X, point.Y);
             // These flags are reset on every move and may then be overridden by the branches
             // below.
-            IsCanceled = ValueTable.Get(19372) != 0;
-            CtrlPressed = ValueTable.Get(19376) != 0;
+            SnappedX = ValueTable.Get(19372) != 0;
+            SnappedY = ValueTable.Get(19376) != 0;
             AltPressed = ValueTable.Get(19380) != 0;
             Dragging = ValueTable.Get(19384) != 0;
             IsArchived = ValueTable.Get(19388) != 0;
             IsReversed = ValueTable.Get(19392) != 0;
-            Committed = ValueTable.Get(19396) != 0;
+            ResizeSnapped = ValueTable.Get(19396) != 0;
             // A ContentKind of zero leaves every shape untouched.
             if ((int)ContentKind != 0)
             {
@@ -42,7 +42,7 @@ namespace Layout
                     else if ((int)Alignment == ValueTable.Get(19408) || (int)Alignment == ValueTable.Get(19412) || (int)Alignment == ValueTable.Get(19416) || (int)Alignment == ValueTable.Get(19420))
                     {
                         Logger.Write(ResourceStrings.Resolve(24740));
-                        Committed = ValueTable.Get(19424) != 0;
+                        ResizeSnapped = ValueTable.Get(19424) != 0;
                         ResizeByDrag(StartPoint, PreviousPoint, CurrentPoint, scaleX, scaleY, measurement, mouseArgs, ActiveNode, Alignment, snap);
                     }
                     else if ((int)Alignment == ValueTable.Get(19428) || (int)Alignment == ValueTable.Get(19432) || (int)Alignment == ValueTable.Get(19436) || (int)Alignment == ValueTable.Get(19440))

@@ -168,7 +168,7 @@ namespace Layout
             {
                 // The guides are drawn only when any of these flags is set, an active item exists
                 // and ContentKind matches.
-                if (IsCanceled || CtrlPressed || AltPressed || Dragging || IsReversed || IsArchived || Committed)
+                if (SnappedX || SnappedY || AltPressed || Dragging || IsReversed || IsArchived || ResizeSnapped)
                 {
                     if (ActiveItem != null)
                     {
@@ -182,7 +182,7 @@ namespace Layout
 
             if (!backgroundOnly)
             {
-                if (IsCanceled || CtrlPressed)
+                if (SnappedX || SnappedY)
                 {
                     if ((int)ContentKind == ValueTable.Get(17632))
                     {

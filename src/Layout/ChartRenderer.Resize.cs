@@ -176,9 +176,9 @@ namespace Layout
                     if ((int)alignment == Constants.Get(20416) || (int)alignment == Constants.Get(20420))
                     {
                         snapLeft = Constants.Get(20424) != 0; leftEdge = Constants.GetDouble(20428);
-                        // Committed is set whenever any snap is taken, whether to the canvas or to
+                        // ResizeSnapped is set whenever any snap is taken, whether to the canvas or to
                         // an item.
-                        Committed = Constants.Get(20436) != 0;
+                        ResizeSnapped = Constants.Get(20436) != 0;
                         snapped = true;
                     }
                 }
@@ -189,7 +189,7 @@ namespace Layout
                     {
                         snapRight = Constants.Get(20456) != 0;
                         rightEdge = canvasWidth;
-                        Committed = Constants.Get(20460) != 0;
+                        ResizeSnapped = Constants.Get(20460) != 0;
                         snapped = true;
                     }
                 }
@@ -199,7 +199,7 @@ namespace Layout
                     {
                         snapTop = Constants.Get(20488) != 0;
                         topEdge = Constants.GetDouble(20492);
-                        Committed = Constants.Get(20500) != 0;
+                        ResizeSnapped = Constants.Get(20500) != 0;
                         snapped = true;
                     }
                 }
@@ -210,7 +210,7 @@ namespace Layout
                     {
                         snapBottom = Constants.Get(20520) != 0;
                         bottomEdge = canvasHeight;
-                        Committed = Constants.Get(20524) != 0;
+                        ResizeSnapped = Constants.Get(20524) != 0;
                         snapped = true;
                     }
                 }
@@ -237,7 +237,7 @@ namespace Layout
                                     if ((int)alignment == Constants.Get(20556) || (int)alignment == Constants.Get(20560))
                                     {
                                         snapLeft = Constants.Get(20564) != 0; leftEdge = elementRect.X;
-                                        Committed = Constants.Get(20568) != 0;
+                                        ResizeSnapped = Constants.Get(20568) != 0;
                                         // After an edge matches, continue skips this item's
                                         // remaining edge checks. One item can therefore snap at
                                         // most one edge.
@@ -251,7 +251,7 @@ namespace Layout
                                     {
                                         snapRight = Constants.Get(20588) != 0;
                                         rightEdge = elementRect.X + elementRect.Width;
-                                        Committed = Constants.Get(20592) != 0;
+                                        ResizeSnapped = Constants.Get(20592) != 0;
                                         continue;
                                     }
                                 }
@@ -261,7 +261,7 @@ namespace Layout
                                     {
                                         snapTop = Constants.Get(20612) != 0;
                                         topEdge = elementRect.Y;
-                                        Committed = Constants.Get(20616) != 0;
+                                        ResizeSnapped = Constants.Get(20616) != 0;
                                         continue;
                                     }
                                 }
@@ -272,7 +272,7 @@ namespace Layout
                                     {
                                         snapBottom = Constants.Get(20636) != 0;
                                         bottomEdge = elementRect.Y + elementRect.Height;
-                                        Committed = Constants.Get(20640) != 0;
+                                        ResizeSnapped = Constants.Get(20640) != 0;
                                     }
                                 }
                             }

@@ -11,13 +11,13 @@ namespace Layout
             // would make PreviousPoint equal the new point.
             this.PreviousPoint = new Point2(this.CurrentPoint.X, this.CurrentPoint.Y);
             this.CurrentPoint = new Point2(point.X, point.Y);
-            this.IsCanceled = (Constants.Get(20832) != 0);
-            this.CtrlPressed = (Constants.Get(20836) != 0);
+            this.SnappedX = (Constants.Get(20832) != 0);
+            this.SnappedY = (Constants.Get(20836) != 0);
             this.AltPressed = (Constants.Get(20840) != 0);
             this.Dragging = (Constants.Get(20844) != 0);
             this.IsArchived = (Constants.Get(20848) != 0);
             this.IsReversed = (Constants.Get(20852) != 0);
-            this.Committed = (Constants.Get(20856) != 0);
+            this.ResizeSnapped = (Constants.Get(20856) != 0);
             this.Alignment = ((Grade)(Constants.Get(20860)));
             // Any node or item snapshots from an earlier gesture are dropped on every pointer
             // update.
@@ -224,11 +224,11 @@ namespace Layout
             values.Add(StringTable.Resolve(24794), list);
             values.Add(StringTable.Resolve(24805), ((int)(Mode)));
             // Optional entries are left out when null, so a reader must handle their absence.
-            if ((this.Bounds2 != null))
+            if ((this.BackgroundColor != null))
             {
-                values.Add(StringTable.Resolve(24814), Logger.SerializeColor(this.Bounds2));
+                values.Add(StringTable.Resolve(24814), Logger.SerializeColor(this.BackgroundColor));
             }
-            values.Add(StringTable.Resolve(24821), Scale);
+            values.Add(StringTable.Resolve(24821), BackgroundOpacity);
             // The selection is copied into a new list, so later selection changes do not alter the
             // saved data.
             System.Collections.Generic.List<int> ids = new System.Collections.Generic.List<int>();

@@ -12,8 +12,8 @@ namespace Layout
     {
         public List<DiagramElement> Items;
         public CellState Mode;
-        public RgbaColor Bounds2;
-        public double Scale;
+        public RgbaColor BackgroundColor;
+        public double BackgroundOpacity;
         public SortedSet<int> SelectedIds;
         public DragKind ContentKind;
         public Grade Alignment;
@@ -27,13 +27,13 @@ namespace Layout
         public Rectangle2 Bounds;
 
 
-        public bool IsCanceled;
-        public bool CtrlPressed;
+        public bool SnappedX;
+        public bool SnappedY;
         public bool AltPressed;
         public bool Dragging;
         public bool IsReversed;
         public bool IsArchived;
-        public bool Committed;
+        public bool ResizeSnapped;
 
 
         /// <summary>
@@ -48,22 +48,22 @@ namespace Layout
             Bounds = new Rectangle2(Constants.GetDouble(21232), Constants.GetDouble(21240), Constants.GetDouble(21248), Constants.GetDouble(21256));
             Items = new List<DiagramElement>();
             Mode = (CellState)Constants.Get(21264);
-            Bounds2 = new RgbaColor(Constants.GetDouble(21268), Constants.GetDouble(21276), Constants.GetDouble(21284), Constants.GetDouble(21292));
-            Scale = Constants.GetDouble(21300);
+            BackgroundColor = new RgbaColor(Constants.GetDouble(21268), Constants.GetDouble(21276), Constants.GetDouble(21284), Constants.GetDouble(21292));
+            BackgroundOpacity = Constants.GetDouble(21300);
             ContentKind = (DragKind)Constants.Get(21308);
             Alignment = (Grade)Constants.Get(21312);
             SelectedIds = new SortedSet<int>();
-            IsCanceled = (Constants.Get(21316) != 0);
-            CtrlPressed = (Constants.Get(21320) != 0);
+            SnappedX = (Constants.Get(21316) != 0);
+            SnappedY = (Constants.Get(21320) != 0);
             AltPressed = (Constants.Get(21324) != 0);
             Dragging = (Constants.Get(21328) != 0);
             IsReversed = (Constants.Get(21332) != 0);
             IsArchived = (Constants.Get(21336) != 0);
-            Committed = (Constants.Get(21340) != 0);
+            ResizeSnapped = (Constants.Get(21340) != 0);
         }
 
         /// <summary>
-        /// Light copy: each item is cloned, and only Mode, Bounds2 and Scale are carried over. The
+        /// Light copy: each item is cloned, and only Mode, BackgroundColor and BackgroundOpacity are carried over. The
         /// selection, the active shapes, the snapshots, the points, the bounds and the flags keep
         /// the constructor's values.
         /// </summary>
@@ -77,8 +77,8 @@ namespace Layout
             }
 
             delta.Mode = Mode;
-            delta.Bounds2 = Bounds2;
-            delta.Scale = Scale;
+            delta.BackgroundColor = BackgroundColor;
+            delta.BackgroundOpacity = BackgroundOpacity;
             return delta;
         }
 
@@ -97,8 +97,8 @@ namespace Layout
             }
 
             delta.Mode = Mode;
-            delta.Bounds2 = Bounds2;
-            delta.Scale = Scale;
+            delta.BackgroundColor = BackgroundColor;
+            delta.BackgroundOpacity = BackgroundOpacity;
 
             SingletonHolder113.Invoke(delta.SelectedIds);
             foreach (int i in SelectedIds)
