@@ -68,8 +68,7 @@ namespace Layout
             var bounds = ComputeBounds(rect);
             if ((int)this.Kind == Constants.Get(13780))
             {
-                var geometry = AnchorPoint.Build(bounds);
-                return geometry;
+                return AnchorPoint.Build(bounds);
             }
             if ((int)this.Kind == Constants.Get(13784))
             {

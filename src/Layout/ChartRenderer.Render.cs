@@ -129,7 +129,7 @@ namespace Layout
                     }
                     finally
                     {
-                        if ((Object)boundsContext != null)
+                        if (boundsContext != null)
                         {
                             Singleton89.ce853e3096109dd7b8faf78c48b1e5036(boundsContext);
                         }
@@ -155,7 +155,7 @@ namespace Layout
                     }
                     finally
                     {
-                        if ((Object)drawingContext != null)
+                        if (drawingContext != null)
                         {
                             Singleton89.ce853e3096109dd7b8faf78c48b1e5036(drawingContext);
                         }

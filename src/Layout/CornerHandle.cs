@@ -163,7 +163,7 @@ namespace Layout
 			// Base state is copied first, then the target gets Strategy.Clone() rather than this
 			// item's Strategy object.
 			base.CopyStateTo(target);
-			((CornerHandle)(object)target).Strategy = Strategy.Clone();
+			((CornerHandle)target).Strategy = Strategy.Clone();
 		}
 
 		public override Dictionary<object,object> WriteState(Dictionary<object, object> dictionary, bool editMode) { 

@@ -110,8 +110,7 @@ namespace Layout {
 
         public virtual Alignment Kind {
             get {
-                Alignment kind = Alignment.Line;
-                return kind;
+                return Alignment.Line;
             }
         }
 

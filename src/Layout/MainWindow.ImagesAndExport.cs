@@ -42,7 +42,7 @@ public partial class MainWindow : Window {
             // The scale transform maps the full-size page image back into the pixel area of a
             // bitmap tagged with the chosen DPI.
             context.PushTransform(new ScaleTransform(ValueTable.GetDouble(1172) / viewModel.options.Dpi, ValueTable.GetDouble(1180) / viewModel.options.Dpi));
-            context.DrawImage(pageBitmap, new Rect(ValueTable.GetDouble(1188), ValueTable.GetDouble(1196), (double)width, (double)height));
+            context.DrawImage(pageBitmap, new Rect(ValueTable.GetDouble(1188), ValueTable.GetDouble(1196), width, height));
         }
         scaledBitmap.Render(scaledVisual);
         return scaledBitmap;

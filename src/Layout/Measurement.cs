@@ -84,7 +84,7 @@ namespace Layout
 				// unit it shows the stored numbers as entered.
 				if ((int)this.Unit == ValueTable.Get(23136))
 				{
-					text = string.Format(ResourceStrings.Resolve(27593), (object)this.ScaledLength, (object)this.ScaledWidth, UnitName(this.Unit));
+					text = string.Format(ResourceStrings.Resolve(27593), this.ScaledLength, this.ScaledWidth, UnitName(this.Unit));
 				}
 				else
 				{
@@ -174,7 +174,7 @@ namespace Layout
 
 		public static string FormatNumber(double number)
 		{
-			return string.Format(ResourceStrings.Resolve(20204), (object)number);
+			return string.Format(ResourceStrings.Resolve(20204), number);
 		}
 
 		/// <summary>
@@ -420,19 +420,19 @@ namespace Layout
 
 		public virtual Dictionary<object, object> FillDictionary(Dictionary<object, object> json_param, bool use_object_type)
 		{
-			json_param[ResourceStrings.Resolve(29804)] = (object)this.BaseLength;
-			json_param[ResourceStrings.Resolve(29813)] = (object)this.BaseWidth;
-			json_param[ResourceStrings.Resolve(29822)] = (object)(int)this.Unit;
-			json_param[ResourceStrings.Resolve(29831)] = (object)this.Multiplier;
-			json_param[ResourceStrings.Resolve(29840)] = (object)this.IsVisible;
+			json_param[ResourceStrings.Resolve(29804)] = this.BaseLength;
+			json_param[ResourceStrings.Resolve(29813)] = this.BaseWidth;
+			json_param[ResourceStrings.Resolve(29822)] = (int)this.Unit;
+			json_param[ResourceStrings.Resolve(29831)] = this.Multiplier;
+			json_param[ResourceStrings.Resolve(29840)] = this.IsVisible;
 			// The display string key is written only when non-null. LoadFromDictionary treats its
 			// absence as null, so the round trip preserves the null.
 			if (this.displayStr != null)
 			{
 				json_param[ResourceStrings.Resolve(29849)] = this.displayStr;
 			}
-			json_param[ResourceStrings.Resolve(29860)] = (object)this.IsEmpty;
-			json_param[ResourceStrings.Resolve(29871)] = (object)this.IsAutomatic;
+			json_param[ResourceStrings.Resolve(29860)] = this.IsEmpty;
+			json_param[ResourceStrings.Resolve(29871)] = this.IsAutomatic;
 			return json_param;
 		}
 
