@@ -108,21 +108,21 @@ namespace Layout
 					// passed for both radii. With a factor of 0.1, a box 200 wide and 50 tall gets
 					// a radius of 20 here, against 5 in the later group that uses the shorter
 					// side.
-					double num = CalloutShape.ReadFrameX(ResourceStrings.Resolve(22931)) * RectHeightReader.Invoke(ref rect);
+					double num = CalloutShape.GetParameterValue(ResourceStrings.Resolve(22931)) * RectHeightReader.Invoke(ref rect);
 					Geometry geometry = InstanceHolder152.Invoke(rect, num, num);
 					this.Render(drawingContext, geometry);
 					return;
 				}
 				if ((int)this.Kind == ValueTable.Get(14396))
 				{
-					double num2 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(22931)) * RectHeightReader.Invoke(ref rect);
+					double num2 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(22931)) * RectHeightReader.Invoke(ref rect);
 					Geometry shapeGeometry5 = InstanceHolder152.Invoke(rect, num2, num2);
 					this.RenderStroked(drawingContext, shapeGeometry5, rect);
 					return;
 				}
 				if ((int)this.Kind == ValueTable.Get(14400))
 				{
-					double num3 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(22931)) * RectHeightReader.Invoke(ref rect);
+					double num3 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(22931)) * RectHeightReader.Invoke(ref rect);
 					Geometry shapeGeometry6 = InstanceHolder152.Invoke(rect, num3, num3);
 					this.RenderHighlighted(drawingContext, shapeGeometry6, rect);
 					return;
@@ -149,21 +149,21 @@ namespace Layout
 				{
 					// The radius follows the shorter side, so it keeps the same proportion in tall
 					// and wide boxes; a factor of 0.1 on a 200 by 50 box gives 5.
-					double num4 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(22931)) * ((RectHeightReader.Invoke(ref rect) < RectBottomReader.Invoke(ref rect)) ? RectHeightReader.Invoke(ref rect) : RectBottomReader.Invoke(ref rect));
+					double num4 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(22931)) * ((RectHeightReader.Invoke(ref rect) < RectBottomReader.Invoke(ref rect)) ? RectHeightReader.Invoke(ref rect) : RectBottomReader.Invoke(ref rect));
 					Geometry geometry2 = InstanceHolder152.Invoke(rect, num4, num4);
 					this.Render(drawingContext, geometry2);
 					return;
 				}
 				if ((int)this.Kind == ValueTable.Get(14420))
 				{
-					double num5 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(22931)) * ((RectHeightReader.Invoke(ref rect) < RectBottomReader.Invoke(ref rect)) ? RectHeightReader.Invoke(ref rect) : RectBottomReader.Invoke(ref rect));
+					double num5 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(22931)) * ((RectHeightReader.Invoke(ref rect) < RectBottomReader.Invoke(ref rect)) ? RectHeightReader.Invoke(ref rect) : RectBottomReader.Invoke(ref rect));
 					Geometry shapeGeometry10 = InstanceHolder152.Invoke(rect, num5, num5);
 					this.RenderStroked(drawingContext, shapeGeometry10, rect);
 					return;
 				}
 				if ((int)this.Kind == ValueTable.Get(14424))
 				{
-					double num6 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(22931)) * ((RectHeightReader.Invoke(ref rect) < RectBottomReader.Invoke(ref rect)) ? RectHeightReader.Invoke(ref rect) : RectBottomReader.Invoke(ref rect));
+					double num6 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(22931)) * ((RectHeightReader.Invoke(ref rect) < RectBottomReader.Invoke(ref rect)) ? RectHeightReader.Invoke(ref rect) : RectBottomReader.Invoke(ref rect));
 					Geometry shapeGeometry11 = InstanceHolder152.Invoke(rect, num6, num6);
 					this.RenderHighlighted(drawingContext, shapeGeometry11, rect);
 					return;
@@ -173,7 +173,7 @@ namespace Layout
 					// c (num8) is the cut length along each edge, a fraction of the shorter side;
 					// a factor of 0.1 on a 200 by 50 box cuts 5 from each corner. A factor above
 					// 0.5 makes c exceed half the shorter side, and the cuts on that side cross.
-					double num7 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(23098));
+					double num7 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(23098));
 					double num8 = ((RectHeightReader.Invoke(ref rect) < RectBottomReader.Invoke(ref rect)) ? RectHeightReader.Invoke(ref rect) : RectBottomReader.Invoke(ref rect)) * num7;
 					PathGeometry pathGeometry2 = TrackMode.Invoke();
 					PathFigureCollection pathFigureCollection2 = InstanceHolder038.Invoke();
@@ -212,7 +212,7 @@ namespace Layout
 				}
 				else if ((int)this.Kind == ValueTable.Get(14484) || (int)this.Kind == ValueTable.Get(14488) || (int)this.Kind == ValueTable.Get(14492))
 				{
-					double num9 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(23098));
+					double num9 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(23098));
 					// The corner radius c (num10) follows the shorter side, like the cut corners
 					// above. Arcs of size c by c meet straight edges that stop c short of each
 					// corner, so a c above half the shorter side makes those edges run backwards.
@@ -258,7 +258,7 @@ namespace Layout
 					{
 						// c (num12) is the length of each bracket arm, a fraction of the shorter
 						// side.
-						double num11 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(23098));
+						double num11 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(23098));
 						double num12 = ((RectHeightReader.Invoke(ref rect) < RectBottomReader.Invoke(ref rect)) ? RectHeightReader.Invoke(ref rect) : RectBottomReader.Invoke(ref rect)) * num11;
 						// Each branch that calls InstanceHolder02.Apply on the drawing context
 						// also calls Singleton45.Apply on it before returning. Any new exit added
@@ -266,7 +266,7 @@ namespace Layout
 						InstanceHolder02.Apply(drawingContext, InstanceHolder016.Invoke(rect));
 						// The stroke width grows with the arm length: a ValueTable fraction of c,
 						// times a second factor read from resources.
-						double num13 = ValueTable.GetDouble(14608) * num12 * CalloutShape.ReadFrameX(ResourceStrings.Resolve(23178));
+						double num13 = ValueTable.GetDouble(14608) * num12 * CalloutShape.GetParameterValue(ResourceStrings.Resolve(23178));
 						// Four separate open figures, one L per corner. Each starts c along one
 						// edge, passes through the corner, and ends c along the other edge. No
 						// figure joins another, so the box sides between the brackets get no
@@ -304,10 +304,10 @@ namespace Layout
 						InstanceHolder105.Apply(figure7, pathSegmentCollection7);
 						// At or below the threshold no pen is made and nothing is drawn, but
 						// Singleton45.Apply still runs below. The pen colour comes from
-						// GetThirdBounds.
+						// GetStrokeColor.
 						if (num13 > ValueTable.GetDouble(14648))
 						{
-							TitleStyle.Apply(drawingContext, null, NoteKind.Invoke(BrushCache.Invoke(GetThirdBounds().ColorName), num13), pathGeometry4);
+							TitleStyle.Apply(drawingContext, null, NoteKind.Invoke(BrushCache.Invoke(GetStrokeColor().ColorName), num13), pathGeometry4);
 						}
 						Singleton45.Apply(drawingContext);
 						return;
@@ -317,10 +317,10 @@ namespace Layout
 						// These are filled corner pieces. c (num15) is each piece's arm length and
 						// t (num16, c times a resource factor) its thickness, so a c of 20 with a
 						// factor of 0.25 gives a t of 5.
-						double num14 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(23098));
+						double num14 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(23098));
 						double num15 = ((RectHeightReader.Invoke(ref rect) < RectBottomReader.Invoke(ref rect)) ? RectHeightReader.Invoke(ref rect) : RectBottomReader.Invoke(ref rect)) * num14;
 						InstanceHolder02.Apply(drawingContext, InstanceHolder016.Invoke(rect));
-						double num16 = num15 * CalloutShape.ReadFrameX(ResourceStrings.Resolve(23178));
+						double num16 = num15 * CalloutShape.GetParameterValue(ResourceStrings.Resolve(23178));
 						// Each of the four figures traces an L-shaped band from one corner. It
 						// runs out c along one edge, steps in by t diagonally, and comes back
 						// along the inner side. It then steps out to the other edge and returns to
@@ -373,8 +373,8 @@ namespace Layout
 						Banner.Apply(pathSegmentCollection11, ZIndexRule.Invoke(new System.Windows.Point(SingletonHolder84.Invoke(ref rect) + num15, InstanceHolder103.Invoke(ref rect) + RectBottomReader.Invoke(ref rect)), ValueTable.Get(14748) != 0));
 						Banner.Apply(pathSegmentCollection11, ZIndexRule.Invoke(new System.Windows.Point(SingletonHolder84.Invoke(ref rect), InstanceHolder103.Invoke(ref rect) + RectBottomReader.Invoke(ref rect)), ValueTable.Get(14752) != 0));
 						InstanceHolder105.Apply(figure11, pathSegmentCollection11);
-						// Filled only, with no pen, in the colour of GetSecondBounds.
-						TitleStyle.Apply(drawingContext, BrushCache.Invoke(GetSecondBounds().ColorName), null, pathGeometry5);
+						// Filled only, with no pen, in the colour of GetFillColor.
+						TitleStyle.Apply(drawingContext, BrushCache.Invoke(GetFillColor().ColorName), null, pathGeometry5);
 						Singleton45.Apply(drawingContext);
 						return;
 					}
@@ -494,7 +494,7 @@ namespace Layout
 						// The value read from resources is cut to an int by truncation toward
 						// zero, so 3.9 becomes 3. The four arrow groups pass the same value and
 						// differ only in the flag taken from ValueTable.
-						int value = (int)CalloutShape.ReadFrameX(ResourceStrings.Resolve(23268));
+						int value = (int)CalloutShape.GetParameterValue(ResourceStrings.Resolve(23268));
 						Geometry geometry3 = CalloutShape.CreateArrowGeometry(value, rect, ValueTable.Get(14896) != 0);
 						if ((int)this.Kind == ValueTable.Get(14900))
 						{
@@ -514,7 +514,7 @@ namespace Layout
 					}
 					else if ((int)this.Kind == ValueTable.Get(14912) || (int)this.Kind == ValueTable.Get(14916) || (int)this.Kind == ValueTable.Get(14920))
 					{
-						int value2 = (int)CalloutShape.ReadFrameX(ResourceStrings.Resolve(23268));
+						int value2 = (int)CalloutShape.GetParameterValue(ResourceStrings.Resolve(23268));
 						Geometry geometry4 = CalloutShape.CreateArrowGeometry(value2, rect, ValueTable.Get(14924) != 0);
 						if ((int)this.Kind == ValueTable.Get(14928))
 						{
@@ -534,7 +534,7 @@ namespace Layout
 					}
 					else if ((int)this.Kind == ValueTable.Get(14940) || (int)this.Kind == ValueTable.Get(14944) || (int)this.Kind == ValueTable.Get(14948))
 					{
-						int value3 = (int)CalloutShape.ReadFrameX(ResourceStrings.Resolve(23268));
+						int value3 = (int)CalloutShape.GetParameterValue(ResourceStrings.Resolve(23268));
 						Geometry geometry5 = CalloutShape.CreateArrowGeometry(value3, rect, ValueTable.Get(14952) != 0);
 						if ((int)this.Kind == ValueTable.Get(14956))
 						{
@@ -554,7 +554,7 @@ namespace Layout
 					}
 					else if ((int)this.Kind == ValueTable.Get(14968) || (int)this.Kind == ValueTable.Get(14972) || (int)this.Kind == ValueTable.Get(14976))
 					{
-						int value4 = (int)CalloutShape.ReadFrameX(ResourceStrings.Resolve(23268));
+						int value4 = (int)CalloutShape.GetParameterValue(ResourceStrings.Resolve(23268));
 						Geometry geometry6 = CalloutShape.CreateArrowGeometry(value4, rect, ValueTable.Get(14980) != 0);
 						if ((int)this.Kind == ValueTable.Get(14984))
 						{
@@ -655,7 +655,7 @@ namespace Layout
 							// so it scales with the box height as well.
 							double num20 = num19 * RectBottomReader.Invoke(ref rect);
 							double num21 = num20;
-							double num22 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(23399)) * num20;
+							double num22 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(23399)) * num20;
 							// The dot count is the width over the step, with a constant added
 							// before the cast truncates toward zero. A width of 100 and a step of
 							// 12 give 8.33 before the constant. The loop step from ValueTable must
@@ -729,7 +729,7 @@ namespace Layout
 							// s (num30) is the horizontal step of the zigzag and also scales its
 							// vertical offsets. The line width num31 is s times a resource factor.
 							double num30 = num29 * RectBottomReader.Invoke(ref rect);
-							double num31 = num30 * CalloutShape.ReadFrameX(ResourceStrings.Resolve(23503));
+							double num31 = num30 * CalloutShape.GetParameterValue(ResourceStrings.Resolve(23503));
 							int num32 = (int)(ValueTable.GetDouble(15356) + RectHeightReader.Invoke(ref rect) / num30);
 							InstanceHolder02.Apply(drawingContext, InstanceHolder016.Invoke(rect));
 							PathGeometry pathGeometry10 = TrackMode.Invoke();
@@ -775,7 +775,7 @@ namespace Layout
 							// Unlike the other rule kinds, no kind overrides MinZoom here, so the
 							// scallop size always follows the vertical span by that fraction.
 							double num34 = num33 * RectBottomReader.Invoke(ref rect);
-							double num35 = num34 * CalloutShape.ReadFrameX(ResourceStrings.Resolve(23503));
+							double num35 = num34 * CalloutShape.GetParameterValue(ResourceStrings.Resolve(23503));
 							int num36 = (int)(ValueTable.GetDouble(15452) + RectHeightReader.Invoke(ref rect) / num34);
 							InstanceHolder02.Apply(drawingContext, InstanceHolder016.Invoke(rect));
 							PathGeometry pathGeometry11 = TrackMode.Invoke();
@@ -818,8 +818,8 @@ namespace Layout
 							// / referenceScale, so referenceScale must be non-zero. At a ratio of
 							// 2, a spacing of 10 becomes 20, so a box 100 high holds 5 rows before
 							// the added constant instead of 10.
-							double num37 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(23538)) * (currentScale / referenceScale);
-							double num38 = CalloutShape.ReadFrameX(ResourceStrings.Resolve(23604)) * (currentScale / referenceScale);
+							double num37 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(23538)) * (currentScale / referenceScale);
+							double num38 = CalloutShape.GetParameterValue(ResourceStrings.Resolve(23604)) * (currentScale / referenceScale);
 							int num39 = (int)(ValueTable.GetDouble(15540) + RectBottomReader.Invoke(ref rect) / num38);
 							int num40 = (int)(ValueTable.GetDouble(15548) + RectHeightReader.Invoke(ref rect) / num38);
 							InstanceHolder02.Apply(drawingContext, InstanceHolder016.Invoke(rect));
@@ -862,7 +862,7 @@ namespace Layout
 										InstanceHolder105.Apply(figure18, pathSegmentCollection18);
 										geometry8 = pathGeometry12;
 									}
-									TitleStyle.Apply(drawingContext, BrushCache.Invoke(GetSecondBounds().ColorName), null, geometry8);
+									TitleStyle.Apply(drawingContext, BrushCache.Invoke(GetFillColor().ColorName), null, geometry8);
 									num41 += ValueTable.Get(15584);
 								}
 								m += ValueTable.Get(15588);
@@ -876,8 +876,8 @@ namespace Layout
 						{
 							// This is truncated to an int as in the arrow groups, while scaling is
 							// passed as read.
-							int value5 = (int)CalloutShape.ReadFrameX(ResourceStrings.Resolve(23268));
-							double scaling = CalloutShape.ReadFrameX(ResourceStrings.Resolve(23732));
+							int value5 = (int)CalloutShape.GetParameterValue(ResourceStrings.Resolve(23268));
+							double scaling = CalloutShape.GetParameterValue(ResourceStrings.Resolve(23732));
 							Geometry geometry9 = this.CreateWaveGeometry(value5, scaling, rect);
 							if ((int)this.Kind == ValueTable.Get(15664) || (int)this.Kind == ValueTable.Get(15668) || (int)this.Kind == ValueTable.Get(15672) || (int)this.Kind == ValueTable.Get(15676) || (int)this.Kind == ValueTable.Get(15680) || (int)this.Kind == ValueTable.Get(15684))
 							{

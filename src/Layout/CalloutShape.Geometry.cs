@@ -21,11 +21,11 @@ namespace Layout
                 // Scales the inset with the rectangle, so the same factor gives a proportional
                 // border on small and large shapes. This computes the same result as the next
                 // branch.
-                return Logger.Inflate(rect, GetFrameX() * Logger.MinDimension(rect), GetFrameX() * Logger.MinDimension(rect));
+                return Logger.Inflate(rect, GetBorderWidth() * Logger.MinDimension(rect), GetBorderWidth() * Logger.MinDimension(rect));
             }
             if ((int)this.Kind == Constants.Get(13752))
             {
-                var inset = GetFrameX() * Logger.MinDimension(rect);
+                var inset = GetBorderWidth() * Logger.MinDimension(rect);
                 return Logger.Inflate(rect, inset, inset);
             }
             if ((int)this.Kind == Constants.Get(13756))
@@ -72,12 +72,12 @@ namespace Layout
             }
             if ((int)this.Kind == Constants.Get(13784))
             {
-                var inset = GetFrameX() * Logger.MinDimension(bounds);
+                var inset = GetBorderWidth() * Logger.MinDimension(bounds);
                 return AnchorPoint.Build(Logger.Inflate(bounds, inset, inset));
             }
             if ((int)this.Kind == Constants.Get(13788))
             {
-                var inset = GetFrameX() * Logger.MinDimension(bounds);
+                var inset = GetBorderWidth() * Logger.MinDimension(bounds);
                 var inflated = Logger.Inflate(bounds, inset, inset);
                 return InstanceHolder016.Build(inflated);
             }

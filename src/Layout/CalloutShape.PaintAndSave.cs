@@ -13,7 +13,7 @@ return new Rect(bounds.X, -(bounds.Y + bounds.Height), bounds.Width, bounds.Heig
 }
 public void Render(DrawingContext drawingContext, Geometry geometry)
 {
-drawingContext.DrawGeometry(new SolidColorBrush(GetSecondBounds().MediaColor), null, geometry);
+drawingContext.DrawGeometry(new SolidColorBrush(GetFillColor().MediaColor), null, geometry);
 }
 public void RenderStroked(DrawingContext drawingContext, Geometry geometry, Rect bounds)
 {
@@ -22,20 +22,20 @@ public void RenderStroked(DrawingContext drawingContext, Geometry geometry, Rect
 drawingContext.PushClip(geometry);
 Pen pen =null;
 // No pen is made at or below this frame threshold, so the shape is filled with no outline.
-if (GetFrameX() > ValueTable.GetDouble(15796))
+if (GetBorderWidth() > ValueTable.GetDouble(15796))
 {
-pen =new Pen(new SolidColorBrush(GetThirdBounds().MediaColor), ValueTable.GetDouble(15804) * GetFrameX() * Logger.GetStrokeScale(bounds));
+pen =new Pen(new SolidColorBrush(GetStrokeColor().MediaColor), ValueTable.GetDouble(15804) * GetBorderWidth() * Logger.GetStrokeScale(bounds));
 }
-drawingContext.DrawGeometry(new SolidColorBrush(GetSecondBounds().MediaColor), pen, geometry);
+drawingContext.DrawGeometry(new SolidColorBrush(GetFillColor().MediaColor), pen, geometry);
 drawingContext.Pop();
 }
 public void RenderHighlighted(DrawingContext drawingContext, Geometry geometry, Rect bounds)
 {
 drawingContext.PushClip(geometry);
 Pen pen =null;
-if (GetFrameX() > ValueTable.GetDouble(15812))
+if (GetBorderWidth() > ValueTable.GetDouble(15812))
 {
-pen =new Pen(new SolidColorBrush(GetThirdBounds().MediaColor), ValueTable.GetDouble(15820) * GetFrameX() * Logger.GetStrokeScale(bounds));
+pen =new Pen(new SolidColorBrush(GetStrokeColor().MediaColor), ValueTable.GetDouble(15820) * GetBorderWidth() * Logger.GetStrokeScale(bounds));
 }
 // A null brush draws only the outline and leaves the interior untouched.
 drawingContext.DrawGeometry(null, pen, geometry);

@@ -46,14 +46,14 @@ namespace Layout {
     InstanceHolder41.Insert(FallbackTitles, "RIGHT", PickFirst(string.Empty, null));
   }
   public void RegisterFrame() {
-    // GetFrameX, GetFrameY and GetFrameScale read this empty-key entry, so it must be registered
+    // GetBorderWidth, GetFrameY and GetFrameScale read this empty-key entry, so it must be registered
     // before they are called.
     SingletonHolder37.Insert(Frames, string.Empty, new Reading(12.0, 12.0, 12.0, true, string.Empty, PickFirst(string.Empty, null)));
   }
   public void RegisterExtraFrame() {
     SingletonHolder37.Insert(Frames, "TOUCHINGTHEVOID", new Reading(12.0, 12.0, 12.0, true, "TOUCHINGTHEVOID", PickFirst("TOUCHINGTHEVOID", null)));
   }
-  public RgbaColor GetSecondBounds() {
+  public RgbaColor GetFillColor() {
    return ThemeSlot.GetValue(Attributes, "CENTER");
   }
   /// <summary>
@@ -62,14 +62,14 @@ namespace Layout {
   public RgbaColor GetFirstBounds() {
    return ThemeSlot.GetValue(Attributes, string.Empty);
   }
-  public RgbaColor GetThirdBounds() {
+  public RgbaColor GetStrokeColor() {
    return ThemeSlot.GetValue(Attributes, "LEFT");
   }
   public RgbaColor GetFourthBounds() {
    return ThemeSlot.GetValue(Attributes, "RIGHT");
   }
-  public double GetFrameX() {
-   return ReadFrameX("");
+  public double GetBorderWidth() {
+   return GetParameterValue("");
   }
   public double GetFrameY() {
    return ReadFrameY("");
@@ -78,9 +78,9 @@ namespace Layout {
    return ReadFrameScale("");
   }
   /// <summary>
-  /// X comes from ThirdValue, while Y and scale read FirstValue and SecondValue.
+  /// The value comes from ThirdValue, while ReadFrameY and ReadFrameScale read FirstValue and SecondValue.
   /// </summary>
-  public double ReadFrameX(string key) {
+  public double GetParameterValue(string key) {
    return InstanceHolder007.GetValue(Frames, key).ThirdValue;
   }
   public double ReadFrameY(string key) {
