@@ -26,7 +26,7 @@ namespace Layout
           // Serves a cached response when one exists, otherwise fetches it.
           request.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.CacheIfAvailable);
 
-          return request; ;
+          return request;
       }
     }
 }

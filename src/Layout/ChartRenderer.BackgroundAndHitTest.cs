@@ -28,16 +28,16 @@ namespace Layout
                     {
                         for (int z = 0; z < col; z += 1)
                         {
-                            RgbaColor bckgrndparam_;
+                            RgbaColor cellColor;
                             // Cells whose row and column are both multiples of 10 get the
                             // alternate shade.
                             if (((j % 10 == 0) && (z % 10 == 0)) ||
                                 ((j % 20 == 0) && (z % 20 == 0)))
-                                bckgrndparam_ = new RgbaColor(0, 0, 500, 500);
+                                cellColor = new RgbaColor(0, 0, 500, 500);
                             else
-                                bckgrndparam_ = new RgbaColor(0, 0, 1000, 1000);
+                                cellColor = new RgbaColor(0, 0, 1000, 1000);
 
-                            dcv.DrawRectangle(new SolidColorBrush(bckgrndparam_.MediaColor), null, new Rect(z * gridsize, j * gridsize, gridsize, gridsize));
+                            dcv.DrawRectangle(new SolidColorBrush(cellColor.MediaColor), null, new Rect(z * gridsize, j * gridsize, gridsize, gridsize));
                         }
                     }
                 }

@@ -253,21 +253,21 @@ namespace Layout
             {
                 statusLabel.Visibility = Visibility.Collapsed;
             }
-            BackgroundWorker backWorky = new BackgroundWorker();
-            backWorky.DoWork += new DoWorkEventHandler(HandlerCache.Instance.HandleWork);
-            backWorky.RunWorkerCompleted += new RunWorkerCompletedEventHandler(ShowLabelWhenReady);
-            backWorky.RunWorkerAsync();
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += new DoWorkEventHandler(HandlerCache.Instance.HandleWork);
+            worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(ShowLabelWhenReady);
+            worker.RunWorkerAsync();
         }
 
-        public void ApplyUpdateInfo(Measurement updateInfo)
+        public void SetCustomSize(Measurement size)
         {
             ResetDocument(false, false, ResourceStrings.Resolve(8574));
-            viewModel.options = updateInfo;
+            viewModel.options = size;
             ApplyConfiguration();
             drawingCanvas.InvalidateVisual();
         }
 
-        private RenderTargetBitmap RenderVisualToBitmap(int pageSizeWidth, int pageSizeHeight, int pageStartY, int recPageSizeY, BackgroundWorker backWorky, double colorFrom, double colorTo)
+        private RenderTargetBitmap RenderVisualToBitmap(int pageSizeWidth, int pageSizeHeight, int pageStartY, int recPageSizeY, BackgroundWorker worker, double progressStart, double progressRange)
         {
             int recHeight = recPageSizeY;
             if ((pageStartY + recPageSizeY) > pageSizeHeight)
@@ -276,7 +276,7 @@ namespace Layout
             }
             DrawingVisual dv = new DrawingVisual();
             dv.Transform = new TranslateTransform(0, -pageStartY);
-            viewModel.Render(dv, pageSizeWidth, pageSizeHeight, false, colorFrom, colorTo, backWorky);
+            viewModel.Render(dv, pageSizeWidth, pageSizeHeight, false, progressStart, progressRange, worker);
             RenderTargetBitmap bmp = new RenderTargetBitmap(pageSizeWidth, recHeight, 96, 96, PixelFormats.Default);
             bmp.Render(dv);
             return bmp;

@@ -303,7 +303,7 @@ namespace Layout {
 			var sizeUnit = (Phase)this.sizeUnitBox.SelectedIndex;
 			var defaultSizeToSelect = new Measurement(width, height, sizeUnit, dpi, true, null);
 
-			((MainWindow)this.Owner).ApplyUpdateInfo(defaultSizeToSelect);
+			((MainWindow)this.Owner).SetCustomSize(defaultSizeToSelect);
 
 			this.DialogResult = true;
 
