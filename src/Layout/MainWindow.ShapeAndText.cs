@@ -165,8 +165,8 @@ namespace Layout
                 {
                     SaveUndoState(ValueTable.Get(4484) != 0, ValueTable.Get(4488) != 0, ResourceStrings.Resolve(15629));
 
-                    TextAnnotation tempSliderText = ((TextAnnotation)viewModel.CurrentPage.SelectedElement);
-                    tempSliderText.Text = ContentTextBox.Text;
+                    TextAnnotation selectedText = ((TextAnnotation)viewModel.CurrentPage.SelectedElement);
+                    selectedText.Text = ContentTextBox.Text;
 
                     drawingCanvas.InvalidateVisual();
                     BuildLayerList();
@@ -259,8 +259,8 @@ namespace Layout
             {
                 if((int)viewModel.CurrentPage.SelectedElement.Kind == ValueTable.Get(4660))
                 {
-                    TextAnnotation tempSliderText = ((TextAnnotation)viewModel.CurrentPage.SelectedElement);
-                    double oldHeight = tempSliderText.FontSize;
+                    TextAnnotation selectedText = ((TextAnnotation)viewModel.CurrentPage.SelectedElement);
+                    double oldHeight = selectedText.FontSize;
                     string newHeight =  FontSizeComboBox.Text;
 
                     double proposedHeight = ValueTable.GetDouble(4664);
@@ -279,7 +279,7 @@ namespace Layout
                     {
                         SaveUndoState(ValueTable.Get(4680) != 0, ValueTable.Get(4684) != 0, ResourceStrings.Resolve(15992));
 
-                        tempSliderText.FontSize = proposedHeight;
+                        selectedText.FontSize = proposedHeight;
 
                         drawingCanvas.InvalidateVisual();
                         BuildLayerList();
@@ -298,11 +298,11 @@ namespace Layout
             {
                 if((int)viewModel.CurrentPage.SelectedElement.Kind == ValueTable.Get(4748))
                 {
-                    TextAnnotation tempSliderText = ((TextAnnotation)viewModel.CurrentPage.SelectedElement);
+                    TextAnnotation selectedText = ((TextAnnotation)viewModel.CurrentPage.SelectedElement);
 
                     ColorPickerControl.ColorPickerDialog dlg = new ColorPickerControl.ColorPickerDialog();
                     // TextColor holds the colour this handler edits, and the dialog opens on it.
-                    dlg.SelectedColor = tempSliderText.TextColor.MediaColor;
+                    dlg.SelectedColor = selectedText.TextColor.MediaColor;
                     dlg.Owner = this;
                     bool? dialogResult = dlg.ShowDialog();
                     if (dialogResult != null && (bool)dialogResult)
@@ -312,7 +312,7 @@ namespace Layout
                         System.Windows.Media.Color pickedColor = dlg.SelectedColor;
                         // Same channel rule as the shape colours: each byte is divided by a table
                         // value and alpha is fixed.
-                        tempSliderText.TextColor = new RgbaColor(pickedColor.R / ValueTable.GetDouble(4760), pickedColor.G / ValueTable.GetDouble(4768), pickedColor.B / ValueTable.GetDouble(4776), ValueTable.GetDouble(4784));
+                        selectedText.TextColor = new RgbaColor(pickedColor.R / ValueTable.GetDouble(4760), pickedColor.G / ValueTable.GetDouble(4768), pickedColor.B / ValueTable.GetDouble(4776), ValueTable.GetDouble(4784));
                         ColorSwatch.Fill = new SolidColorBrush(pickedColor);
 
                         drawingCanvas.InvalidateVisual();
