@@ -37,9 +37,3 @@ namespace Xceed.Wpf.Toolkit
         }
     }
 }
-
-// The namespaces that src/App/ProjectDescriptionWindow.cs names in using lines; nothing in them is called.
-// A namespace exists for a referencing assembly only while it holds a type, hence the markers.
-namespace Xceed.Wpf.Toolkit.Primitives { internal static class NamespaceMarker { } }
-namespace Xceed.Wpf.Toolkit.PropertyGrid { internal static class NamespaceMarker { } }
-namespace Xceed.Wpf.Toolkit.PropertyGrid.Attributes { internal static class NamespaceMarker { } }

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Media;
 using System.Windows;
-using System.Windows.Input;
-using System.Xml;
 using System.Windows.Media.Imaging;
 
 namespace App

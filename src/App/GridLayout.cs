@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Collections;
 using System.ComponentModel;
-using System.Windows.Controls;
 using Newtonsoft.Json.Linq;
 
 namespace App {

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
-using Size = System.Windows.Size;
-using Point = System.Windows.Point;
 using Newtonsoft.Json;
 using System.IO;
 using System.Windows.Resources;
-using System.Resources;
 using System.Windows;
 namespace App
 {

@@ -1,5 +1,3 @@
-using System.Windows;
-
 namespace App
 {
     class Measurement

@@ -1,14 +1,8 @@
-using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
-using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Markup;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 
 namespace App
 {

@@ -1,24 +1,4 @@
-using Microsoft.Win32;
-using Newtonsoft.Json;
-using System.CodeDom.Compiler;
-using System.Drawing;
-using System.Drawing.Imaging;
-using System.Management;
-using System.Security.Cryptography;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Markup;
-using System.Windows.Media;
-using System.Windows.Media.Animation;
-using System.Windows.Controls.Primitives;
-using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Primitives;
-using Xceed.Wpf.Toolkit.PropertyGrid;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
-using Image = System.Windows.Controls.Image;
-using DataFormats = System.Windows.DataFormats;
-using Point = System.Drawing.Point;
 
 namespace App
 {
@@ -43,7 +23,7 @@ namespace App
         private void SetProjectDescription_Click(object sender, RoutedEventArgs e)
         {
             ((MainWindow)this.Owner).SetProjectDescription(this.DescriptionTextBox.Text);
-            this.DialogResult = new bool?(true);
+            this.DialogResult = true;
             this.Close();
         }
     }

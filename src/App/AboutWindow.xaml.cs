@@ -1,7 +1,5 @@
-using System;
 using System.Diagnostics;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace App{
 public partial class AboutWindow : Window

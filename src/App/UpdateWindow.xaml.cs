@@ -1,5 +1,4 @@
 namespace App {
-    using System.Windows.Controls;
     
     
     /// <summary>
