@@ -285,7 +285,7 @@ namespace App
 
         public static Dictionary<object, object> MeasurementToDictionary(Measurement measurement)
         {
-            return new Dictionary<object, object> { { "min", measurement.Scale }, { "max", measurement.Offset }, { "val", measurement.Spacing }, { "en", measurement.IsEnabled }, { "lbl", measurement.Label } };
+            return new Dictionary<object, object> { { "min", measurement.Minimum }, { "max", measurement.Maximum }, { "val", measurement.Value }, { "en", measurement.IsInteger }, { "lbl", measurement.Label } };
         }
 
         public static Measurement MeasurementFromDictionary(Dictionary<object, object> dictionary)

@@ -350,19 +350,19 @@ namespace App
                 }
             }
 
-            // sliderValueLabels[i] is the caption above slider i. A parameter's range is [Scale,
-            // Offset] and its value Spacing; an integer parameter (IsEnabled) moves in whole steps.
+            // sliderValueLabels[i] is the caption above slider i. An integer parameter moves in
+            // whole steps.
             for (int i = 0; i < adjustmentSliders.Count; i++)
             {
                 if (i < parameterKeys.Count)
                 {
                     Measurement parameter = style.Parameters[parameterKeys[i]];
 
-                    adjustmentSliders[i].Minimum = parameter.Scale;
-                    adjustmentSliders[i].Maximum = parameter.Offset;
-                    adjustmentSliders[i].Value = parameter.Spacing;
+                    adjustmentSliders[i].Minimum = parameter.Minimum;
+                    adjustmentSliders[i].Maximum = parameter.Maximum;
+                    adjustmentSliders[i].Value = parameter.Value;
                     adjustmentSliders[i].TickFrequency = 1;
-                    adjustmentSliders[i].IsSnapToTickEnabled = parameter.IsEnabled;
+                    adjustmentSliders[i].IsSnapToTickEnabled = parameter.IsInteger;
                     sliderValueLabels[i].Content = parameter.Label;
 
                     adjustmentSliders[i].Visibility = Visibility.Visible;
@@ -429,7 +429,7 @@ namespace App
 
                 // Each slider change records its own undo entry, as the opacity slider does.
                 captureAndReflectAllUndoRedo(true, false, "additionalSliderAction");
-                style.Parameters[key].Spacing = ((Slider)sender).Value;
+                style.Parameters[key].Value = ((Slider)sender).Value;
 
                 Canvas.InvalidateVisual();
             }

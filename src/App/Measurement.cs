@@ -2,20 +2,20 @@ namespace App
 {
     class Measurement
     {
-        public double Scale;
-        public double Offset;
-        public double Spacing;
-        public bool IsEnabled;
+        public double Minimum;
+        public double Maximum;
+        public double Value;
+        public bool IsInteger;
         public string Label;
         /// <summary>
         /// The description argument is accepted but not stored.
         /// </summary>
-        public Measurement(double scale, double offset, double spacing, bool isEnabled, string label, string description)
+        public Measurement(double minimum, double maximum, double value, bool isInteger, string label, string description)
         {
-            Scale = scale;
-            Offset = offset;
-            Spacing = spacing;
-            IsEnabled = isEnabled;
+            Minimum = minimum;
+            Maximum = maximum;
+            Value = value;
+            IsInteger = isInteger;
             Label = label;
         }
     }

@@ -124,25 +124,23 @@ namespace App {
             return GetParameterMax("border_width");
         }
         /// <summary>
-        /// The stored field names do not match their roles. Spacing holds the current value, Scale
-        /// the minimum, Offset the maximum and IsEnabled the integer flag. Keep these four
-        /// accessors and Clone in agreement if Measurement changes.
+        /// Keep these four accessors and Clone in agreement if Measurement changes.
         /// </summary>
         public double GetParameterValue(string key) {
-            return Parameters[key].Spacing;
+            return Parameters[key].Value;
         }
         public double GetParameterMin(string key) {
-            return Parameters[key].Scale;
+            return Parameters[key].Minimum;
         }
         public double GetParameterMax(string key) {
-            return Parameters[key].Offset;
+            return Parameters[key].Maximum;
         }
         /// <summary>
         /// True for "number_of_corners" only. Draw truncates that value with an (Int32) cast, so a
         /// value such as 5.7 draws 5 corners.
         /// </summary>
         public bool IsParameterInteger(string key) {
-            return Parameters[key].IsEnabled;
+            return Parameters[key].IsInteger;
         }
 
         /// <summary>
@@ -2392,8 +2390,8 @@ namespace App {
                 Measurement source = this.Parameters[entry.Key];
                 // A new Measurement for each key, so changing a value on the copy does not change
                 // this style. The localized label is passed as null, so it is not carried over.
-                copy.Parameters[entry.Key] = new Measurement(source.Scale, source.Offset, source.Spacing,
-                    source.IsEnabled, source.Label, null);
+                copy.Parameters[entry.Key] = new Measurement(source.Minimum, source.Maximum, source.Value,
+                    source.IsInteger, source.Label, null);
             }
             return copy;
         }
