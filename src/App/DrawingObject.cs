@@ -277,7 +277,7 @@ namespace App
             return rect.Contains(localPoint);
         }
 
-        public virtual void OnHover(Vector2D point, double width, double height, Viewport viewport)
+        public virtual void OnSelectedAt(Vector2D point, double width, double height, Viewport viewport)
         {
         }
 
@@ -632,7 +632,7 @@ namespace App
             return new Bounds(0d, 0d, 0d, 0d);
         }
 
-        public virtual void OnMouseDown(Vector2D startPoint, Vector2D previousPoint, Vector2D currentPoint, double width, double height, Viewport viewport, System.Windows.Input.MouseEventArgs mouseArgs, DrawingObject target, HitRegion handle)
+        public virtual void DragCrop(Vector2D startPoint, Vector2D previousPoint, Vector2D currentPoint, double width, double height, Viewport viewport, System.Windows.Input.MouseEventArgs mouseArgs, DrawingObject target, HitRegion handle)
         {
         }
         /// <summary>

@@ -617,7 +617,7 @@ namespace App
 					SelectedIndices.Add(hits[0]);
 					Selection = QualityLevel.Low;
 					ActiveHandle = HitRegion.None;
-					SelectedShape.OnHover(point, width, height, viewport);
+					SelectedShape.OnSelectedAt(point, width, height, viewport);
 				}
 				else
 				{
@@ -648,7 +648,7 @@ namespace App
 							SelectedIndices.Add(hits2[0]);
 							Selection = QualityLevel.Low;
 							ActiveHandle = HitRegion.None;
-							SelectedShape.OnHover(point, width, height, viewport);
+							SelectedShape.OnSelectedAt(point, width, height, viewport);
 						}
 						else if (SelectedIndices.Min == hits2[0])
 						{
@@ -721,7 +721,7 @@ namespace App
 						SelectedIndices.Add(hits3[0]);
 						Selection = QualityLevel.Low;
 						ActiveHandle = HitRegion.None;
-						SelectedShape.OnHover(point, width, height, viewport);
+						SelectedShape.OnSelectedAt(point, width, height, viewport);
 					}
 				}
 				else
@@ -891,7 +891,7 @@ namespace App
 			if (Selection == QualityLevel.High)
 			{
 				CodeFormatter.Log("Crop Dragged");
-				SelectedShape.OnMouseDown(PressPoint, PreviousPoint, CurrentPoint, width, height, viewport, e, DragSnapshot, ActiveHandle);
+				SelectedShape.DragCrop(PressPoint, PreviousPoint, CurrentPoint, width, height, viewport, e, DragSnapshot, ActiveHandle);
 				return;
 			}
 			if (Selection != QualityLevel.Medium)

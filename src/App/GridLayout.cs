@@ -29,7 +29,7 @@ namespace App {
 
         /// <summary>
         /// Indexes cells directly, so it throws when cells is empty or selectedIndex is out of
-        /// range; callers such as the High-quality hit test and OnMouseDown depend on a valid
+        /// range; callers such as the High-quality hit test and DragCrop depend on a valid
         /// selection.
         /// </summary>
         public GridCell SelectedCell {
@@ -411,10 +411,10 @@ namespace App {
         }
 
         /// <summary>
-        /// Hovering moves the selection to the cell under the pointer; when no cell is hit the
+        /// Selecting the grid moves the selection to the cell under the pointer; when no cell is hit the
         /// previous selection stays.
         /// </summary>
-        public override void OnHover (Vector2D
+        public override void OnSelectedAt (Vector2D
                                                        position,
                                                        
 
@@ -732,7 +732,7 @@ namespace App {
         /// snapshot, so each step resizes from the drag start rather than building on the previous
         /// step.
         /// </summary>
-        public override void OnMouseDown (Vector2D start, Vector2D previous, Vector2D current, double viewWidth, double viewHeight, Viewport viewport, MouseEventArgs e, DrawingObject original, HitRegion region) {
+        public override void DragCrop (Vector2D start, Vector2D previous, Vector2D current, double viewWidth, double viewHeight, Viewport viewport, MouseEventArgs e, DrawingObject original, HitRegion region) {
             /*
              * Transform Mouse Points
              */

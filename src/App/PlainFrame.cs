@@ -225,7 +225,7 @@ namespace App {
             return state;
         }
 
-        public override void OnMouseDown(Vector2D start, Vector2D previous, Vector2D current, double width, double height, Viewport viewport, MouseEventArgs e, DrawingObject original, HitRegion region) {
+        public override void DragCrop(Vector2D start, Vector2D previous, Vector2D current, double width, double height, Viewport viewport, MouseEventArgs e, DrawingObject original, HitRegion region) {
             Transform transform = CreateTransform(width, height);
             Point startPoint = transform.Inverse.Transform(DrawingObject.FlipToScreen(start, width, height));
             Point previousPoint = transform.Inverse.Transform(DrawingObject.FlipToScreen(previous, width, height));

@@ -191,7 +191,7 @@ namespace App
             }
             container.Children.Add(visual);
         }
-        public override void OnMouseDown(Vector2D start, Vector2D previous, Vector2D current, double width, double height, Viewport viewport, MouseEventArgs e, DrawingObject target, HitRegion region)
+        public override void DragCrop(Vector2D start, Vector2D previous, Vector2D current, double width, double height, Viewport viewport, MouseEventArgs e, DrawingObject target, HitRegion region)
         {
             // The crop drag moves this element, so the points are mapped through target, the copy
             // taken at the press, like the bounds below and the result in ResizeByHandle.
