@@ -411,8 +411,8 @@ namespace App {
         }
 
         /// <summary>
-        /// Selecting the grid moves the selection to the cell under the pointer; when no cell is hit the
-        /// previous selection stays.
+        /// Selecting the grid moves the selection to the cell under the pointer; when no cell is
+        /// hit the previous selection stays.
         /// </summary>
         public override void OnSelectedAt (Vector2D
                                                        position,
