@@ -5,8 +5,8 @@ namespace App
     /// </summary>
     class AnalysisResult
     {
-        public DesignProject Metadata;
-        public DrawingSheet Details;
+        public DesignProject Project;
+        public DrawingSheet Page;
         public AnalysisResult()
         {}
     }

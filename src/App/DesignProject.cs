@@ -32,7 +32,7 @@ namespace App
 		public int PageIndex;
 		public bool HasChanges;
 		// Raised once for every picture added; the preview cache keeps the value per preview.
-		public int versionString;
+		public int ImageVersion;
 
 		/// <summary>
 		/// A new project always has one empty page, so CurrentPage is valid at index 0 from the
@@ -403,7 +403,7 @@ namespace App
 		public void RestoreImage(PictureSettings settings)
 		{
 			if (!settings.HasNoImage) {
-				settings.Image = OnScreenImages [settings.ImagePath];
+				settings.Image = OnScreenImages [settings.ImageId];
 			}
 		}
 
@@ -428,7 +428,7 @@ namespace App
 					DrawingObject shape = page.Shapes [i];
 					if (shape.Kind == BlendMode.Multiply) {
 						PlainPicture picture = (PlainPicture)shape;
-						if (!picture.Settings.HasNoImage && picture.Settings.ImagePath.Equals (imageId)) {
+						if (!picture.Settings.HasNoImage && picture.Settings.ImageId.Equals (imageId)) {
 							list.Add (picture);
 						}
 					} else if (shape.Kind == BlendMode.Darken) {
@@ -455,10 +455,10 @@ namespace App
 		/// Empties the settings only when they point at the given id. The size is reset to 0 x 0
 		/// along with the path and bitmap.
 		/// </summary>
-		public void ClearImageReferences(string imagePath, PictureSettings settings)
+		public void ClearImageReferences(string imageId, PictureSettings settings)
 		{
-			if (!settings.HasNoImage && settings.ImagePath.Equals (imagePath)) {
-				settings.ImagePath = null;
+			if (!settings.HasNoImage && settings.ImageId.Equals (imageId)) {
+				settings.ImageId = null;
 				settings.Image = null;
 				settings.ImageSize = new Size2D (0.0, 0.0);
 			}
@@ -700,26 +700,26 @@ namespace App
 			this.CurrentPage.AddShape(element, position, width, height, this.Settings);
 		}
 
-		public void ResizeImage(string imageId, double width, double height)
+		public void AddImageToPage(string imageId, double width, double height)
 		{
 			Size2D originalSize = this.ImageSizes [imageId];
 			BitmapImage bitmapImage = this.OnScreenImages [imageId];
 			this.CurrentPage.AddImage(imageId, bitmapImage, originalSize, width, height, this.Settings);
 		}
 
-		public void RefreshAllPages()
+		public void ClearSelections()
 		{
 			foreach (DrawingSheet page in this.Pages) {
 				page.ClearSelection();
 			}
 		}
 
-		public void RefreshPage()
+		public void ClearSelection()
 		{
 			this.CurrentPage.ClearSelection();
 		}
 
-		public void RedrawCurrentPage()
+		public void SelectLast()
 		{
 			this.CurrentPage.SelectLast();
 		}

@@ -1500,11 +1500,11 @@ namespace App
 			Selection = QualityLevel.Low;
 		}
 
-		public void AddImage(string imagePath, BitmapImage image, Size2D imageSize, double width, double height, Viewport viewport)
+		public void AddImage(string imageId, BitmapImage image, Size2D imageSize, double width, double height, Viewport viewport)
 		{
 			ClearSelection();
 			PlainPicture picture = new PlainPicture();
-			picture.Settings.ImagePath = imagePath;
+			picture.Settings.ImageId = imageId;
 			picture.Settings.Image = image;
 			picture.Settings.ImageSize = imageSize;
 			picture.Settings.OffsetX = 0.0;
@@ -1700,7 +1700,7 @@ namespace App
 		/// fitted to the target box and that item is selected. Any other target, or no hit at all,
 		/// adds a new picture centred on the drop point.
 		/// </summary>
-		public void UpdateImageAt(string imagePath, Vector2D position, double width, double height, Viewport viewport, Size2D imageSize, BitmapImage image)
+		public void UpdateImageAt(string imageId, Vector2D position, double width, double height, Viewport viewport, Size2D imageSize, BitmapImage image)
 		{
 			ClearSelection();
 			List<int> list = HitTestShapes(position, width, height, viewport);
@@ -1735,7 +1735,7 @@ namespace App
 						frame = ((PlainFrame)shape).Border.AdjustBounds(frameBounds, width, viewport.Width);
 						settings = ((PlainFrame)shape).Picture;
 					}
-					settings.ImagePath = imagePath;
+					settings.ImageId = imageId;
 					settings.Image = image;
 					settings.ImageSize = imageSize;
 					settings.FitToFrame(frame);
@@ -1753,7 +1753,7 @@ namespace App
 			if (addPicture)
 			{
 				PlainPicture picture = new PlainPicture();
-				picture.Settings.ImagePath = imagePath;
+				picture.Settings.ImageId = imageId;
 				picture.Settings.Image = image;
 				picture.Settings.ImageSize = imageSize;
 				picture.Settings.OffsetX = 0.0;

@@ -10,7 +10,7 @@ namespace App
     internal static class EGDUtil
     {
         public static Dictionary<string, BitmapImage> bitmapImageCache = new Dictionary<string, BitmapImage>();
-        public static Dictionary<string, int> versionStringOfBitmapImageCache = new Dictionary<string, int>();
+        public static Dictionary<string, int> bitmapImageCacheVersions = new Dictionary<string, int>();
 
         /// <summary>
         /// The picture decoded with its longer side at most size pixels; null when it can't be read.

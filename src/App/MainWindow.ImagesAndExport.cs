@@ -293,12 +293,12 @@ namespace App {
             addImagesWorker.WorkerReportsProgress = true;
             addImagesWorker.ProgressChanged += AddImagesWorker_ProgressChanged;
             addImagesWorker.DoWork += delegate (object s, DoWorkEventArgs args) {
-                foreach (String dir_file in dirsOrFiles) {
+                foreach (String dirOrFile in dirsOrFiles) {
                     // Each path is checked for the Directory attribute. A path that doesn't exist
                     // throws inside the worker, and that ends the whole loop.
-                    if ((File.GetAttributes(dir_file) & FileAttributes.Directory) == FileAttributes.Directory) {
+                    if ((File.GetAttributes(dirOrFile) & FileAttributes.Directory) == FileAttributes.Directory) {
                         // Directory search...
-                        string[] dirFiles = Directory.GetFiles(dir_file, "*.*", SearchOption.AllDirectories);
+                        string[] dirFiles = Directory.GetFiles(dirOrFile, "*.*", SearchOption.AllDirectories);
                         foreach (String file in dirFiles) {
                             String fileNameUppercase = file.ToUpper();
                             // The match is on the uppercased name, so extensions are matched
@@ -307,42 +307,42 @@ namespace App {
                             if (fileNameUppercase.EndsWith(".JPEG") || fileNameUppercase.EndsWith(".JPG") || fileNameUppercase.EndsWith(".PNG") || fileNameUppercase.EndsWith(".BMP") || fileNameUppercase.EndsWith(".TIFF") || fileNameUppercase.EndsWith("TIF") || fileNameUppercase.EndsWith(".GIF")) {
                                 // The picture is copied to a temp file and keyed by the MD5 of its
                                 // bytes, so adding the same picture twice keeps one entry.
-                                String filename = AddImageFile(file);
-                                if (filename == null) {
+                                String imageId = AddImageFile(file);
+                                if (imageId == null) {
                                     continue;
                                 }
-                                // versionString goes up once for each picture added. The same
+                                // ImageVersion goes up once for each picture added. The same
                                 // value is stored for that picture's preview in the cache, so the
                                 // cache entry can be checked against the document version.
-                                document.versionString = document.versionString + 1;
+                                document.ImageVersion++;
                                 // TempFilePaths.Count is sent as the progress value. It is a
                                 // running count of pictures, not a percentage, and the progress
                                 // handler shows it as a number.
                                 addImagesWorker.ReportProgress(document.TempFilePaths.Count);
                                 // Create preview image
-                                EGDUtil.versionStringOfBitmapImageCache[filename] = document.versionString;
+                                EGDUtil.bitmapImageCacheVersions[imageId] = document.ImageVersion;
                                 // The preview is built on the worker thread, at the preview cache
                                 // size, while the busy overlay keeps the window disabled.
-                                EGDUtil.bitmapImageCache[filename] = EGDUtil.CreateBitmapImageFromFilePath(file, PREVIEW_IMAGE_CACHING_SIZE);
+                                EGDUtil.bitmapImageCache[imageId] = EGDUtil.CreateBitmapImageFromFilePath(file, PREVIEW_IMAGE_CACHING_SIZE);
                             } else {
                                 CodeFormatter.Log(file);
                             }
                         }
                     } else {
                         // Individual file...
-                        String fileNameUppercase = dir_file.ToUpper();
+                        String fileNameUppercase = dirOrFile.ToUpper();
                         if (fileNameUppercase.EndsWith(".JPEG") || fileNameUppercase.EndsWith(".JPG") || fileNameUppercase.EndsWith(".PNG") || fileNameUppercase.EndsWith(".BMP") || fileNameUppercase.EndsWith(".TIFF") || fileNameUppercase.EndsWith("TIF") || fileNameUppercase.EndsWith(".GIF")) {
-                            String filename = AddImageFile(dir_file);
-                            if (filename == null) {
+                            String imageId = AddImageFile(dirOrFile);
+                            if (imageId == null) {
                                 continue;
                             }
-                            document.versionString = document.versionString + 1;
+                            document.ImageVersion++;
                             addImagesWorker.ReportProgress(document.TempFilePaths.Count);
                             // Create preview image
-                            EGDUtil.versionStringOfBitmapImageCache[filename] = document.versionString;
-                            EGDUtil.bitmapImageCache[filename] = EGDUtil.CreateBitmapImageFromFilePath(dir_file, PREVIEW_IMAGE_CACHING_SIZE);
+                            EGDUtil.bitmapImageCacheVersions[imageId] = document.ImageVersion;
+                            EGDUtil.bitmapImageCache[imageId] = EGDUtil.CreateBitmapImageFromFilePath(dirOrFile, PREVIEW_IMAGE_CACHING_SIZE);
                         } else {
-                            CodeFormatter.Log(dir_file);
+                            CodeFormatter.Log(dirOrFile);
                         }
                     }
                 }

@@ -81,10 +81,10 @@ namespace App {
         private AnalysisResult CreateSnapshot(bool storeProject, bool storePage) {
             AnalysisResult snapshot = new AnalysisResult();
             if (storeProject) {
-                snapshot.Metadata = CopyProject(document);
+                snapshot.Project = CopyProject(document);
             }
             if (storePage) {
-                snapshot.Details = document.CurrentPage.Clone();
+                snapshot.Page = document.CurrentPage.Clone();
             }
             return snapshot;
         }
@@ -93,7 +93,7 @@ namespace App {
             DesignProject copy = source.Clone();
             copy.PageIndex = source.PageIndex;
             copy.HasChanges = source.HasChanges;
-            copy.versionString = source.versionString;
+            copy.ImageVersion = source.ImageVersion;
             return copy;
         }
 
@@ -104,11 +104,11 @@ namespace App {
         private void RestoreSnapshot(List<AnalysisResult> from, List<AnalysisResult> to) {
             AnalysisResult snapshot = from[from.Count - 1];
             from.RemoveAt(from.Count - 1);
-            to.Add(CreateSnapshot(snapshot.Metadata != null, snapshot.Details != null));
-            if (snapshot.Metadata != null) {
-                LoadDocument(snapshot.Metadata);
+            to.Add(CreateSnapshot(snapshot.Project != null, snapshot.Page != null));
+            if (snapshot.Project != null) {
+                LoadDocument(snapshot.Project);
             } else {
-                ReplaceSelectedElement(snapshot.Details);
+                ReplaceSelectedElement(snapshot.Page);
             }
             document.HasChanges = true;
             UpdateTitle();
@@ -228,7 +228,7 @@ namespace App {
             }
             // RemoveImage also deletes the picture objects that showed them, so a selection may
             // point past the end of its page's list.
-            document.RefreshAllPages();
+            document.ClearSelections();
             RefreshImageList();
             RefreshView();
             Canvas.InvalidateVisual();

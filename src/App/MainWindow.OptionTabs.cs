@@ -114,7 +114,7 @@ namespace App
                 // The picture goes to the centre of the page at a quarter of its width (see
                 // DrawingSheet.AddImage).
                 Rect pageRect = FitToAspect(new Rect(0, 0, Canvas.ActualWidth, Canvas.ActualHeight));
-                document.ResizeImage(document.ImageIds[ImageBrowser.SelectedIndex], pageRect.Width, pageRect.Height);
+                document.AddImageToPage(document.ImageIds[ImageBrowser.SelectedIndex], pageRect.Width, pageRect.Height);
 
                 RefreshView();
 
@@ -753,10 +753,10 @@ namespace App
             text.Text = content;
             text.FontSize = fontSize;
 
-            document.RefreshPage();
+            document.ClearSelection();
             document.CurrentPage.Shapes.Add(text);
             // Selects the last object, the new text.
-            document.RedrawCurrentPage();
+            document.SelectLast();
 
             RefreshView();
 

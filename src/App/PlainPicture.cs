@@ -230,7 +230,7 @@ namespace App
     }
     public class PictureSettings
     {
-        public string ImagePath;
+        public string ImageId;
         public BitmapImage Image;
         public double OffsetX;
         public double OffsetY;
@@ -250,7 +250,7 @@ namespace App
             target.OffsetY = OffsetY;
             target.ScaleX = ScaleX;
             target.ScaleY = ScaleY;
-            target.ImagePath = ImagePath;
+            target.ImageId = ImageId;
             // The bitmap and the size object are shared by reference, not duplicated. Changing
             // fields on one ImageSize changes it for both copies.
             target.Image = Image;
@@ -260,7 +260,7 @@ namespace App
         {
             // Whether there is an image depends only on the path. A loaded Image with a null path
             // still counts as no image.
-            get { return ImagePath == null; }
+            get { return ImageId == null; }
         }
         public void FitToFrame(Bounds frame)
         {
@@ -294,7 +294,7 @@ namespace App
             }
             else
             {
-                return project.LoadImageFromTempFile(ImagePath);
+                return project.LoadImageFromTempFile(ImageId);
             }
         }
         public Dictionary<object, object> ToDictionary(bool isExport)
@@ -304,9 +304,9 @@ namespace App
         }
         public virtual Dictionary<object, object> WriteState(Dictionary<object, object> data, bool isExport)
         {
-            if (ImagePath != null)
+            if (ImageId != null)
             {
-                data["ipii"] = ImagePath;
+                data["ipii"] = ImageId;
             }
             else
             {
@@ -325,11 +325,11 @@ namespace App
         {
             if (data.ContainsKey("ipii"))
             {
-                ImagePath = (string)data["ipii"];
+                ImageId = (string)data["ipii"];
             }
             else
             {
-                ImagePath = null;
+                ImageId = null;
             }
             if (data.ContainsKey("ipoi"))
             {
