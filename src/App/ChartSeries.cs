@@ -52,7 +52,7 @@ namespace App {
             ((ChartSeries)target).Border = Border.Clone();
         }
 
-        public override void Render(ContainerVisual container, double width, double height, Viewport viewport, bool isPrinting, bool isOverlay, QualityLevel mode, double originX, double originY, BackgroundWorker worker, DesignProject project) {
+        public override void Render(ContainerVisual container, double width, double height, Viewport viewport, bool isPrinting, bool isOverlay, QualityLevel mode, double progressStart, double progressRange, BackgroundWorker worker, DesignProject project) {
             if (!IsVisible) {
                 return;
             }

@@ -59,7 +59,7 @@ namespace App
         {
             get { return CodeFormatter.StepToAngle(RotationStep); }
         }
-        public abstract void Render(System.Windows.Media.ContainerVisual container, double width, double height, Viewport viewport, bool isPrinting, bool isSelected, QualityLevel quality, double scaleX, double scaleY, System.ComponentModel.BackgroundWorker worker, DesignProject project);
+        public abstract void Render(System.Windows.Media.ContainerVisual container, double width, double height, Viewport viewport, bool isPrinting, bool isOverlay, QualityLevel quality, double progressStart, double progressRange, System.ComponentModel.BackgroundWorker worker, DesignProject project);
 
         public virtual bool IsContainer
         {

@@ -52,13 +52,13 @@ namespace App
 
 		public bool SnappedToGuideY;
 
-		public bool HandleAtSouthWest;
+		public bool LeftEdgeSnapped;
 
-		public bool HandleAtNorthEast;
+		public bool RightEdgeSnapped;
 
-		public bool HandleAtNorthWest;
+		public bool TopEdgeSnapped;
 
-		public bool HandleAtSouthEast;
+		public bool BottomEdgeSnapped;
 
 		public bool AlignedToGuide;
 
@@ -73,10 +73,10 @@ namespace App
 			SelectedIndices = new SortedSet<int>();
 			SnappedToGuideX = false;
 			SnappedToGuideY = false;
-			HandleAtSouthWest = false;
-			HandleAtNorthEast = false;
-			HandleAtNorthWest = false;
-			HandleAtSouthEast = false;
+			LeftEdgeSnapped = false;
+			RightEdgeSnapped = false;
+			TopEdgeSnapped = false;
+			BottomEdgeSnapped = false;
 			AlignedToGuide = false;
 		}
 
@@ -263,7 +263,7 @@ namespace App
 				}
 				container.Children.Add(drawingVisual2);
 			}
-			if (!forExport && (SnappedToGuideX || SnappedToGuideY || HandleAtSouthWest || HandleAtNorthEast || HandleAtNorthWest || HandleAtSouthEast || AlignedToGuide) && SelectedShape != null && Selection == QualityLevel.Low)
+			if (!forExport && (SnappedToGuideX || SnappedToGuideY || LeftEdgeSnapped || RightEdgeSnapped || TopEdgeSnapped || BottomEdgeSnapped || AlignedToGuide) && SelectedShape != null && Selection == QualityLevel.Low)
 			{
 				DrawSingleSelectionGuides(container, width, height, viewport);
 			}
@@ -749,10 +749,10 @@ namespace App
 			}
 			SnappedToGuideX = false;
 			SnappedToGuideY = false;
-			HandleAtSouthWest = false;
-			HandleAtNorthEast = false;
-			HandleAtSouthEast = false;
-			HandleAtNorthWest = false;
+			LeftEdgeSnapped = false;
+			RightEdgeSnapped = false;
+			BottomEdgeSnapped = false;
+			TopEdgeSnapped = false;
 			AlignedToGuide = false;
 		}
 
@@ -810,10 +810,10 @@ namespace App
 			CurrentPoint = new Vector2D(point.X, point.Y);
 			SnappedToGuideX = false;
 			SnappedToGuideY = false;
-			HandleAtSouthWest = false;
-			HandleAtNorthEast = false;
-			HandleAtSouthEast = false;
-			HandleAtNorthWest = false;
+			LeftEdgeSnapped = false;
+			RightEdgeSnapped = false;
+			BottomEdgeSnapped = false;
+			TopEdgeSnapped = false;
 			AlignedToGuide = false;
 			if (Selection == QualityLevel.Draft)
 			{
@@ -843,30 +843,30 @@ namespace App
 				}
 				if (ActiveHandle == HitRegion.Sweep || ActiveHandle == HitRegion.ResizeBottom || ActiveHandle == HitRegion.Extend || ActiveHandle == HitRegion.ResizeBottomLeft)
 				{
-					bool dragged = SelectedShape.DragHandle(PressPoint, PreviousPoint, CurrentPoint, width, height, viewport, e, DragSnapshot, ActiveHandle, Shapes, SelectedIndices.Min, snapping);
-					HandleAtSouthWest = false;
-					HandleAtNorthEast = false;
-					HandleAtNorthWest = false;
-					HandleAtSouthEast = false;
-					if (!dragged)
+					bool snapped = SelectedShape.DragHandle(PressPoint, PreviousPoint, CurrentPoint, width, height, viewport, e, DragSnapshot, ActiveHandle, Shapes, SelectedIndices.Min, snapping);
+					LeftEdgeSnapped = false;
+					RightEdgeSnapped = false;
+					TopEdgeSnapped = false;
+					BottomEdgeSnapped = false;
+					if (!snapped)
 					{
 						return;
 					}
 					if (ActiveHandle == HitRegion.Sweep)
 					{
-						HandleAtNorthWest = true;
+						TopEdgeSnapped = true;
 					}
 					else if (ActiveHandle == HitRegion.ResizeBottom)
 					{
-						HandleAtNorthEast = true;
+						RightEdgeSnapped = true;
 					}
 					else if (ActiveHandle == HitRegion.Extend)
 					{
-						HandleAtSouthEast = true;
+						BottomEdgeSnapped = true;
 					}
 					else if (ActiveHandle == HitRegion.ResizeBottomLeft)
 					{
-						HandleAtSouthWest = true;
+						LeftEdgeSnapped = true;
 					}
 					return;
 				}
@@ -1441,10 +1441,10 @@ namespace App
 			CurrentPoint = new Vector2D(point.X, point.Y);
 			SnappedToGuideX = false;
 			SnappedToGuideY = false;
-			HandleAtSouthWest = false;
-			HandleAtNorthEast = false;
-			HandleAtSouthEast = false;
-			HandleAtNorthWest = false;
+			LeftEdgeSnapped = false;
+			RightEdgeSnapped = false;
+			BottomEdgeSnapped = false;
+			TopEdgeSnapped = false;
 			AlignedToGuide = false;
 			ActiveHandle = HitRegion.None;
 			DragSnapshot = null;
@@ -1453,7 +1453,7 @@ namespace App
 
 		/// <summary>
 		/// Enters crop mode only from a single selection. It keeps a copy of the item that
-		/// CommitCrop writes back.
+		/// CancelCrop writes back.
 		/// </summary>
 		public void BeginCrop()
 		{
@@ -1474,7 +1474,7 @@ namespace App
 		/// Copies the saved crop snapshot onto the selected item, then returns to single selection.
 		/// This requires BeginCrop to have run first.
 		/// </summary>
-		public void CommitCrop()
+		public void CancelCrop()
 		{
 			CropSnapshot.CopyStateTo(SelectedShape);
 			CropSnapshot = null;

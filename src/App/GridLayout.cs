@@ -92,7 +92,7 @@ namespace App {
                                                   Viewport viewport,
                                                   bool forExport,
 
-                                                  bool isSelected,
+                                                  bool isOverlay,
                                                    
 
                                                   QualityLevel quality,
@@ -100,7 +100,7 @@ namespace App {
 
                                                   
 
-                                                  double originX, double originY,
+                                                  double progressStart, double progressRange,
                                                   BackgroundWorker worker,
 
                                                   DesignProject project) {
@@ -188,7 +188,7 @@ namespace App {
                     // when selected, the image branch is taken even for cells that have a colour.
                     if (cell.BackgroundColor !=
                         null &&
-                        !isSelected) {
+                        !isOverlay) {
                         
                         dc.DrawRectangle (  //  Drawing Cell Background
                                         new SolidColorBrush (
@@ -235,7 +235,7 @@ namespace App {
 
                             index &&
 
-                              isSelected) {
+                              isOverlay) {
 
                             dc.PushOpacity (this.Opacity);
                             dc.DrawImage (bitmap,
@@ -243,7 +243,7 @@ namespace App {
                             dc.Pop ();
                         }
                         else
-                            if (!isSelected) {
+                            if (!isOverlay) {
                                 // Clips the image to its cell so a resized image cannot spill into
                                 // neighbouring cells; the Pop below must stay paired with this
                                 // push.
@@ -277,7 +277,7 @@ namespace App {
 
                     if (!forExport &&
 
-                        isSelected){
+                        isOverlay){
                         if (  quality ==
 
                               QualityLevel.Low ||
@@ -350,7 +350,7 @@ namespace App {
                  */
                 if (!forExport &&
 
-                        isSelected) {
+                        isOverlay) {
                     if (
 
                             (quality ==
@@ -361,7 +361,7 @@ namespace App {
 
                             QualityLevel.Medium) &&
 
-                            isSelected) {
+                            isOverlay) {
 
                         DrawBorder (dc,
                                                       boundsRect);

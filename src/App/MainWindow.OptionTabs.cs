@@ -499,8 +499,7 @@ namespace App
 
         // Crop: BeginCrop keeps a copy of the selected object (CropSnapshot) and turns to crop
         // mode, where dragging changes the object itself. OK keeps the changes
-        // (MarkSingleSelected); CommitCrop copies the saved copy back onto the object, so it is
-        // the cancel.
+        // (MarkSingleSelected); CancelCrop copies the saved copy back onto the object.
 
         private void startCrop(object sender, RoutedEventArgs e)
         {
@@ -549,7 +548,7 @@ namespace App
 
             if (document.CurrentPage.Selection == QualityLevel.High)
             {
-                document.CurrentPage.CommitCrop();
+                document.CurrentPage.CancelCrop();
 
                 RefreshView();
 

@@ -129,7 +129,7 @@ namespace App
             }
             return HitRegion.None;
         }
-        public override void Render(ContainerVisual container, double width, double height, Viewport viewport, bool isExport, bool isSelected, QualityLevel mode, double scaleX, double scaleY, BackgroundWorker worker, DesignProject project)
+        public override void Render(ContainerVisual container, double width, double height, Viewport viewport, bool isExport, bool isOverlay, QualityLevel mode, double progressStart, double progressRange, BackgroundWorker worker, DesignProject project)
         {
             if (!IsVisible) return;
             Transform transform = CreateTransform(width, height);
@@ -145,13 +145,13 @@ namespace App
                 // While a selected picture is edited in High mode, the image is drawn unclipped so
                 // the whole picture stays visible for cropping. The area outside the frame is
                 // shaded below.
-                if (!isExport && mode == QualityLevel.High && isSelected)
+                if (!isExport && mode == QualityLevel.High && isOverlay)
                 {
                     context.PushOpacity(Opacity);
                     context.DrawImage(image, imageRect);
                     context.Pop();
                 }
-                else if (!isSelected)
+                else if (!isOverlay)
                 {
                     // The clip is pushed before the opacity, and the two Pops undo them in reverse
                     // order.
@@ -161,7 +161,7 @@ namespace App
                     context.Pop();
                     context.Pop();
                 }
-                if (!isExport && isSelected)
+                if (!isExport && isOverlay)
                 {
                     if (mode == QualityLevel.High)
                     {

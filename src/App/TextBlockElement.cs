@@ -230,7 +230,7 @@ namespace App
         /// <summary>
         /// Draw the element on the device context
         /// </summary>
-        public override void Render(System.Windows.Media.ContainerVisual container, double pageWidth, double pageHeight, Viewport viewport, bool isExport, bool drawHandles, QualityLevel mode, double offsetX, double offsetY, BackgroundWorker worker, DesignProject project)
+        public override void Render(System.Windows.Media.ContainerVisual container, double pageWidth, double pageHeight, Viewport viewport, bool isExport, bool drawHandles, QualityLevel mode, double progressStart, double progressRange, BackgroundWorker worker, DesignProject project)
         {
             if (!IsVisible)
             {
