@@ -64,7 +64,7 @@ namespace App {
                 dc.PushTransform(transform);
                 if (!isOverlay) {
                     dc.PushOpacity(Opacity);
-                    Border.Draw(dc, bounds, width, viewport.Zoom);
+                    Border.Draw(dc, bounds, width, viewport.ReferenceWidth);
                     dc.Pop();
                 } else if (!isPrinting) {
                     if (mode == QualityLevel.Low || mode == QualityLevel.Medium) {

@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 namespace App {
     public class GridLayout : DrawingObject {
         public List<GridCell> cells;
-        public double scale;
+        public double spacing;
         public int selectedIndex;
 
         public GridLayout ()
@@ -19,7 +19,7 @@ namespace App {
             this.cells = 
 
                     new List<GridCell> ();
-            this.scale = 
+            this.spacing = 
 
                     0.075;
             this.selectedIndex = 
@@ -404,8 +404,8 @@ namespace App {
                         );
             }
 
-            ((GridLayout)target).scale =
-                this.scale;
+            ((GridLayout)target).spacing =
+                this.spacing;
             ((GridLayout)target).selectedIndex =
                 this.selectedIndex;
         }
@@ -643,7 +643,7 @@ namespace App {
                                                 double viewWidth, 
                                                 double viewHeight) {
             // Starts far above any real cell size so the first width or height always replaces it;
-            // with no cells this large value survives and the result is scale times it.
+            // with no cells this large value survives and the result is spacing times it.
             double minSize = 100000000.0;
             foreach (GridCell cell in this.cells) {
 
@@ -662,14 +662,12 @@ namespace App {
                 }
             }
 
-            // The scale applies to the smallest cell side across all cells, so every cell gets the
-            // same border or handle size. Example: a 400 by 300 area whose smallest cell covers
+            // The spacing applies to the smallest cell side across all cells, so every cell gets
+            // the same border or handle size. Example: a 400 by 300 area whose smallest cell covers
             // 0.5 by 0.5 gives min(200, 150) = 150, and 0.075 × 150 = 11.25.
-            double cellScale =
-                this.scale *
-                minSize;
             return
-                cellScale;
+                this.spacing *
+                minSize;
         }
 
         /// <summary>
@@ -867,7 +865,7 @@ namespace App {
                 items;
 
             state ["igsp"] =
-                this.scale;
+                this.spacing;
 
             state ["igsi"] =
                 this.selectedIndex;
@@ -906,7 +904,7 @@ namespace App {
                 }
             }
 
-            this.scale =
+            this.spacing =
 
                 Convert.ToDouble (
                         state ["igsp"]);

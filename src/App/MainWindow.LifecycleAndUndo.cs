@@ -201,7 +201,7 @@ namespace App {
                 }
                 if (selected.Kind == BlendMode.Overlay) {
                     GridLayout grid = (GridLayout)selected;
-                    shadowSlider.Value = grid.scale;
+                    shadowSlider.Value = grid.spacing;
                     ColorSwatch.Fill = grid.SelectedCell.BackgroundColor != null ? new SolidColorBrush(grid.SelectedCell.BackgroundColor.MediaColor) : null;
                 }
             }

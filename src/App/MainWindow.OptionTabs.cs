@@ -447,7 +447,7 @@ namespace App
             if (shape != null && shape.Kind == BlendMode.Overlay)
             {
                 captureAndReflectAllUndoRedo(true, false, "changeGridSpacingAction");
-                ((GridLayout)shape).scale = shadowSlider.Value;
+                ((GridLayout)shape).spacing = shadowSlider.Value;
 
                 Canvas.InvalidateVisual();
             }

@@ -60,7 +60,7 @@ namespace App {
             Transform transform = CreateTransform(width, height);
             Bounds bounds = GetBounds(width, height, viewport);
             Rect rect = new Rect(bounds.X, -(bounds.Y + bounds.Height), bounds.Width, bounds.Height);
-            Bounds borderBounds = Border.AdjustBounds(bounds, width, viewport.Zoom);
+            Bounds borderBounds = Border.AdjustBounds(bounds, width, viewport.ReferenceWidth);
             Rect borderRect = new Rect(borderBounds.X, -(borderBounds.Y + borderBounds.Height), borderBounds.Width, borderBounds.Height);
             Bounds imageBounds = DrawingObject.ComputeResizedBounds(borderBounds, Picture);
             Rect imageRect = DrawingObject.GetFlippedRect(imageBounds);
@@ -83,7 +83,7 @@ namespace App {
                 } else if (!isOverlay) {
                     // Outside the overlay the picture is clipped to the border shape; the matching
                     // Pop below must stay inside this branch.
-                    dc.PushClip(Border.CreateGeometry(bounds, width, viewport.Zoom));
+                    dc.PushClip(Border.CreateGeometry(bounds, width, viewport.ReferenceWidth));
                     if (!Picture.HasNoImage) {
                         dc.DrawImage(image, imageRect);
                     } else if (!isPrinting) {
@@ -93,7 +93,7 @@ namespace App {
                 }
                 if (!isOverlay) {
                     // The border is drawn after the picture so it covers the picture's edges.
-                    Border.Draw(dc, bounds, width, viewport.Zoom);
+                    Border.Draw(dc, bounds, width, viewport.ReferenceWidth);
                 }
                 if (!isPrinting & isOverlay) {
                     if (mode == QualityLevel.High) {
@@ -101,7 +101,7 @@ namespace App {
                         // from a fixed 20000-unit square, so frames reaching past ±10000 are only
                         // partly dimmed.
                         Geometry everything = new RectangleGeometry(new Rect(-10000d, -10000d, 20000d, 20000d));
-                        Geometry shape = Border.CreateGeometry(bounds, width, viewport.Zoom);
+                        Geometry shape = Border.CreateGeometry(bounds, width, viewport.ReferenceWidth);
                         Geometry outside = new CombinedGeometry(GeometryCombineMode.Exclude, everything, shape);
                         dc.DrawGeometry(new SolidColorBrush(new NormalizedColor(0d, 0d, 0d, 0.6).MediaColor), null, outside);
                         DrawBorder(dc, imageRect);
@@ -194,7 +194,7 @@ namespace App {
                     return HitRegion.ResizeTopLeft;
                 }
             } else if (mode == QualityLevel.High) {
-                Bounds borderBounds = Border.AdjustBounds(bounds, width, viewport.Zoom);
+                Bounds borderBounds = Border.AdjustBounds(bounds, width, viewport.ReferenceWidth);
                 Bounds imageBounds = DrawingObject.ComputeResizedBounds(borderBounds, Picture);
                 Rect imageRect = DrawingObject.GetFlippedRect(imageBounds);
                 List<EllipseGeometry> corners = GetCornerHandles(imageRect);
@@ -239,7 +239,7 @@ namespace App {
             Bounds bounds = GetBounds(width, height, viewport);
             // Bounds come from the original frame's border and picture, so the drag is measured
             // from its state at mouse-down rather than the running result.
-            Bounds borderBounds = originalFrame.Border.AdjustBounds(bounds, width, viewport.Zoom);
+            Bounds borderBounds = originalFrame.Border.AdjustBounds(bounds, width, viewport.ReferenceWidth);
             Bounds imageBounds = DrawingObject.ComputeResizedBounds(borderBounds, originalFrame.Picture);
             ResizeByHandle(start, previous, current, width, height, viewport, e, original, region, borderBounds, imageBounds, originalFrame.Picture, Picture);
         }

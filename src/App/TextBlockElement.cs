@@ -130,10 +130,9 @@ namespace App
         public override double ComputeHeight(double pageWidth, double pageHeight, Viewport viewport)
         {
             FormattedText t = CreateFormattedText(viewport);
-            // Text height is measured in page pixels (Viewport.Zoom) and scaled to page units.
-            // Example: height 50, page width 1000, 500 page pixels gives 100.
-            double maxHeight = t.Height * (pageWidth / viewport.Zoom);
-            return maxHeight;
+            // Text height is measured in page pixels (Viewport.ReferenceWidth) and scaled to page
+            // units. Example: height 50, page width 1000, 500 page pixels gives 100.
+            return t.Height * (pageWidth / viewport.ReferenceWidth);
         }
 
         public FormattedText CreateFormattedText(Viewport viewport)
@@ -248,10 +247,10 @@ namespace App
                 // render the text
                 if (!drawHandles)
                 {
-                    // Text is measured in page pixels (Viewport.Zoom), so the element transform is
-                    // undone by the inverse scale. Example: 500 page pixels drawn 1000 wide give
+                    // Text is measured in page pixels (Viewport.ReferenceWidth), so the element
+                    // transform is undone by the inverse scale. Example: 500 page pixels drawn 1000 wide give
                     // scaleFactor 0.5 and inverse 2.
-                    double scaleFactor = viewport.Zoom * 1.0 / (pageWidth);
+                    double scaleFactor = viewport.ReferenceWidth / pageWidth;
                     double invX = 1.0 / scaleFactor;
                     double invY = 1.0 / scaleFactor;
                     ScaleTransform local = new ScaleTransform(invX, invY);

@@ -46,7 +46,7 @@ namespace App
         /// <summary>
         /// The page width in pixels, the reference size that shapes scale their stored sizes by.
         /// </summary>
-        public double Zoom
+        public double ReferenceWidth
         {
             get { return PixelWidth; }
         }

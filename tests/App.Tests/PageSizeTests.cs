@@ -22,7 +22,7 @@ namespace App.Tests
             Viewport size = new Viewport(8.5, 11, ElementSize.Unset, 300, false, null);
             Assert.Equal(2550, size.PixelWidth);
             Assert.Equal(3300, size.PixelHeight);
-            Assert.Equal(2550, size.Zoom);
+            Assert.Equal(2550, size.ReferenceWidth);
 
             Viewport read = new Viewport();
             read.FromDictionary(Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<object, object>>(
