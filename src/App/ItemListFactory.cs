@@ -11,7 +11,7 @@ namespace App
         /// <summary>
         /// One shape for every shape kind that ShapeStyle draws, the frame kinds left out.
         /// </summary>
-        public static List<ChartSeries> BuildPrimarySeries()
+        public static List<ChartSeries> CreateShapes()
         {
             List<ChartSeries> shapes = new List<ChartSeries>();
             foreach (CommandId kind in Enum.GetValues(typeof(CommandId)))
@@ -27,7 +27,7 @@ namespace App
         /// <summary>
         /// One frame for every frame kind, Command20001 to Command20009.
         /// </summary>
-        public static List<PlainFrame> BuildSecondarySeries()
+        public static List<PlainFrame> CreateFrames()
         {
             List<PlainFrame> frames = new List<PlainFrame>();
             foreach (CommandId kind in Enum.GetValues(typeof(CommandId)))

@@ -95,9 +95,9 @@ namespace App {
         * Working Overlay Section
         */
         public void ShowBusyStatus(String workingOverlayText) {
-            // isSuppressed tells any pending delayed hide in ClearBusyStatus to leave the status
-            // label alone while this busy state is showing.
-            isSuppressed = true;
+            // isBusyStatusShown tells any pending delayed hide in ClearBusyStatus to leave the
+            // status label alone while this busy state is showing.
+            isBusyStatusShown = true;
             LoadingBar.Visibility = System.Windows.Visibility.Visible;
             if (workingOverlayText != null) {
                 StatusLabel.Content = workingOverlayText;
@@ -111,7 +111,7 @@ namespace App {
         }
 
         public void ClearBusyStatus(String workingOverlayText) {
-            isSuppressed = false;
+            isBusyStatusShown = false;
             mainGrid.IsEnabled = true;
             LoadingBar.Visibility = System.Windows.Visibility.Collapsed;
             if (workingOverlayText != null) {
@@ -121,17 +121,17 @@ namespace App {
                 StatusLabel.Visibility = System.Windows.Visibility.Collapsed;
             }
             // The status text stays up for about 500 ms and is then hidden. It is not hidden if a
-            // new busy state has started in the meantime, which isSuppressed records.
-            BackgroundWorker removePreallocatedImageHackWorker = new BackgroundWorker();
-            removePreallocatedImageHackWorker.DoWork += delegate (object s, DoWorkEventArgs args) {
+            // new busy state has started in the meantime, which isBusyStatusShown records.
+            BackgroundWorker hideStatusWorker = new BackgroundWorker();
+            hideStatusWorker.DoWork += delegate (object s, DoWorkEventArgs args) {
                 Thread.Sleep(500);
             };
-            removePreallocatedImageHackWorker.RunWorkerCompleted += delegate (object s, RunWorkerCompletedEventArgs args) {
-                if (!isSuppressed) {
+            hideStatusWorker.RunWorkerCompleted += delegate (object s, RunWorkerCompletedEventArgs args) {
+                if (!isBusyStatusShown) {
                     StatusLabel.Visibility = System.Windows.Visibility.Collapsed;
                 }
             };
-            removePreallocatedImageHackWorker.RunWorkerAsync();
+            hideStatusWorker.RunWorkerAsync();
         }
         
         /**
@@ -151,7 +151,7 @@ namespace App {
         /**
          * Renders a horizontal strip of the design, starting at subRectY, to a 96 DPI bitmap.
          */
-        private RenderTargetBitmap RenderBitmap(int width, int height, int subRectY, int subRectHeight, BackgroundWorker worker, double unknownAmount, double unknownAmountAdded) {
+        private RenderTargetBitmap RenderBitmap(int width, int height, int subRectY, int subRectHeight, BackgroundWorker worker, double progressStart, double progressRange) {
             // Clamps the strip so the last strip of a page stays inside it. Example: with height
             // 1000, subRectY 800 and subRectHeight 300, the bitmap is 200 pixels tall, not 300.
             int realSubRectHeight = subRectHeight;
@@ -162,7 +162,7 @@ namespace App {
             // The page is shifted up by subRectY, so the strip's top edge lands at y = 0 in the
             // bitmap and only rows subRectY to subRectY + realSubRectHeight are captured.
             drawingVisual.Transform = new TranslateTransform(0, -subRectY);
-            document.RenderPage(drawingVisual, width, height, true, unknownAmount, unknownAmountAdded, worker);
+            document.RenderPage(drawingVisual, width, height, true, progressStart, progressRange, worker);
             RenderTargetBitmap renderTargetBitmap = new System.Windows.Media.Imaging.RenderTargetBitmap(width, realSubRectHeight, 96d, 96d, System.Windows.Media.PixelFormats.Pbgra32);
             renderTargetBitmap.Render(drawingVisual);
             return renderTargetBitmap;
@@ -523,7 +523,7 @@ namespace App {
         /**
         * Replaces the current page with the given page
         */
-        private void ReplaceSelectedElement(DrawingSheet sheet) {
+        private void ReplaceCurrentPage(DrawingSheet sheet) {
             if (document.CurrentPage != null) {
                 // The current page is replaced in place at PageIndex. Nothing changes when there
                 // is no current page.

@@ -19,7 +19,7 @@ namespace App {
 
         // Canvas drags snap to the page guides while this is set.
         internal bool IsSnapping {
-            get { return isReady; }
+            get { return isSnapping; }
         }
 
         /**
@@ -108,7 +108,7 @@ namespace App {
             if (snapshot.Project != null) {
                 LoadDocument(snapshot.Project);
             } else {
-                ReplaceSelectedElement(snapshot.Page);
+                ReplaceCurrentPage(snapshot.Page);
             }
             document.HasChanges = true;
             UpdateTitle();
@@ -190,7 +190,7 @@ namespace App {
         /**
         * The option panels show the values of the selected element and of the page
         */
-        private void UpdateDrawingView() {
+        private void UpdateOptionPanels() {
             DrawingSheet page = document.CurrentPage;
             DrawingObject selected = page.SelectedShape;
             ShowShapeSettings(GetSelectedStyle());

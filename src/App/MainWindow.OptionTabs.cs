@@ -330,27 +330,27 @@ namespace App
                 parameterKeys = GetStyleParameterKeys(style);
             }
 
-            // sliderCaptionLabels[i] is the caption above swatch i.
-            for (int i = 0; i < actionButtons.Count; i++)
+            // swatchLabels[i] is the caption above swatch i.
+            for (int i = 0; i < swatchButtons.Count; i++)
             {
                 if (i < colorKeys.Count)
                 {
                     string key = colorKeys[i];
 
                     swatchRectangles[i].Fill = new SolidColorBrush(style.Colors[key].MediaColor);
-                    sliderCaptionLabels[i].Content = style.LocalizedNames.ContainsKey(key) ? style.LocalizedNames[key] : key;
+                    swatchLabels[i].Content = style.LocalizedNames.ContainsKey(key) ? style.LocalizedNames[key] : key;
 
-                    actionButtons[i].Visibility = Visibility.Visible;
-                    sliderCaptionLabels[i].Visibility = Visibility.Visible;
+                    swatchButtons[i].Visibility = Visibility.Visible;
+                    swatchLabels[i].Visibility = Visibility.Visible;
                 }
                 else
                 {
-                    actionButtons[i].Visibility = Visibility.Collapsed;
-                    sliderCaptionLabels[i].Visibility = Visibility.Collapsed;
+                    swatchButtons[i].Visibility = Visibility.Collapsed;
+                    swatchLabels[i].Visibility = Visibility.Collapsed;
                 }
             }
 
-            // sliderValueLabels[i] is the caption above slider i. An integer parameter moves in
+            // sliderLabels[i] is the caption above slider i. An integer parameter moves in
             // whole steps.
             for (int i = 0; i < adjustmentSliders.Count; i++)
             {
@@ -363,15 +363,15 @@ namespace App
                     adjustmentSliders[i].Value = parameter.Value;
                     adjustmentSliders[i].TickFrequency = 1;
                     adjustmentSliders[i].IsSnapToTickEnabled = parameter.IsInteger;
-                    sliderValueLabels[i].Content = parameter.Label;
+                    sliderLabels[i].Content = parameter.Label;
 
                     adjustmentSliders[i].Visibility = Visibility.Visible;
-                    sliderValueLabels[i].Visibility = Visibility.Visible;
+                    sliderLabels[i].Visibility = Visibility.Visible;
                 }
                 else
                 {
                     adjustmentSliders[i].Visibility = Visibility.Collapsed;
-                    sliderValueLabels[i].Visibility = Visibility.Collapsed;
+                    sliderLabels[i].Visibility = Visibility.Collapsed;
                 }
             }
         }
@@ -387,7 +387,7 @@ namespace App
 
             if (style != null)
             {
-                int index = actionButtons.IndexOf((Button)sender);
+                int index = swatchButtons.IndexOf((Button)sender);
                 string key = GetStyleColorKeys(style)[index];
 
                 ColorPickerDialog picker = new ColorPickerDialog();

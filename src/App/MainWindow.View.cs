@@ -1,6 +1,6 @@
 namespace App {
-    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector {
-        public void RenderChart(System.Windows.Media.VisualCollection visuals, double width, double height) {
+    public partial class MainWindow : System.Windows.Window {
+        public void RenderCanvas(System.Windows.Media.VisualCollection visuals, double width, double height) {
             visuals.Clear();
             System.Windows.Media.DrawingVisual drawingVisual = new System.Windows.Media.DrawingVisual();
             // The clip covers the full area, so page content past the fitted bounds is cut off.
@@ -20,7 +20,7 @@ namespace App {
         public void RefreshView() {
             isInputLocked = true;
             UpdatePageControls();
-            UpdateDrawingView();
+            UpdateOptionPanels();
             // Input unlocks only once the window has loaded; a refresh before then leaves input
             // locked.
             if (isLoaded) {

@@ -9,7 +9,7 @@ using System.Windows.Shapes;
 
 namespace App
 {
-    public partial class MainWindow : Window, System.Windows.Markup.IComponentConnector
+    public partial class MainWindow : Window
     {
         public const int Slot0 = 0;
         public const int Slot1 = 1;
@@ -24,17 +24,17 @@ namespace App
         DesignProject document;
         private bool isBusy;
         private bool isInputLocked = true;
-        bool isReady;
-        private List<Button> actionButtons;
+        bool isSnapping;
+        private List<Button> swatchButtons;
         private List<Rectangle> swatchRectangles;
         private List<Slider> adjustmentSliders;
-        private List<Label> sliderValueLabels;
-        private List<Label> sliderCaptionLabels;
+        private List<Label> sliderLabels;
+        private List<Label> swatchLabels;
         private List<AnalysisResult> undoHistory = new List<AnalysisResult>();
         private List<AnalysisResult> redoHistory = new List<AnalysisResult>();
         private List<Viewport> colorEntries;
         private bool isLoaded;
-        private bool isSuppressed;
+        private bool isBusyStatusShown;
         private string pendingFileName;
         private bool isManualCheck = false;
         private DateTime sessionStart = DateTime.Now;
@@ -45,7 +45,7 @@ namespace App
         public MainWindow()
         {
             document = new DesignProject();
-            isReady = true;
+            isSnapping = true;
             // Set up before InitializeComponent, presumably so that logging works if any later
             // step here throws.
             CodeFormatter.Initialize();
@@ -99,45 +99,45 @@ namespace App
                 fontFamilyBox.Items.Add(fontItem);
             }
 
-            List<GridLayout> ownItems = GridLoader.LoadGrids();
-            foreach (GridLayout ownItem in ownItems)
+            List<GridLayout> grids = GridLoader.LoadGrids();
+            foreach (GridLayout grid in grids)
             {
-                ThumbnailItem view = new ThumbnailItem(ownItem);
+                ThumbnailItem view = new ThumbnailItem(grid);
                 view.Width = 100;
                 view.Height = 100;
                 view.Margin = new Thickness(4);
                 clipartList.Items.Add(view);
             }
 
-            List<ChartSeries> clipArtItems = ItemListFactory.BuildPrimarySeries();
-            foreach (ChartSeries ownItem in clipArtItems)
+            List<ChartSeries> shapes = ItemListFactory.CreateShapes();
+            foreach (ChartSeries shape in shapes)
             {
-                ThumbnailItem view = new ThumbnailItem(ownItem);
+                ThumbnailItem view = new ThumbnailItem(shape);
                 view.Width = 100;
                 view.Height = 100;
                 view.Margin = new Thickness(4);
                 templateList.Items.Add(view);
             }
 
-            List<PlainFrame> twitterItems = ItemListFactory.BuildSecondarySeries();
-            foreach (PlainFrame ownItem in twitterItems)
+            List<PlainFrame> frames = ItemListFactory.CreateFrames();
+            foreach (PlainFrame frame in frames)
             {
-                ThumbnailItem view = new ThumbnailItem(ownItem);
+                ThumbnailItem view = new ThumbnailItem(frame);
                 view.Width = 100;
                 view.Height = 100;
                 view.Margin = new Thickness(4);
                 imageList.Items.Add(view);
             }
 
-            // These lists are parallel by index. Swatch button, rectangle, slider, value label and
-            // caption label at the same position belong together, so reordering one list means
+            // These lists are parallel by index. Swatch button, rectangle, slider, slider label and
+            // swatch label at the same position belong together, so reordering one list means
             // reordering them all.
-            actionButtons = new List<Button>();
-            actionButtons.Add(this.swatch1Button);
-            actionButtons.Add(this.swatch2Button);
-            actionButtons.Add(this.swatch3Button);
-            actionButtons.Add(this.swatch4Button);
-            actionButtons.Add(this.swatch5Button);
+            swatchButtons = new List<Button>();
+            swatchButtons.Add(this.swatch1Button);
+            swatchButtons.Add(this.swatch2Button);
+            swatchButtons.Add(this.swatch3Button);
+            swatchButtons.Add(this.swatch4Button);
+            swatchButtons.Add(this.swatch5Button);
             swatchRectangles = new List<Rectangle>();
             swatchRectangles.Add(this.swatch1Rectangle);
             swatchRectangles.Add(this.swatch2Rectangle);
@@ -150,20 +150,20 @@ namespace App
             adjustmentSliders.Add(this.sliderC);
             adjustmentSliders.Add(this.sliderD);
             adjustmentSliders.Add(this.sliderE);
-            sliderValueLabels = new List<Label>();
-            sliderValueLabels.Add(this.sliderLabel1);
-            sliderValueLabels.Add(this.sliderLabel2);
-            sliderValueLabels.Add(this.sliderLabel3);
-            sliderValueLabels.Add(this.sliderLabel4);
-            sliderValueLabels.Add(this.sliderLabel5);
+            sliderLabels = new List<Label>();
+            sliderLabels.Add(this.sliderLabel1);
+            sliderLabels.Add(this.sliderLabel2);
+            sliderLabels.Add(this.sliderLabel3);
+            sliderLabels.Add(this.sliderLabel4);
+            sliderLabels.Add(this.sliderLabel5);
             // Captions start with transparencyLabel and then swatch1Label to swatch4Label, so
             // caption i is one position ahead of swatch i.
-            sliderCaptionLabels = new List<Label>();
-            sliderCaptionLabels.Add(this.transparencyLabel);
-            sliderCaptionLabels.Add(this.swatch1Label);
-            sliderCaptionLabels.Add(this.swatch2Label);
-            sliderCaptionLabels.Add(this.swatch3Label);
-            sliderCaptionLabels.Add(this.swatch4Label);
+            swatchLabels = new List<Label>();
+            swatchLabels.Add(this.transparencyLabel);
+            swatchLabels.Add(this.swatch1Label);
+            swatchLabels.Add(this.swatch2Label);
+            swatchLabels.Add(this.swatch3Label);
+            swatchLabels.Add(this.swatch4Label);
             // Set before the project file is loaded and the view refreshed, presumably so the
             // canvas can reach this window during RefreshView.
             Canvas.HostWindow = this;

@@ -5,7 +5,7 @@ using System.Windows.Media;
 namespace App
 {
     /// <summary>
-    /// The canvas of the main window. It draws the current page through MainWindow.RenderChart and
+    /// The canvas of the main window. It draws the current page through MainWindow.RenderCanvas and
     /// hands mouse presses, moves and releases on the page to the current DrawingSheet, in page
     /// coordinates (Y up) of the rectangle that FitToAspect gives the page.
     /// </summary>
@@ -37,7 +37,7 @@ namespace App
             drawingContext.DrawRectangle(Brushes.Transparent, null, new Rect(RenderSize));
             if (HostWindow != null)
             {
-                HostWindow.RenderChart(visuals, ActualWidth, ActualHeight);
+                HostWindow.RenderCanvas(visuals, ActualWidth, ActualHeight);
             }
         }
 
