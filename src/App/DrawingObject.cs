@@ -151,7 +151,7 @@ namespace App
         /// <summary>
         /// The center is in standard coordinates, with Y measured up from the bottom of the page.
         /// </summary>
-        public Vector2D ScaleToCenter(double width, double height)
+        public Vector2D CenterInPixels(double width, double height)
         {
             // here we return the unrotated position of the center of the drawing object
             return new Vector2D((CenterX) * width, (CenterY) * height);
@@ -194,7 +194,7 @@ namespace App
         /// </summary>
         public Transform CreateTransform(double width, double height)
         {
-            Point center = FlipToScreen(ScaleToCenter(width, height), width, height);
+            Point center = FlipToScreen(CenterInPixels(width, height), width, height);
             TransformGroup transformGroup = new TransformGroup();
 
             // rotate first, then translate to the center of the drawing object in wpf coordinates

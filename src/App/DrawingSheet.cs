@@ -255,13 +255,13 @@ namespace App
 				// Shows the live angle next to the pointer while the rotate handle is being
 				// dragged.
 				string angleText = SelectedShape.RotationStep + "°";
-				DrawingVisual drawingVisual2 = new DrawingVisual();
-				using (DrawingContext drawingContext2 = drawingVisual2.RenderOpen())
+				DrawingVisual drawingVisual = new DrawingVisual();
+				using (DrawingContext drawingContext = drawingVisual.RenderOpen())
 				{
 					FormattedText formattedText = new FormattedText(angleText, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface("Verdana"), 15.0, Brushes.Black);
-					drawingContext2.DrawText(formattedText, new Point(CurrentPoint.X + 25.0, height - CurrentPoint.Y - 10.0));
+					drawingContext.DrawText(formattedText, new Point(CurrentPoint.X + 25.0, height - CurrentPoint.Y - 10.0));
 				}
-				container.Children.Add(drawingVisual2);
+				container.Children.Add(drawingVisual);
 			}
 			if (!forExport && (SnappedToGuideX || SnappedToGuideY || LeftEdgeSnapped || RightEdgeSnapped || TopEdgeSnapped || BottomEdgeSnapped || AlignedToGuide) && SelectedShape != null && Selection == QualityLevel.Low)
 			{
@@ -560,14 +560,14 @@ namespace App
 			// The page colour is drawn only in the Double mode, and its alpha is replaced by
 			// BackgroundOpacity. Other modes show just the checkerboard in the editor, and nothing
 			// when exporting.
-			if (Mode != ViewMode.Single && Mode == ViewMode.Double)
+			if (Mode == ViewMode.Double)
 			{
-				DrawingVisual drawingVisual2 = new DrawingVisual();
-				using (DrawingContext drawingContext2 = drawingVisual2.RenderOpen())
+				DrawingVisual drawingVisual = new DrawingVisual();
+				using (DrawingContext drawingContext = drawingVisual.RenderOpen())
 				{
-					drawingContext2.DrawRectangle(new SolidColorBrush(new NormalizedColor(BackgroundColor.Red, BackgroundColor.Green, BackgroundColor.Blue, BackgroundOpacity).MediaColor), null, new Rect(0.0, 0.0, width, height));
+					drawingContext.DrawRectangle(new SolidColorBrush(new NormalizedColor(BackgroundColor.Red, BackgroundColor.Green, BackgroundColor.Blue, BackgroundOpacity).MediaColor), null, new Rect(0.0, 0.0, width, height));
 				}
-				container.Children.Add(drawingVisual2);
+				container.Children.Add(drawingVisual);
 			}
 		}
 
@@ -639,18 +639,18 @@ namespace App
 				else
 				{
 					ActiveHandle = HitRegion.None;
-					List<int> hits2 = HitTestShapes(point, width, height, viewport);
-					if (hits2.Count > 0)
+					List<int> hits = HitTestShapes(point, width, height, viewport);
+					if (hits.Count > 0)
 					{
 						if (!controlPressed)
 						{
 							SelectedIndices.Clear();
-							SelectedIndices.Add(hits2[0]);
+							SelectedIndices.Add(hits[0]);
 							Selection = QualityLevel.Low;
 							ActiveHandle = HitRegion.None;
 							SelectedShape.OnSelectedAt(point, width, height, viewport);
 						}
-						else if (SelectedIndices.Min == hits2[0])
+						else if (SelectedIndices.Min == hits[0])
 						{
 							SelectedIndices.Clear();
 							Selection = QualityLevel.Draft;
@@ -658,7 +658,7 @@ namespace App
 						}
 						else
 						{
-							SelectedIndices.Add(hits2[0]);
+							SelectedIndices.Add(hits[0]);
 							Selection = QualityLevel.Medium;
 							ActiveHandle = HitRegion.None;
 						}
@@ -686,18 +686,18 @@ namespace App
 			}
 			else if (Selection == QualityLevel.Medium)
 			{
-				List<int> hits3 = HitTestShapes(point, width, height, viewport);
-				if (hits3.Count > 0)
+				List<int> hits = HitTestShapes(point, width, height, viewport);
+				if (hits.Count > 0)
 				{
 					if (controlPressed)
 					{
-						if (SelectedIndices.Contains(hits3[0]))
+						if (SelectedIndices.Contains(hits[0]))
 						{
-							SelectedIndices.Remove(hits3[0]);
+							SelectedIndices.Remove(hits[0]);
 						}
 						else
 						{
-							SelectedIndices.Add(hits3[0]);
+							SelectedIndices.Add(hits[0]);
 						}
 						if (SelectedIndices.Count > 1)
 						{
@@ -715,10 +715,10 @@ namespace App
 							ActiveHandle = HitRegion.None;
 						}
 					}
-					else if (!SelectedIndices.Contains(hits3[0]))
+					else if (!SelectedIndices.Contains(hits[0]))
 					{
 						SelectedIndices.Clear();
-						SelectedIndices.Add(hits3[0]);
+						SelectedIndices.Add(hits[0]);
 						Selection = QualityLevel.Low;
 						ActiveHandle = HitRegion.None;
 						SelectedShape.OnSelectedAt(point, width, height, viewport);
@@ -827,7 +827,7 @@ namespace App
 					// Rotation is absolute, not incremental. It equals the rotation stored at
 					// press time plus the angle swept around the centre since the press, so moving
 					// the pointer back to the press point restores the starting angle exactly.
-					Vector2D center = shape.ScaleToCenter(width, height);
+					Vector2D center = shape.CenterInPixels(width, height);
 					double startAngle = CodeFormatter.AngleBetween(center, PressPoint);
 					double currentAngle = CodeFormatter.AngleBetween(center, CurrentPoint);
 					double angle = CodeFormatter.ToRadians(StoredRotation) + (startAngle - currentAngle);
@@ -1633,10 +1633,10 @@ namespace App
 			Shapes.Clear();
 			// The loader expects JSON-parsed data. Arrays come back as JArray, objects as JObject
 			// and integers as long, so the number fields are unboxed as long before the cast.
-			Newtonsoft.Json.Linq.JArray jArray = (Newtonsoft.Json.Linq.JArray)dictionary["pdobs"];
-			if (jArray != null)
+			Newtonsoft.Json.Linq.JArray shapeArray = (Newtonsoft.Json.Linq.JArray)dictionary["pdobs"];
+			if (shapeArray != null)
 			{
-				foreach (Newtonsoft.Json.Linq.JObject item in jArray)
+				foreach (Newtonsoft.Json.Linq.JObject item in shapeArray)
 				{
 					Dictionary<object, object> shapeData = item.ToObject<Dictionary<object, object>>();
 					// The item type is read first, so the right subclass is created before it
@@ -1654,12 +1654,12 @@ namespace App
 			}
 			BackgroundOpacity = Convert.ToDouble(dictionary["pbop"]);
 			SelectedIndices.Clear();
-			Newtonsoft.Json.Linq.JArray jArray2 = (Newtonsoft.Json.Linq.JArray)dictionary["psei"];
-			if (jArray2 != null)
+			Newtonsoft.Json.Linq.JArray indexArray = (Newtonsoft.Json.Linq.JArray)dictionary["psei"];
+			if (indexArray != null)
 			{
-				foreach (Newtonsoft.Json.Linq.JValue item2 in jArray2)
+				foreach (Newtonsoft.Json.Linq.JValue indexValue in indexArray)
 				{
-					SelectedIndices.Add(item2.ToObject<int>());
+					SelectedIndices.Add(indexValue.ToObject<int>());
 				}
 			}
 			Selection = (QualityLevel)(int)(long)dictionary["psem"];

@@ -21,7 +21,7 @@ namespace App {
 
         public override bool IsScaledByWidth {
             get {
-                return Border.HasFill;
+                return Border.IsScaledByWidth;
             }
         }
 

@@ -11,7 +11,7 @@ namespace App {
     /// </summary>
     class ShapeStyle {
         public CommandId Kind;
-        public bool IsInstantPhoto, HasFill;
+        public bool IsInstantPhoto, IsScaledByWidth;
         public double AspectRatio, StrokeWidth;
         public Dictionary<string, NormalizedColor> Colors;
         public Dictionary<string, Measurement> Parameters;
@@ -159,7 +159,7 @@ namespace App {
             // colour, which matches DrawFilled and DrawStroked reading only those keys.
             switch (style.Kind) {
                 case CommandId.Command0:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -167,7 +167,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -177,7 +177,7 @@ namespace App {
 
                     break;
                 case CommandId.Command2:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -186,7 +186,7 @@ namespace App {
 
                     break;
                 case CommandId.Command3:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -194,7 +194,7 @@ namespace App {
 
                     break;
                 case CommandId.Command4:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -204,7 +204,7 @@ namespace App {
 
                     break;
                 case CommandId.Command5:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -213,7 +213,7 @@ namespace App {
 
                     break;
                 case CommandId.Command6:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -222,7 +222,7 @@ namespace App {
 
                     break;
                 case CommandId.Command7:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -233,7 +233,7 @@ namespace App {
 
                     break;
                 case CommandId.Command8:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -242,11 +242,10 @@ namespace App {
                     style.SetCornerRadius();
 
                     break;
-                // From here through Command25, HasFill is false and AspectRatio is left at the
-                // constructor's 1.0, even though Draw still fills some of these with the fill
-                // colour.
+                // From here through Command25, IsScaledByWidth is false and AspectRatio is left at
+                // the constructor's 1.0.
                 case CommandId.Command9:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -254,7 +253,7 @@ namespace App {
 
                     break;
                 case CommandId.Command10:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -264,7 +263,7 @@ namespace App {
 
                     break;
                 case CommandId.Command11:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -273,7 +272,7 @@ namespace App {
 
                     break;
                 case CommandId.Command12:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -282,7 +281,7 @@ namespace App {
 
                     break;
                 case CommandId.Command13:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -293,7 +292,7 @@ namespace App {
 
                     break;
                 case CommandId.Command14:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -303,7 +302,7 @@ namespace App {
 
                     break;
                 case CommandId.Command15:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -317,7 +316,7 @@ namespace App {
 
                     break;
                 case CommandId.Command16:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -330,7 +329,7 @@ namespace App {
 
                     break;
                 case CommandId.Command17:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -342,7 +341,7 @@ namespace App {
 
                     break;
                 case CommandId.Command18:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -354,7 +353,7 @@ namespace App {
 
                     break;
                 case CommandId.Command19:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -367,7 +366,7 @@ namespace App {
 
                     break;
                 case CommandId.Command20:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -379,7 +378,7 @@ namespace App {
 
                     break;
                 case CommandId.Command21:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     // Command21 draws only corner brackets. The stroke colour is the only colour
                     // it reads, and its width comes from "rectangle_corner_only_border_width"
@@ -398,7 +397,7 @@ namespace App {
 
                     break;
                 case CommandId.Command22:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -415,7 +414,7 @@ namespace App {
 
                     break;
                 case CommandId.Command23:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -423,7 +422,7 @@ namespace App {
 
                     break;
                 case CommandId.Command24:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -433,7 +432,7 @@ namespace App {
 
                     break;
                 case CommandId.Command25:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
                     style.SetStrokeColor();
@@ -441,7 +440,7 @@ namespace App {
 
                     break;
                 case CommandId.Command26:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -449,7 +448,7 @@ namespace App {
 
                     break;
                 case CommandId.Command27:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -459,7 +458,7 @@ namespace App {
 
                     break;
                 case CommandId.Command28:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -468,7 +467,7 @@ namespace App {
 
                     break;
                 case CommandId.Command29:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     // 2/√3 ≈ 1.1547 is the width-to-height ratio of an equilateral triangle.
                     // Command29–31 draw a triangle with a full-width base and its apex at the top
                     // middle, so with this ratio all three sides are equal.
@@ -479,7 +478,7 @@ namespace App {
 
                     break;
                 case CommandId.Command30:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 2.0 / Math.Sqrt(3);
                     style.IsInstantPhoto = false;
 
@@ -489,7 +488,7 @@ namespace App {
 
                     break;
                 case CommandId.Command31:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 2.0 / Math.Sqrt(3);
                     style.IsInstantPhoto = false;
 
@@ -498,7 +497,7 @@ namespace App {
 
                     break;
                 case CommandId.Command32:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.0;
 
@@ -506,7 +505,7 @@ namespace App {
 
                     break;
                 case CommandId.Command33:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.0;
 
@@ -516,7 +515,7 @@ namespace App {
 
                     break;
                 case CommandId.Command34:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.0;
 
@@ -525,7 +524,7 @@ namespace App {
 
                     break;
                 case CommandId.Command35:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.0;
 
@@ -533,7 +532,7 @@ namespace App {
 
                     break;
                 case CommandId.Command36:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.0;
 
@@ -543,7 +542,7 @@ namespace App {
 
                     break;
                 case CommandId.Command37:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.0;
 
@@ -552,7 +551,7 @@ namespace App {
 
                     break;
                 case CommandId.Command38:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -565,7 +564,7 @@ namespace App {
 
                     break;
                 case CommandId.Command39:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -578,7 +577,7 @@ namespace App {
 
                     break;
                 case CommandId.Command40:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -590,7 +589,7 @@ namespace App {
 
                     break;
                 case CommandId.Command41:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -604,7 +603,7 @@ namespace App {
 
                     break;
                 case CommandId.Command42:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -617,7 +616,7 @@ namespace App {
 
                     break;
                 case CommandId.Command43:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -629,7 +628,7 @@ namespace App {
 
                     break;
                 case CommandId.Command44:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -640,7 +639,7 @@ namespace App {
 
                     break;
                 case CommandId.Command45:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -653,7 +652,7 @@ namespace App {
 
                     break;
                 case CommandId.Command46:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -665,7 +664,7 @@ namespace App {
 
                     break;
                 case CommandId.Command47:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -676,7 +675,7 @@ namespace App {
 
                     break;
                 case CommandId.Command48:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -689,7 +688,7 @@ namespace App {
 
                     break;
                 case CommandId.Command49:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -701,7 +700,7 @@ namespace App {
 
                     break;
                 case CommandId.Command2001:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     // Plain and dashed lines (Command2001–2005) read only "line_color" and no
                     // parameters. Their thickness comes from a fixed fraction of the rect height
@@ -711,35 +710,35 @@ namespace App {
                     style.SetLineColor();
                     break;
                 case CommandId.Command2002:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 3.0;
 
                     style.SetLineColor();
                     break;
                 case CommandId.Command2003:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
                     style.SetLineColor();
                     break;
                 case CommandId.Command2004:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
                     style.SetLineColor();
                     break;
                 case CommandId.Command2005:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 3.0;
 
                     style.SetLineColor();
                     break;
                 case CommandId.Command2006:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.0;
 
@@ -751,14 +750,14 @@ namespace App {
 
                     break;
                 case CommandId.Command2007:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 3.0;
 
                     style.SetLineColor();
                     break;
                 case CommandId.Command2008:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 2.0;
 
@@ -771,7 +770,7 @@ namespace App {
 
                     break;
                 case CommandId.Command2009:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.5;
 
@@ -782,7 +781,7 @@ namespace App {
 
                     break;
                 case CommandId.Command3001:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.0;
 
@@ -800,7 +799,7 @@ namespace App {
 
                     break;
                 case CommandId.Command3002:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = false;
                     style.StrokeWidth = 1.0;
 
@@ -816,7 +815,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1001:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -834,7 +833,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1002:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -849,7 +848,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1003:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -863,7 +862,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1004:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -876,7 +875,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1005:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -891,7 +890,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1006:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -905,7 +904,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1007:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -918,7 +917,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1008:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -933,7 +932,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1009:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -947,7 +946,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1010:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -960,7 +959,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1011:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -975,7 +974,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1012:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -989,7 +988,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1013:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -1003,7 +1002,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1014:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -1018,7 +1017,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1015:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -1032,7 +1031,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1016:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -1045,7 +1044,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1017:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -1060,7 +1059,7 @@ namespace App {
 
                     break;
                 case CommandId.Command1018:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = false;
 
@@ -1077,13 +1076,13 @@ namespace App {
                 // returns for it before any getter runs, and AdjustBounds and CreateGeometry never
                 // read a parameter for it.
                 case CommandId.Command20001:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = true;
 
                     break;
                 case CommandId.Command20002:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.AspectRatio = 1.0;
                     style.IsInstantPhoto = true;
 
@@ -1092,7 +1091,7 @@ namespace App {
 
                     break;
                 case CommandId.Command20003:
-                    style.HasFill = false;
+                    style.IsScaledByWidth = false;
                     style.IsInstantPhoto = true;
                     style.StrokeWidth = 1.5;
 
@@ -1101,7 +1100,7 @@ namespace App {
 
                     break;
                 case CommandId.Command20004:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.IsInstantPhoto = true;
                     // 0.8372… is 72/86. It matches GetPhotoFrameUpper, whose fractions are in
                     // 72nds of the width and 86ths of the height, so a box with this ratio has a
@@ -1112,7 +1111,7 @@ namespace App {
 
                     break;
                 case CommandId.Command20005:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.IsInstantPhoto = true;
                     // 1.1944… is 86/72, the Upper frame turned on its side, matching
                     // GetPhotoFrameLeft.
@@ -1122,7 +1121,7 @@ namespace App {
 
                     break;
                 case CommandId.Command20006:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.IsInstantPhoto = true;
                     // 0.6279… is 54/86, matching GetPhotoFrameRight, whose width fractions are in
                     // 54ths.
@@ -1132,7 +1131,7 @@ namespace App {
 
                     break;
                 case CommandId.Command20007:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.IsInstantPhoto = true;
                     // 1.5925… is 86/54, the Right frame turned on its side, matching
                     // GetPhotoFrameLower.
@@ -1142,7 +1141,7 @@ namespace App {
 
                     break;
                 case CommandId.Command20008:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.IsInstantPhoto = true;
                     style.AspectRatio = 0.7962962962962963;
 
@@ -1150,7 +1149,7 @@ namespace App {
 
                     break;
                 case CommandId.Command20009:
-                    style.HasFill = true;
+                    style.IsScaledByWidth = true;
                     style.IsInstantPhoto = true;
                     style.AspectRatio = 1.255813953488372;
 
@@ -2375,7 +2374,7 @@ namespace App {
             ShapeStyle copy = ShapeStyle.CreateForShape(this.Kind);
             copy.IsInstantPhoto = this.IsInstantPhoto;
             copy.AspectRatio = this.AspectRatio;
-            copy.HasFill = this.HasFill;
+            copy.IsScaledByWidth = this.IsScaledByWidth;
             copy.StrokeWidth = this.StrokeWidth;
 
             copy.Colors.Clear();
@@ -2409,8 +2408,8 @@ namespace App {
         /// <summary>
         /// Writes under three keys: "bdi" for the kind as an int, "bdco" for colours and "bdvr" for
         /// parameters. Deserialize reads exactly these keys. Display names and the shape flags
-        /// (HasFill, AspectRatio, StrokeWidth, IsInstantPhoto) are not written, so a load does not
-        /// restore them.
+        /// (IsScaledByWidth, AspectRatio, StrokeWidth, IsInstantPhoto) are not written, so a load
+        /// does not restore them.
         /// </summary>
         public virtual Dictionary<object, object> SerializeInto(Dictionary<object, object> data, bool full) {
             data["bdi"] = (int)this.Kind;
@@ -2439,8 +2438,8 @@ namespace App {
             this.Kind = (CommandId)(int)(long)data["bdi"];
 
             // Clearing first means a load replaces every colour, leaving no mix of old and new.
-            // HasFill, AspectRatio and the other flags keep their current values, because only the
-            // kind, colours and parameters are loaded.
+            // IsScaledByWidth, AspectRatio and the other flags keep their current values, because
+            // only the kind, colours and parameters are loaded.
             this.Colors.Clear();
             if (data["bdco"] != null) {
                 // Nested maps come back from Newtonsoft.Json as JObject, not as Dictionary, so
