@@ -33,9 +33,9 @@ namespace App
             get
             {
                 int length = 0;
-                foreach (byte[] scf in chunks)
+                foreach (byte[] chunk in chunks)
                 {
-                    length += scf.Length;
+                    length += chunk.Length;
                 }
                 return length;
             }
@@ -50,10 +50,10 @@ namespace App
             {
                 byte[] ret = new byte[TotalLength];
                 int pos = 0;
-                foreach (byte[] scf in chunks)
+                foreach (byte[] chunk in chunks)
                 {
-                    Array.Copy(scf, 0, ret, pos, scf.Length);
-                    pos += scf.Length;
+                    Array.Copy(chunk, 0, ret, pos, chunk.Length);
+                    pos += chunk.Length;
                 }
                 return ret;
             }

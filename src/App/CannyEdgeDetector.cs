@@ -70,14 +70,14 @@ namespace App
             Grayscale
                 = new int[Bitmap.PixelWidth,
                    Bitmap.PixelHeight];
-            byte[] e = CodeFormatter
+            byte[] pixels = CodeFormatter
                 .GetPixelBytes(
                     Bitmap
                 );
             int i, j;
             // Row stride in bytes, assuming 4 bytes per pixel with no padding. For a 100 pixel
             // wide bitmap a row is 400 bytes.
-            int width
+            int stride
                 = Bitmap.PixelWidth * 4;
             for (j = 0; j < Bitmap
                 .PixelWidth; j++)
@@ -87,10 +87,10 @@ namespace App
                 {
                     // Arrays are indexed [x, y], so j is the column and i the row. The pixel at
                     // x=2, y=1 in a 100 wide image starts at byte 1*400 + 8 = 408.
-                    int pos = i * width + 4 * j;
+                    int pos = i * stride + 4 * j;
 
-                    double blue = e[pos + 2], green = e[pos + 1],
-                        red = e[pos + 0];
+                    double blue = pixels[pos + 2], green = pixels[pos + 1],
+                        red = pixels[pos + 0];
 
 
                     // A plain average of the three channels with no luminance weighting. Alpha at
@@ -107,7 +107,6 @@ namespace App
             out int total
         )
         {
-            float Now = deviation;
             float Pi = 3.1415926f;
             int size = kernelDimension;
 
@@ -120,8 +119,8 @@ namespace App
             // The kernel is built from 1/A, so each weight is 2*pi*sigma^2*exp(-r^2/(2*sigma^2))
             // instead of the normalized Gaussian. Only the ratios between weights matter, because
             // the convolution divides by the total.
-            float A = 1.0f / (2.0f * Pi * Now * Now);
-            float B = 2.0f * Now * Now;
+            float A = 1.0f / (2.0f * Pi * deviation * deviation);
+            float B = 2.0f * deviation * deviation;
             float min = 1000;
 
 
@@ -141,7 +140,7 @@ namespace App
             }
             // Scales the smallest weight to about 1 so that rounding to integers keeps the
             // kernel's shape. The cast truncates, and 1/min is only meaningful when 0 < min < 1.
-            int m_multi = (int)(1 / min);
+            int multiplier = (int)(1 / min);
 
             int sum = 0;
             // If the smallest weight is already 1 or more, the weights are only rounded. Corner
@@ -156,7 +155,7 @@ namespace App
                         G[size / 2 + x, size / 2 + y] =
                           (float)Math.Round(
                          G[size / 2 + x, size / 2 + y] *
-                         m_multi, 0);
+                         multiplier, 0);
                         gaussianKernel[size / 2 + x,
                         size / 2 + y] =
                         (int)G[size / 2 + x, size / 2 + y];
@@ -186,7 +185,7 @@ namespace App
             total = sum;
 
         }
-        private int[,] convolution2Function(int[,] input)
+        private int[,] GaussianSmooth(int[,] input)
         {
             int i, j;
             int m, n;
@@ -231,11 +230,11 @@ namespace App
             return result;
 
         }
-        private float[,] convolution1Function(int[,] image1, int[,] mask1)
+        private float[,] ApplyMask(int[,] image, int[,] mask)
         {
             int i, j, m, n;
-            int mask_height = mask1.GetLength(0);
-            int mask_width = mask1.GetLength(1);
+            int mask_height = mask.GetLength(0);
+            int mask_width = mask.GetLength(1);
             float sum = 0;
             float[,] image_conv =
                 new float[Width,Height];
@@ -257,8 +256,8 @@ namespace App
                         {
                             // Correlation, not true convolution: the mask is not flipped. With hx
                             // this gives left minus right along x.
-                            sum = sum + image1[i + m, j + n] *
-                                mask1[mask_height / 2 + m, mask_width / 2 + n];
+                            sum = sum + image[i + m, j + n] *
+                                mask[mask_height / 2 + m, mask_width / 2 + n];
                         }
                     }
                     image_conv[i, j] = sum;
@@ -284,8 +283,8 @@ namespace App
                 = new float[Width,
                 Height];
             Smoothed
-                = convolution2Function(Grayscale);
-            // Prewitt masks. The first index of these masks runs along x in convolution1Function,
+                = GaussianSmooth(Grayscale);
+            // Prewitt masks. The first index of these masks runs along x in ApplyMask,
             // so hx differences along y and hy along x, despite their names.
             int[,] hx = new int[3, 3] {  { 1, 0, -1 }, 
                                          { 1, 0, -1 }, 
@@ -294,9 +293,9 @@ namespace App
                                          { 0, 0, 0 }, 
                                          { -1, -1, -1 } };
             GradientX
-                = convolution1Function(Smoothed, hx);
+                = ApplyMask(Smoothed, hx);
             GradientY
-                = convolution1Function(Smoothed, hy);
+                = ApplyMask(Smoothed, hy);
             int i;
             int j;
             for (i = 0; i <= Width - 1; i++)

@@ -16,24 +16,24 @@ namespace App
             this.InitializeComponent();
             this._defaultSizes = Viewport.GetDefaultSizes();
             this.DefaultSizeCombo.Items.Clear();
-            foreach (Viewport f in this._defaultSizes)
+            foreach (Viewport preset in this._defaultSizes)
             {
-                ComboBoxItem g = new ComboBoxItem();
-                g.Content = f.DisplayName;
-                g.Height = 30.0;
-                if (f.IsCustom)
+                ComboBoxItem item = new ComboBoxItem();
+                item.Content = preset.DisplayName;
+                item.Height = 30.0;
+                if (preset.IsCustom)
                 {
-                    g.Margin = new Thickness(10.0, 0.0, 0.0, 0.0);
+                    item.Margin = new Thickness(10.0, 0.0, 0.0, 0.0);
                 }
-                else if (f.IsGroupHeader)
+                else if (preset.IsGroupHeader)
                 {
-                    g.IsEnabled = false;
+                    item.IsEnabled = false;
                 }
                 else
                 {
-                    g.Margin = new Thickness(10.0, 0.0, 0.0, 0.0);
+                    item.Margin = new Thickness(10.0, 0.0, 0.0, 0.0);
                 }
-                this.DefaultSizeCombo.Items.Add(g);
+                this.DefaultSizeCombo.Items.Add(item);
             }
             this.ApplySize(size);
         }
@@ -72,7 +72,7 @@ namespace App
                     this.DefaultSizeCombo.SelectedIndex = customIndex;
                 // The unit combo index must track the ElementSize value, since ValidateInput and
                 // the unit-change handler cast SelectedIndex straight back to ElementSize.
-                if ((int)size.Unit == 0)
+                if (size.Unit == ElementSize.Unset)
                 {
                     this.UnitComboBox.SelectedIndex = 0;
                     // _previousUnitIndex is set here as well, so a later unit change converts from
@@ -212,9 +212,9 @@ namespace App
             int resolution = (int)double.Parse(this.ResolutionTextBox.Text.Trim());
             ElementSize lengthUnit = (ElementSize)this.UnitComboBox.SelectedIndex;
             // The window's Owner must be a MainWindow, or this cast throws.
-            Viewport viewport = new Viewport(width, height, lengthUnit, resolution, false, (string)null);
+            Viewport viewport = new Viewport(width, height, lengthUnit, resolution, false, null);
             ((MainWindow)this.Owner).SetCustomSize(viewport);
-            this.DialogResult = new bool?(true);
+            this.DialogResult = true;
             this.Close();
         }
 

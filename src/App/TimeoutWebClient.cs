@@ -13,8 +13,7 @@ namespace App
         protected override System.Net.WebRequest GetWebRequest(System.Uri uri)
         {
             System.Net.WebRequest webRequest = base.GetWebRequest(uri);
-            // Kept in milliseconds to match TimeoutSeconds; change both together.
-            webRequest.Timeout = 5000;
+            webRequest.Timeout = TimeoutSeconds * 1000;
             webRequest.CachePolicy =
                 new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.BypassCache);
             return webRequest;

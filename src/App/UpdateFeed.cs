@@ -20,8 +20,7 @@ namespace App
             // fetched while the XML is parsed.
             doc.XmlResolver = null;
             doc.LoadXml(downloadedData);
-            string xmlPath = "rss/channel/item";
-            XmlNode itemNode = doc.SelectSingleNode(xmlPath);
+            XmlNode itemNode = doc.SelectSingleNode("rss/channel/item");
             // Any missing node or attribute from here on throws a NullReferenceException.
             XmlNode enclosureNode = itemNode.SelectSingleNode("enclosure");
             string updatedOnlineVersion = enclosureNode.Attributes["sparkle:version"].Value;
@@ -42,8 +41,7 @@ namespace App
         /// </summary>
         internal static int Compare(Version currentVersion, string updatedOnlineVersion)
         {
-            Version updateVersion = new Version(updatedOnlineVersion);
-            return currentVersion.CompareTo(updateVersion);
+            return currentVersion.CompareTo(new Version(updatedOnlineVersion));
         }
     }
 }
