@@ -317,8 +317,7 @@ namespace App
             Point handleCenter = new Point(bottomCenter.X, bottomCenter.Y + 50d);
             Pen pen = CreateDashedPen();
             drawingContext.DrawLine(pen, bottomCenter, handleCenter);
-            EllipseGeometry handle = CreateRotateHandleGeometry(rect);
-            drawingContext.DrawGeometry(Brushes.White, new Pen(Brushes.Black, 2d), handle);
+            drawingContext.DrawGeometry(Brushes.White, new Pen(Brushes.Black, 2d), CreateRotateHandleGeometry(rect));
             drawingContext.DrawImage(RotateHolderImage, new Rect(handleCenter.X - 7d, handleCenter.Y - 7d, 14d, 14d));
         }
 
@@ -330,7 +329,7 @@ namespace App
         {
             Point bottomCenter = new Point(rect.X + 0.5d * rect.Width, rect.Y + rect.Height);
             Point handleCenter = new Point(bottomCenter.X, bottomCenter.Y + 50d);
-            return new EllipseGeometry(new Point(handleCenter.X, handleCenter.Y), 10d, 10d);
+            return new EllipseGeometry(handleCenter, 10d, 10d);
         }
 
         public void DrawSideHandles(System.Windows.Media.DrawingContext drawingContext, System.Windows.Rect rect)
@@ -402,7 +401,7 @@ namespace App
         /// </summary>
         public EllipseGeometry CreateCircleHandle(Point point)
         {
-            return new EllipseGeometry(new Point(point.X, point.Y), 6d, 6d);
+            return new EllipseGeometry(point, 6d, 6d);
         }
 
         public void DrawCornerHandles(System.Windows.Media.DrawingContext drawingContext, System.Windows.Rect rect)
@@ -1163,7 +1162,7 @@ namespace App
 
             bool snapped = false;
 
-            if (IsUnrotated() & snap) {
+            if (IsUnrotated() && snap) {
 
                 // the element has to be unrotated to snap successfully using this method.
 
@@ -1397,8 +1396,7 @@ namespace App
         }
 
         public System.Collections.Generic.Dictionary<object, object> ToDictionary(bool isPrinting) {
-            System.Collections.Generic.Dictionary<object, object> dictionary = new System.Collections.Generic.Dictionary<object, object>();
-            return WriteState(dictionary, isPrinting);
+            return WriteState(new System.Collections.Generic.Dictionary<object, object>(), isPrinting);
         }
 
         /// <summary>

@@ -205,7 +205,7 @@ namespace App
 			{
 				return;
 			}
-			double progressStep = progressRange / (double)Shapes.Count;
+			double progressStep = progressRange / Shapes.Count;
 			ContainerVisual containerVisual = new ContainerVisual();
 			containerVisual.Clip = new RectangleGeometry(new Rect(0.0, 0.0, width, height));
 			for (int i = 0; i < Shapes.Count; i++)
@@ -216,7 +216,7 @@ namespace App
 				{
 					state = Selection;
 				}
-				shape.Render(containerVisual, width, height, viewport, forExport, false, state, progressStart + (double)i * progressStep, progressStep, worker, project);
+				shape.Render(containerVisual, width, height, viewport, forExport, false, state, progressStart + i * progressStep, progressStep, worker, project);
 			}
 			container.Children.Add(containerVisual);
 			if (!forExport)
@@ -551,7 +551,7 @@ namespace App
 							{
 								tileColor = new NormalizedColor(0.8, 0.8, 0.8, 1.0);
 							}
-							drawingContext.DrawRectangle(new SolidColorBrush(tileColor.MediaColor), null, new Rect((double)column * tileSize, (double)row * tileSize, tileSize, tileSize));
+							drawingContext.DrawRectangle(new SolidColorBrush(tileColor.MediaColor), null, new Rect(column * tileSize, row * tileSize, tileSize, tileSize));
 						}
 					}
 				}
@@ -673,8 +673,7 @@ namespace App
 			}
 			else if (Selection == QualityLevel.High)
 			{
-				DrawingObject cropShape = SelectedShape;
-				HitRegion cropHandle = cropShape.HitTestHandle(point, width, height, viewport, QualityLevel.High);
+				HitRegion cropHandle = SelectedShape.HitTestHandle(point, width, height, viewport, QualityLevel.High);
 				if (cropHandle != HitRegion.None)
 				{
 					ActiveHandle = cropHandle;
@@ -743,8 +742,7 @@ namespace App
 				DragOrigins = new Dictionary<int, DrawingObject>();
 				foreach (int item in SelectedIndices)
 				{
-					DrawingObject value = Shapes[item];
-					DragOrigins[item] = value.Clone();
+					DragOrigins[item] = Shapes[item].Clone();
 				}
 			}
 			SnappedToGuideX = false;
@@ -1460,8 +1458,7 @@ namespace App
 			if (Selection == QualityLevel.Low)
 			{
 				Selection = QualityLevel.High;
-				DrawingObject shape = SelectedShape;
-				CropSnapshot = shape.Clone();
+				CropSnapshot = SelectedShape.Clone();
 			}
 		}
 
@@ -1539,8 +1536,7 @@ namespace App
 				}
 				else
 				{
-					double baseFactor = 0.35;
-					shape.WidthScaleFactor = baseFactor * viewport.Height * shape.ScaleDivisor / viewport.Width;
+					shape.WidthScaleFactor = 0.35 * viewport.Height * shape.ScaleDivisor / viewport.Width;
 				}
 			}
 			else if (shape.Kind == BlendMode.Lighten || shape.Kind == BlendMode.Darken)
@@ -1583,8 +1579,7 @@ namespace App
 
 		public Dictionary<object, object> ToDictionary(bool forExport)
 		{
-			Dictionary<object, object> dictionary = new Dictionary<object, object>();
-			return FillDictionary(dictionary, forExport);
+			return FillDictionary(new Dictionary<object, object>(), forExport);
 		}
 
 		/// <summary>

@@ -78,7 +78,7 @@ namespace App {
                 BitmapImage image = Picture.GetImage(isPrinting, project);
                 // In the high-quality overlay the whole picture is drawn unclipped, so the user
                 // can see the part hidden by the border while moving it.
-                if ((!isPrinting && mode == QualityLevel.High) & isOverlay) {
+                if (!isPrinting && mode == QualityLevel.High && isOverlay) {
                     dc.DrawImage(image, imageRect);
                 } else if (!isOverlay) {
                     // Outside the overlay the picture is clipped to the border shape; the matching
@@ -95,7 +95,7 @@ namespace App {
                     // The border is drawn after the picture so it covers the picture's edges.
                     Border.Draw(dc, bounds, width, viewport.ReferenceWidth);
                 }
-                if (!isPrinting & isOverlay) {
+                if (!isPrinting && isOverlay) {
                     if (mode == QualityLevel.High) {
                         // The overlay dims everything outside the border shape by excluding it
                         // from a fixed 20000-unit square, so frames reaching past ±10000 are only
@@ -158,8 +158,7 @@ namespace App {
                     List<Geometry> edges = GetEdgeHandles(rect);
                     for (int index = 0; index < edges.Count; index++) {
                         if (edges[index].FillContains(point)) {
-                            // The case order must follow the list order of GetEdgeHandles; the
-                            // mapped regions are kept as they stand.
+                            // The case order must follow the list order of GetEdgeHandles.
                             switch (index) {
                             case 0:
                                 return HitRegion.Sweep;
@@ -189,8 +188,7 @@ namespace App {
                         }
                     }
                 }
-                EllipseGeometry rotateHandle = CreateRotateHandleGeometry(rect);
-                if (rotateHandle.FillContains(point)) {
+                if (CreateRotateHandleGeometry(rect).FillContains(point)) {
                     return HitRegion.ResizeTopLeft;
                 }
             } else if (mode == QualityLevel.High) {

@@ -1215,8 +1215,7 @@ namespace App {
             double reference) {
             Rect rect = ToRect(bounds);
             if (Kind == CommandId.Command20001) {
-                System.Windows.Media.Geometry geometry = new System.Windows.Media.EllipseGeometry(rect);
-                return geometry;
+                return new System.Windows.Media.EllipseGeometry(rect);
             }
             if (Kind == CommandId.Command20002) {
                 double inset = GetBorderWidth() * CodeFormatter.GetReferenceSize(rect);
@@ -2379,8 +2378,8 @@ namespace App {
 
             copy.Colors.Clear();
             foreach (KeyValuePair<string, NormalizedColor> entry in this.Colors) {
-                // Copies each colour entry as it is. Whether the copy shares colour instances with
-                // this style depends on whether NormalizedColor is a class or a struct.
+                // Copies each colour entry as it is, so the copy shares the NormalizedColor
+                // instances with this style.
                 copy.Colors[entry.Key] = entry.Value;
             }
 
@@ -2400,8 +2399,7 @@ namespace App {
         /// SerializeInto here.
         /// </summary>
         public Dictionary<object, object> Serialize(bool full) {
-            Dictionary<object, object> data = new Dictionary<object, object>();
-            return SerializeInto(data, full);
+            return SerializeInto(new Dictionary<object, object>(), full);
         }
 
 
