@@ -42,8 +42,7 @@ namespace App
 		{
 			Settings = Viewport.CreateDefault ();
 			Pages = new List<DrawingSheet> ();
-			DrawingSheet page = new DrawingSheet ();
-			Pages.Add (page);
+			Pages.Add (new DrawingSheet ());
 			ImageIds = new List<string> ();
 			OnScreenImages = new Dictionary<string, BitmapImage> ();
 			TempFilePaths = new Dictionary<string, string> ();
@@ -81,20 +80,20 @@ namespace App
 				clone.OnScreenImages.Add (keyValuePair.Key, keyValuePair.Value);
 			}
 			clone.TempFilePaths.Clear ();
-			foreach (KeyValuePair<string, string> keyValuePair2 in TempFilePaths) {
-				clone.TempFilePaths.Add (keyValuePair2.Key, keyValuePair2.Value);
+			foreach (KeyValuePair<string, string> keyValuePair in TempFilePaths) {
+				clone.TempFilePaths.Add (keyValuePair.Key, keyValuePair.Value);
 			}
 			clone.ImageFileNames.Clear ();
-			foreach (KeyValuePair<string, string> keyValuePair3 in ImageFileNames) {
-				clone.ImageFileNames.Add (keyValuePair3.Key, keyValuePair3.Value);
+			foreach (KeyValuePair<string, string> keyValuePair in ImageFileNames) {
+				clone.ImageFileNames.Add (keyValuePair.Key, keyValuePair.Value);
 			}
 			clone.ImageTimes.Clear ();
-			foreach (KeyValuePair<string, DateTime> keyValuePair4 in ImageTimes) {
-				clone.ImageTimes.Add (keyValuePair4.Key, keyValuePair4.Value);
+			foreach (KeyValuePair<string, DateTime> keyValuePair in ImageTimes) {
+				clone.ImageTimes.Add (keyValuePair.Key, keyValuePair.Value);
 			}
 			clone.ImageSizes.Clear ();
-			foreach (KeyValuePair<string, Size2D> keyValuePair5 in ImageSizes) {
-				clone.ImageSizes.Add (keyValuePair5.Key, keyValuePair5.Value);
+			foreach (KeyValuePair<string, Size2D> keyValuePair in ImageSizes) {
+				clone.ImageSizes.Add (keyValuePair.Key, keyValuePair.Value);
 			}
 			clone.Description = Description;
 			return clone;
@@ -423,13 +422,13 @@ namespace App
 			foreach (DrawingSheet page in this.Pages) {
 				// Matching pictures are collected first and removed after the loop, because
 				// removing from page.Shapes while indexing it would skip elements.
-				List<PlainPicture> list = new List<PlainPicture> ();
+				List<PlainPicture> removedPictures = new List<PlainPicture> ();
 				for (int i = 0; i < page.Shapes.Count; i++) {
 					DrawingObject shape = page.Shapes [i];
 					if (shape.Kind == BlendMode.Multiply) {
 						PlainPicture picture = (PlainPicture)shape;
 						if (!picture.Settings.HasNoImage && picture.Settings.ImageId.Equals (imageId)) {
-							list.Add (picture);
+							removedPictures.Add (picture);
 						}
 					} else if (shape.Kind == BlendMode.Darken) {
 						this.ClearImageReferences (imageId, ((PlainFrame)shape).Picture);
@@ -440,8 +439,8 @@ namespace App
 						}
 					}
 				}
-				foreach (PlainPicture picture2 in list) {
-					page.Shapes.Remove (picture2);
+				foreach (PlainPicture picture in removedPictures) {
+					page.Shapes.Remove (picture);
 				}
 			}
 		}
@@ -476,11 +475,10 @@ namespace App
 				result = null;
 			} else {
 				string tempPath = Path.GetTempPath ();
-				string text = "AA-";
 				Guid guid = Guid.NewGuid ();
 				// A new GUID per call keeps two pictures with the same bytes from sharing a temp
 				// file.
-				string filePath = tempPath + text + guid.ToString ();
+				string filePath = tempPath + "AA-" + guid.ToString ();
 				try {
 					File.WriteAllBytes (filePath, imageData);
 				} catch (Exception) {
@@ -489,9 +487,9 @@ namespace App
 				}
 				BitmapImage bitmapImage = CodeFormatter.LoadBitmap (filePath, true, -1);
 				if (bitmapImage != null) {
-					Size2D originalSize = new Size2D ((double)bitmapImage.PixelWidth, (double)bitmapImage.PixelHeight);
-					BitmapImage bitmapImage2 = CodeFormatter.LoadBitmap (filePath, false, 1024);
-					if (bitmapImage2 != null) {
+					Size2D originalSize = new Size2D (bitmapImage.PixelWidth, bitmapImage.PixelHeight);
+					BitmapImage onScreenImage = CodeFormatter.LoadBitmap (filePath, false, 1024);
+					if (onScreenImage != null) {
 						string md5 = CodeFormatter.ToHexString (CodeFormatter.ComputeMd5 (imageData));
 						return new Dictionary<object, object> {
 							{
@@ -500,7 +498,7 @@ namespace App
 							},
 							{
 								"SAVE_IMAGE_FUNC_ONSCREEN_IMAGE_KEY",
-								bitmapImage2
+								onScreenImage
 							},
 							{
 								"SAVE_IMAGE_FUNC_TEMP_FILEPATH_KEY",
@@ -596,8 +594,7 @@ namespace App
 
 		public BitmapImage LoadImageFromTempFile(string imageId)
 		{
-			string filepath = this.TempFilePaths[imageId];
-			return CodeFormatter.LoadBitmap (filepath, true, -1);
+			return CodeFormatter.LoadBitmap (this.TempFilePaths[imageId], true, -1);
 		}
 
 		/// <summary>
@@ -731,14 +728,12 @@ namespace App
 
 		public string GetJson()
 		{
-			Dictionary<object, object> json_dictionary = this.ToDictionary (true);
-			return JsonConvert.SerializeObject (json_dictionary, Formatting.Indented);
+			return JsonConvert.SerializeObject (this.ToDictionary (true), Formatting.Indented);
 		}
 
 		public Dictionary<object, object> ToDictionary(bool forOutput)
 		{
-			Dictionary<object, object> dictionary = new Dictionary<object, object> ();
-			return this.FillDictionary (dictionary, forOutput);
+			return this.FillDictionary (new Dictionary<object, object> (), forOutput);
 		}
 
 		/// <summary>
@@ -749,11 +744,11 @@ namespace App
 		{
 			dictionary ["software_version"] = CodeFormatter.GetSoftwareVersion ();
 			dictionary ["made_using"] = "Created using ObdaTia for Windows application from www.product-site.example";
-			ArrayList arrayList = new ArrayList ();
+			ArrayList pages = new ArrayList ();
 			foreach (DrawingSheet page in this.Pages) {
-				arrayList.Add (page.ToDictionary (forOutput));
+				pages.Add (page.ToDictionary (forOutput));
 			}
-			dictionary ["pgs"] = arrayList;
+			dictionary ["pgs"] = pages;
 			dictionary ["szz"] = this.Settings.ToDictionary (forOutput);
 			dictionary ["iids"] = this.ImageIds;
 			dictionary ["ifns"] = this.ImageFileNames;
@@ -767,12 +762,12 @@ namespace App
 			}
 			dictionary ["iftms"] = times;
 			Dictionary<string, Dictionary<object, object>> sizes = new Dictionary<string, Dictionary<object, object>> ();
-			foreach (string imageId2 in this.ImageIds) {
+			foreach (string imageId in this.ImageIds) {
 				// Sizes are written only for ids that have one. A picture without a size is left
 				// out of "ois".
-				if (this.ImageSizes.ContainsKey (imageId2)) {
-					Size2D size = this.ImageSizes [imageId2];
-					sizes [imageId2] = CodeFormatter.SizeToDictionary (size);
+				if (this.ImageSizes.ContainsKey (imageId)) {
+					Size2D size = this.ImageSizes [imageId];
+					sizes [imageId] = CodeFormatter.SizeToDictionary (size);
 				}
 			}
 			dictionary ["ois"] = sizes;
@@ -811,16 +806,16 @@ namespace App
 			}
 			this.ImageTimes.Clear ();
 			Dictionary<object, object> times = ((JObject)dictionary ["iftms"]).ToObject<Dictionary<object, object>> ();
-			foreach (KeyValuePair<object, object> keyValuePair2 in times) {
+			foreach (KeyValuePair<object, object> keyValuePair in times) {
 				DateTime epoch = new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-				double seconds = Convert.ToDouble (keyValuePair2.Value);
+				double seconds = Convert.ToDouble (keyValuePair.Value);
 				TimeSpan value = TimeSpan.FromSeconds (seconds);
-				this.ImageTimes [(string)keyValuePair2.Key] = epoch + value;
+				this.ImageTimes [(string)keyValuePair.Key] = epoch + value;
 			}
 			this.ImageSizes.Clear ();
 			Dictionary<object, object> sizes = ((JObject)dictionary ["ois"]).ToObject<Dictionary<object, object>> ();
-			foreach (KeyValuePair<object, object> keyValuePair3 in sizes) {
-				this.ImageSizes [(string)keyValuePair3.Key] = CodeFormatter.SizeFromDictionary (((JObject)sizes [(string)keyValuePair3.Key]).ToObject<Dictionary<object, object>> ());
+			foreach (KeyValuePair<object, object> keyValuePair in sizes) {
+				this.ImageSizes [(string)keyValuePair.Key] = CodeFormatter.SizeFromDictionary (((JObject)sizes [(string)keyValuePair.Key]).ToObject<Dictionary<object, object>> ());
 			}
 			if (dictionary.ContainsKey ("pjdes")) {
 				this.Description = (string)dictionary ["pjdes"];

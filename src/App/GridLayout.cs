@@ -177,11 +177,11 @@ namespace App {
 
                     Bounds imageBounds =
                         new Bounds (
-                                0.0f, 0.0f, 0.0f, 0.0f
+                                0.0, 0.0, 0.0, 0.0
                                 );
                     Rect imageRect =
                         new Rect (
-                                0.0f, 0.0f, 0.0f, 0.0f
+                                0.0, 0.0, 0.0, 0.0
                                 );
 
                     // A background colour only replaces the image while the grid is not selected;
@@ -359,9 +359,7 @@ namespace App {
 
                             quality ==
 
-                            QualityLevel.Medium) &&
-
-                            isOverlay) {
+                            QualityLevel.Medium)) {
 
                         DrawBorder (dc,
                                                       boundsRect);

@@ -24,25 +24,25 @@ namespace App
             // GetResourceStream returns null when the resource is missing, and the next line then
             // throws. The reader, and the resource stream with it, is disposed when the method ends.
             StreamResourceInfo fileResourceInfo = Application.GetResourceStream(uri);
-            using StreamReader r = new StreamReader(fileResourceInfo.Stream);
-            String json = r.ReadToEnd();
+            using StreamReader reader = new StreamReader(fileResourceInfo.Stream);
+            String json = reader.ReadToEnd();
             // A JSON null deserializes to null items, and the foreach then throws. A cell with
             // fewer than four numbers throws when it is indexed.
             List<List<List<double>>> items =
            JsonConvert.DeserializeObject<List<List<List<double>>>>(json);
-            List<GridLayout> given_grids =
+            List<GridLayout> grids =
                 new List<GridLayout>();
-            foreach (List<List<double>> grid_sublist in items)
+            foreach (List<List<double>> cells in items)
             {
                 GridLayout grid
                     = new GridLayout();
                 grid.cells.Clear();
-                for (int i = 0; i < grid_sublist.Count; i++)
+                for (int i = 0; i < cells.Count; i++)
                 {
-                    List<double> line = grid_sublist[i];
+                    List<double> cell = cells[i];
                     grid.cells
                         .Add(new GridCell(null,
-                            new Bounds(line[0], line[1], line[2], line[3])));
+                            new Bounds(cell[0], cell[1], cell[2], cell[3])));
                 }
                 // Every grid gets the same 0.9 scale and centre at (0.5, 0.5). The file carries
                 // only cell bounds.
@@ -50,9 +50,9 @@ namespace App
                 grid.HeightScaleFactor = 0.9;
                 grid.CenterX = 0.5;
                 grid.CenterY = 0.5;
-                given_grids.Add(grid);
+                grids.Add(grid);
             }
-            return given_grids;
+            return grids;
         }
     }
 }

@@ -299,8 +299,7 @@ namespace App
         }
         public Dictionary<object, object> ToDictionary(bool isExport)
         {
-            Dictionary<object, object> data = new Dictionary<object, object>();
-            return WriteState(data, isExport);
+            return WriteState(new Dictionary<object, object>(), isExport);
         }
         public virtual Dictionary<object, object> WriteState(Dictionary<object, object> data, bool isExport)
         {

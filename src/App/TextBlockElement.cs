@@ -157,18 +157,18 @@ namespace App
             // transform, so handle tests run in the element's unrotated local space.
             Point pt = t.Inverse.Transform(DrawingObject.FlipToScreen(point, pageWidth, pageHeight));
 
-            Bounds ci = this.GetBounds(pageWidth, pageHeight, viewport);
+            Bounds bounds = this.GetBounds(pageWidth, pageHeight, viewport);
             // The rectangle is flipped vertically (top at -(Y + Height)) to match the flipped
             // point; Render builds the same rectangle so drawn and tested handles line up.
-            Rect targetRect = new Rect(ci.X, -(ci.Y + ci.Height), ci.Width, ci.Height);
+            Rect targetRect = new Rect(bounds.X, -(bounds.Y + bounds.Height), bounds.Width, bounds.Height);
 
             // Resizing
             if (mode == QualityLevel.Low)
             {
-                List<Geometry> geomsResize = GetSideHandles(targetRect);
-                for (int i = 0; i < geomsResize.Count; ++i)
+                List<Geometry> sideHandles = GetSideHandles(targetRect);
+                for (int i = 0; i < sideHandles.Count; ++i)
                 {
-                    Geometry geom = geomsResize[i];
+                    Geometry geom = sideHandles[i];
                     if (geom.FillContains(pt))
                     {
                         // Side handle index 0 maps to ResizeBottom and index 1 to
@@ -184,10 +184,10 @@ namespace App
                     }
                 }
 
-                List<EllipseGeometry> rotateGeoms = GetCornerHandles(targetRect);
-                for (int i = 0; i < rotateGeoms.Count; ++i)
+                List<EllipseGeometry> cornerHandles = GetCornerHandles(targetRect);
+                for (int i = 0; i < cornerHandles.Count; ++i)
                 {
-                    EllipseGeometry geom = rotateGeoms[i];
+                    EllipseGeometry geom = cornerHandles[i];
                     if (geom.FillContains(pt))
                     {
                         // Corner handles are checked in list order and the first containing
@@ -211,8 +211,8 @@ namespace App
                     }
                 }
 
-                EllipseGeometry rotateUGeom = CreateRotateHandleGeometry(targetRect);
-                if (rotateUGeom.FillContains(pt))
+                EllipseGeometry rotateHandle = CreateRotateHandleGeometry(targetRect);
+                if (rotateHandle.FillContains(pt))
                 {
                     // The rotate handle reports ResizeTopLeft, not Rotate; callers act on the
                     // returned value, so changing it changes the drag behaviour.
@@ -237,8 +237,8 @@ namespace App
             }
 
             Transform t = CreateTransform(pageWidth, pageHeight);
-            Bounds ci = GetBounds(pageWidth, pageHeight, viewport);
-            Rect targetRect = new Rect(ci.X, -(ci.Y + ci.Height), ci.Width, ci.Height);
+            Bounds bounds = GetBounds(pageWidth, pageHeight, viewport);
+            Rect targetRect = new Rect(bounds.X, -(bounds.Y + bounds.Height), bounds.Width, bounds.Height);
 
             DrawingVisual v = new DrawingVisual();
             using (DrawingContext ctx = v.RenderOpen())
