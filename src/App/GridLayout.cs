@@ -80,8 +80,8 @@ namespace App {
         }
 
         /// <summary>
-        /// Draws into one DrawingVisual appended to the container. Unselected grids draw every
-        /// cell, clipped to its own rectangle; a selected grid draws only the selected cell's
+        /// Draws into one DrawingVisual appended to the container. The main pass draws every
+        /// cell, clipped to its own rectangle; the overlay pass draws only the selected cell's
         /// image, at High quality, plus the outlines and handles for the current quality.
         /// </summary>
         public override void Render (ContainerVisual container,
@@ -184,8 +184,8 @@ namespace App {
                                 0.0, 0.0, 0.0, 0.0
                                 );
 
-                    // A background colour only replaces the image while the grid is not selected;
-                    // when selected, the image branch is taken even for cells that have a colour.
+                    // A background colour only replaces the image in the main pass; in the overlay
+                    // pass the image branch is taken even for cells that have a colour.
                     if (cell.BackgroundColor !=
                         null &&
                         !isOverlay) {
