@@ -180,8 +180,7 @@ namespace App {
             ShowBusyStatus("Exporting...");
             BackgroundWorker exportWorker = new BackgroundWorker();
             exportWorker.DoWork += delegate (object s, DoWorkEventArgs args) {
-                RenderTargetBitmap renderTargetBitmap = RenderBitmap(width, height, exportWorker);
-                BitmapEncoder encoder = EncodeBitmap(renderTargetBitmap, jpegQuality, exportFormat, true);
+                BitmapEncoder encoder = EncodeBitmap(RenderBitmap(width, height, exportWorker), jpegQuality, exportFormat, true);
                 using (FileStream stream = new FileStream(exportPath, FileMode.Create)) {
                     encoder.Save(stream);
                 }
@@ -316,7 +315,7 @@ namespace App {
         */
         private void InsertPageAfterCurrent(DrawingSheet page) {
             document.Pages.Insert(document.PageIndex + 1, page);
-            document.PageIndex = document.PageIndex + 1;
+            document.PageIndex += 1;
             RefreshView();
             Canvas.InvalidateVisual();
         }
@@ -392,7 +391,7 @@ namespace App {
             if (document.PageIndex <= 0) {
                 return;
             }
-            document.PageIndex = document.PageIndex - 1;
+            document.PageIndex -= 1;
             RefreshView();
             Canvas.InvalidateVisual();
         }
@@ -407,7 +406,7 @@ namespace App {
             if (document.PageIndex >= document.Pages.Count - 1) {
                 return;
             }
-            document.PageIndex = document.PageIndex + 1;
+            document.PageIndex += 1;
             RefreshView();
             Canvas.InvalidateVisual();
         }

@@ -24,12 +24,12 @@ namespace App {
             try {
                 if (!e.Cancelled && e.Error == null) {
                     // Download completed, verify SHA1SUM
-                    String filePath = GetSetupFilePath();
+                    String setupFilePath = GetSetupFilePath();
                     String actualSHA1SUM = null;
                     // The hash is computed over the whole downloaded file. It is written as
                     // lowercase hex without dashes, so it can be compared to expectedHash as plain
                     // text.
-                    using (FileStream stream = File.OpenRead(filePath))
+                    using (FileStream stream = File.OpenRead(setupFilePath))
                     {
                         SHA1Managed sha = new SHA1Managed();
                         byte[] checksum = sha.ComputeHash(stream);
@@ -188,7 +188,7 @@ namespace App {
             DrawingVisual drawingVisualBigger = new DrawingVisual();
             // The page is rendered once at full pixel size at 96 DPI. That image is returned as is
             // for 96 DPI, and above 96 DPI it is the source for the scaled copy.
-            document.RenderPage(drawingVisualBigger, (int)(width), (int)(height), true, 5, 90, worker);
+            document.RenderPage(drawingVisualBigger, width, height, true, 5, 90, worker);
             System.Windows.Media.Imaging.RenderTargetBitmap renderTargetBitmapBigger = new System.Windows.Media.Imaging.RenderTargetBitmap(width, height, 96d, 96d, System.Windows.Media.PixelFormats.Pbgra32);
             renderTargetBitmapBigger.Render(drawingVisualBigger);
 
@@ -211,18 +211,17 @@ namespace App {
             return renderTargetBitmapSmaller;
         }
         
-        public BitmapEncoder CreateEncoder(String SelectedSaveAsFileFormat, double jpegQualityIndex, int width, int height, bool preserveMetadata) {
+        public BitmapEncoder CreateEncoder(String SelectedSaveAsFileFormat, double jpegQuality, int width, int height, bool preserveMetadata) {
             // Debug timing code
             CodeFormatter.ToggleTiming();
             // Debug timing code
-            RenderTargetBitmap renderTargetBitmap = RenderBitmap(width, height, null);
-            return EncodeBitmap(renderTargetBitmap, jpegQualityIndex, SelectedSaveAsFileFormat, preserveMetadata);
+            return EncodeBitmap(RenderBitmap(width, height, null), jpegQuality, SelectedSaveAsFileFormat, preserveMetadata);
         }
 
         /**
          * Gets the image to save to a file...
          */
-        public BitmapEncoder EncodeBitmap(RenderTargetBitmap renderTargetBitmap, double jpegQualityIndex, String SelectedSaveAsFileFormat, bool preserveMetadata) {
+        public BitmapEncoder EncodeBitmap(RenderTargetBitmap renderTargetBitmap, double jpegQuality, String SelectedSaveAsFileFormat, bool preserveMetadata) {
             // Encoder that will be used to export final image file
             BitmapEncoder encoder = null;
             // Used to preserve metadata if requested
@@ -230,10 +229,10 @@ namespace App {
             // JPEG
             if (SelectedSaveAsFileFormat.Equals("JPEG (.jpg)")) {
                 encoder = new JpegBitmapEncoder();
-                // jpegQualityIndex is a fraction from 0 to 1, turned into the encoder's 1 to 100
+                // jpegQuality is a fraction from 0 to 1, turned into the encoder's 1 to 100
                 // range. Example: 0.755 becomes 75. Anything that rounds down below 1, including 0
                 // or a negative value, is raised to 1.
-                int qualityLevel = (int)(100 * jpegQualityIndex);
+                int qualityLevel = (int)(100 * jpegQuality);
                 if (qualityLevel < 1) {
                     qualityLevel = 1;
                 }
@@ -377,7 +376,7 @@ namespace App {
         }
 
         private void AddImagesWorker_ProgressChanged(object sender, ProgressChangedEventArgs e) {
-            StatusLabel.Content = ("Adding Pictures..." + e.ProgressPercentage) ?? "";
+            StatusLabel.Content = "Adding Pictures..." + e.ProgressPercentage;
         }
 
         public void ShowCorruptFileMessage() {
@@ -385,7 +384,7 @@ namespace App {
         }
 
         private void OpeningFileAddImagesWorker_ProgressChanged(object sender, ProgressChangedEventArgs e) {
-            StatusLabel.Content = ("Opening. Adding Pictures..." + e.ProgressPercentage) ?? "";
+            StatusLabel.Content = "Opening. Adding Pictures..." + e.ProgressPercentage;
         }
 
         /**
@@ -578,7 +577,7 @@ namespace App {
                         // The undo state is saved only after the user confirms a colour, so
                         // cancelling the picker leaves no undo step.
                         captureAndReflectAllUndoRedo(true, false, "gridColorPickerClickedAction");
-                        System.Windows.Media.Color clr = (System.Windows.Media.Color)picker.SelectedColor;
+                        System.Windows.Media.Color clr = picker.SelectedColor;
                         ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.BackgroundColor = new NormalizedColor((clr.R / 255.0), (clr.G / 255.0), (clr.B / 255.0), 1.0);
                         ((GridLayout)document.CurrentPage.SelectedShape).SelectedCell.Image = new PictureSettings();
                         ColorSwatch.Fill = new System.Windows.Media.SolidColorBrush(clr);
@@ -592,7 +591,7 @@ namespace App {
         /**
         * Fits the page's aspect ratio inside the given rect, centered.
         */
-        public Rect FitToAspect(Rect point) {
+        public Rect FitToAspect(Rect area) {
             double realWidth = document.Settings.Width;
             double realHeight = document.Settings.Height;
             Point topLeft;
@@ -601,12 +600,12 @@ namespace App {
             // wider page fills the rect's width and is centred vertically; otherwise it fills the
             // height and is centred horizontally. Example: an 800×600 page in a 400×400 rect gives
             // 0.75 < 1, so the size is 400×300 at (0, 50).
-            if ((realHeight / realWidth) < (point.Height / point.Width)) {
-                size = new Size(point.Width, ((point.Width / realWidth) * realHeight));
-                topLeft = new Point(0.0, (point.Height - size.Height) / 2.0);
+            if ((realHeight / realWidth) < (area.Height / area.Width)) {
+                size = new Size(area.Width, ((area.Width / realWidth) * realHeight));
+                topLeft = new Point(0.0, (area.Height - size.Height) / 2.0);
             } else {
-                size = new Size(point.Height / realHeight * realWidth, point.Height);
-                topLeft = new Point((point.Width - size.Width) / 2.0, 0.0);
+                size = new Size(area.Height / realHeight * realWidth, area.Height);
+                topLeft = new Point((area.Width - size.Width) / 2.0, 0.0);
             }
             return new Rect(topLeft.X, topLeft.Y, size.Width, size.Height);
         }

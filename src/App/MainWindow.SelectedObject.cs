@@ -348,20 +348,19 @@ namespace App
                 // clone is offset by 0.02 on both axes so it does not sit exactly on its source.
                 foreach (int index in document.CurrentPage.SelectedIndices)
                 {
-                    DrawingObject toBeDuplicatedDrawingObject = document.CurrentPage.Shapes[index];
-                    DrawingObject duplicatedDrawingObject = toBeDuplicatedDrawingObject.Clone();
-                    duplicatedDrawingObject.CenterX = duplicatedDrawingObject.CenterX + 0.02;
-                    duplicatedDrawingObject.CenterY = duplicatedDrawingObject.CenterY + 0.02;
+                    DrawingObject duplicatedDrawingObject = document.CurrentPage.Shapes[index].Clone();
+                    duplicatedDrawingObject.CenterX += 0.02;
+                    duplicatedDrawingObject.CenterY += 0.02;
 
                     document.CurrentPage.Shapes.Add(duplicatedDrawingObject);
                 }
 
-                int numberCount = document.CurrentPage.SelectedIndices.Count;
+                int cloneCount = document.CurrentPage.SelectedIndices.Count;
                 document.CurrentPage.SelectedIndices.Clear();
 
-                // The selection moves to the new clones, which occupy the last numberCount slots.
+                // The selection moves to the new clones, which occupy the last cloneCount slots.
                 // Example: 3 clones in a list of 10 select 9, 8 and 7.
-                for (int i = 0; i < numberCount; i++)
+                for (int i = 0; i < cloneCount; i++)
                 {
                     document.CurrentPage.SelectedIndices.Add(document.CurrentPage.Shapes.Count - i - 1);
                 }
@@ -385,16 +384,16 @@ namespace App
 
                         // The objects are collected first and then removed by reference, because
                         // removing by index would shift the positions of the other selected items.
-                        List<DrawingObject> todelete = new List<DrawingObject>();
+                        List<DrawingObject> toDelete = new List<DrawingObject>();
 
                         foreach (int index in document.CurrentPage.SelectedIndices)
                         {
-                            todelete.Add(document.CurrentPage.Shapes[index]);
+                            toDelete.Add(document.CurrentPage.Shapes[index]);
                         }
 
-                        foreach (DrawingObject dobj in todelete)
+                        foreach (DrawingObject shape in toDelete)
                         {
-                            document.CurrentPage.Shapes.Remove(dobj);
+                            document.CurrentPage.Shapes.Remove(shape);
                         }
 
                         // After the list changes, the selection state is reset through this call
@@ -409,10 +408,10 @@ namespace App
             }
         }
 
-        public void deleteImageOrWholeMenu(object senderr)
+        public void deleteImageOrWholeMenu(object sender)
         {
             ContextMenu contextMenu =  this.FindResource("deleteImageOrWholeMenu") as ContextMenu;
-            contextMenu.PlacementTarget = senderr as Button;
+            contextMenu.PlacementTarget = sender as Button;
             contextMenu.IsOpen = true;
         }
 
@@ -453,12 +452,12 @@ namespace App
                 {
                     if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
                     {
-                        GridLayout temp_object = ((GridLayout)document.CurrentPage.SelectedShape);
+                        GridLayout grid = (GridLayout)document.CurrentPage.SelectedShape;
 
                         // A grid cell or frame that holds a picture opens a menu, so the user can
                         // choose between removing just the picture and removing the whole object.
                         // Without a picture, the object is deleted directly.
-                        if (!temp_object.SelectedCell.Image.HasNoImage)
+                        if (!grid.SelectedCell.Image.HasNoImage)
                         {
                             deleteImageOrWholeMenu(sender);
 
@@ -467,9 +466,9 @@ namespace App
                     }
                     else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Darken)
                     {
-                        PlainFrame temp_object = ((PlainFrame)document.CurrentPage.SelectedShape);
+                        PlainFrame frame = (PlainFrame)document.CurrentPage.SelectedShape;
 
-                        if (!temp_object.Picture.HasNoImage)
+                        if (!frame.Picture.HasNoImage)
                         {
                             deleteImageOrWholeMenu(sender);
 
@@ -495,24 +494,24 @@ namespace App
             {
                 if (document.CurrentPage.SelectedShape.Kind == BlendMode.Overlay)
                 {
-                    GridLayout temp_object = ((GridLayout)document.CurrentPage.SelectedShape);
+                    GridLayout grid = (GridLayout)document.CurrentPage.SelectedShape;
 
-                    if (!temp_object.SelectedCell.Image.HasNoImage)
+                    if (!grid.SelectedCell.Image.HasNoImage)
                     {
                         // Assigning a fresh PictureSettings clears the picture from the cell while
                         // leaving the cell itself in place.
-                        temp_object.SelectedCell.Image = new PictureSettings();
+                        grid.SelectedCell.Image = new PictureSettings();
                     }
                 }
                 else if (document.CurrentPage.SelectedShape.Kind == BlendMode.Darken)
                 {
-                    PlainFrame temp_object = ((PlainFrame)document.CurrentPage.SelectedShape); 
+                    PlainFrame frame = (PlainFrame)document.CurrentPage.SelectedShape;
 
-                    if (!temp_object.Picture.HasNoImage)
+                    if (!frame.Picture.HasNoImage)
                     {
                         // Assigning a fresh PictureSettings clears the frame's picture while
                         // keeping the frame.
-                        temp_object.Picture = new PictureSettings();
+                        frame.Picture = new PictureSettings();
                     }
                 }
             }

@@ -169,18 +169,18 @@ namespace App
             Canvas.HostWindow = this;
             if (Application.Current.Properties["FileToLoad"] != null)
             {
-                string FileToLoad = Application.Current.Properties["FileToLoad"].ToString();
-                if (FileToLoad != null)
+                string fileToLoad = Application.Current.Properties["fileToLoad"].ToString();
+                if (fileToLoad != null)
                 {
                     try
                     {
-                        byte[] loadInContainer = File.ReadAllBytes(FileToLoad);
-                        Dictionary<string, string> errorMessage = document.ReadProjectFile(loadInContainer);
+                        byte[] projectBytes = File.ReadAllBytes(fileToLoad);
+                        Dictionary<string, string> errorMessage = document.ReadProjectFile(projectBytes);
                         // A null result means the load succeeded. Only then is the path kept, so a
                         // failed load leaves filePath unset and the window shows an empty project.
                         if (errorMessage == null)
                         {
-                            filePath = FileToLoad;
+                            filePath = fileToLoad;
                         }
                         else
                         {
@@ -224,11 +224,11 @@ namespace App
             StartUpdateCheck(true);
         }
 
-        public void StartUpdateCheck(bool Notify)
+        public void StartUpdateCheck(bool isManual)
         {
             // Stored in a field because the completion handler runs later and needs to know
             // whether to report results that need no action.
-            isManualCheck = Notify;
+            isManualCheck = isManual;
             // Checks run only when the design has no unsaved changes. An automatic check with
             // unsaved changes does nothing and says nothing, and a manual one only asks the user
             // to save.
@@ -261,7 +261,7 @@ namespace App
                     }
                 }
             }
-            else if (document.HasChanges && isManualCheck)
+            else if (isManualCheck)
             {
                 string title = "Save";
                 string errorMessage = "Please save your design and try again.";
@@ -367,7 +367,7 @@ namespace App
             {
                 WebClient downloader = new WebClient();
                 downloader.DownloadFileCompleted += DownloadSetupFileCompleted;
-                downloader.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadSetupProgressCallback);
+                downloader.DownloadProgressChanged += DownloadSetupProgressCallback;
                 string setupFile = GetSetupFilePath();
                 // An existing file at this path is replaced by the download.
                 downloader.DownloadFileAsync(new Uri(updateDownloadUrl), setupFile);
@@ -399,7 +399,7 @@ namespace App
             while (len >= 1024 && order + 1 < suf.Length)
             {
                 order++;
-                len = len / 1024;
+                len /= 1024;
             }
 
             // "0.##" prints up to two decimals and drops trailing zeros, so 1.5 shows as "1.5" and
@@ -415,9 +415,7 @@ namespace App
         private string GetSetupFilePath()
         {
             string folderLocation = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
-            string setupFile = System.IO.Path.Combine(folderLocation, "ObdaTiaSetup.exe");
-
-            return setupFile;
+            return System.IO.Path.Combine(folderLocation, "ObdaTiaSetup.exe");
         }
     }
 }
