@@ -10,7 +10,7 @@ namespace App
         /// Clamps each channel to 0..255, so 300 becomes 255 and -4 becomes 0. NaN fails both
         /// checks and is stored unchanged.
         /// </summary>
-        public NormalizedColor( double red,double green, double blue, double alpha)
+        public NormalizedColor(double red, double green, double blue, double alpha)
         {
 
             if (red > 255) { red = 255; }
