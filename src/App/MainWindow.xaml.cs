@@ -169,7 +169,7 @@ namespace App
             Canvas.HostWindow = this;
             if (Application.Current.Properties["FileToLoad"] != null)
             {
-                string fileToLoad = Application.Current.Properties["fileToLoad"].ToString();
+                string fileToLoad = Application.Current.Properties["FileToLoad"].ToString();
                 if (fileToLoad != null)
                 {
                     try
